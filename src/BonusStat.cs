@@ -1,0 +1,12 @@
+using UnityEngine;
+using DestroyIt;
+
+/// <summary>
+/// Flat stat bonus: value is added as is.
+/// </summary>
+[System.Serializable]
+public class BonusStat
+{
+    public BaseStatProperty stat;
+    public float value;
+}

@@ -1,0 +1,36 @@
+using DG.Tweening;
+using SYTENEX.Combat.Tower;
+using SYTENEX.Common.Singleton;
+using UnityEngine;
+
+public class GameUtilities : MonoBehaviour
+{
+    #region Methods
+
+    #region Utilities
+
+    #region Tween
+
+    public static void KillTween(Tweener tweener)
+    {
+        // Null-conditional, so a tween that was never created can be passed.
+        tweener?.Kill();
+    }
+
+    #endregion
+
+    #region Spawn
+
+    public static bool IsGroundSpawnPosition(SpawnPositionId spawnPositionId)
+    {
+        // Only Ground, Ground2 and Ground3 count as ground.
+        return spawnPositionId == SpawnPositionId.Ground || spawnPositionId == SpawnPositionId.Ground2 ||
+               spawnPositionId == SpawnPositionId.Ground3;
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion // Methods
+}

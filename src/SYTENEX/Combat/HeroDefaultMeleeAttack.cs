@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace SYTENEX.Combat
+{
+    /// <summary>
+    /// Plain melee attack that switches to the state and the animation that share its Name.
+    /// </summary>
+    public class HeroDefaultMeleeAttack : CharacterSkill
+    {
+        public override string Name()
+        {
+            return "DefaultMeleeAttack";
+        }
+
+        public override void BeTriggered()
+        {
+            if (!IsAvailable()) return;
+            stateMachine.ChangeState(Name());
+            anim.PlayAnimation(Name());
+        }
+    }
+}

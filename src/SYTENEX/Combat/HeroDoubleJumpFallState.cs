@@ -1,0 +1,102 @@
+using UnityEngine;
+
+namespace SYTENEX.Combat
+{
+    public class HeroDoubleJumpFallState : DoubleJumpFallState
+    {
+        public override void UpdateState(float dt)
+        {
+			// Unlike the jump-fall state, this path does not start the slide animation or call
+			// SlideOnWall; the slide-wall state's own EnterState handles those.
+			if (movement.IsHitHardWall)
+			{
+				stateMachine.ChangeState("SlideWall");
+			}
+			else
+			{
+				// Landing while moving downward: Move if a direction is held, otherwise Idle with
+				// FallIdle.
+				if (!movement.IsInTheAir && movement.VerticleVelocity < 0)
+				{
+					if (inputManager.IsInputRight)
+					{
+						anim.PlayAnimation("Move");
+						stateMachine.ChangeState("Move");
+						movement.SetDirection(1);
+					}
+					else if (inputManager.IsInputLeft)
+					{
+						anim.PlayAnimation("Move");
+						stateMachine.ChangeState("Move");
+						movement.SetDirection(-1);
+					}
+					else
+					{
+						anim.PlayAnimation("FallIdle");
+						stateMachine.ChangeState("Idle");
+						movement.Stop();
+					}
+				}
+				else if (!movement.IsInTheAir)
+				{
+					if (inputManager.IsInputRight)
+					{
+						anim.PlayAnimation("Move");
+						stateMachine.ChangeState("Move");
+						movement.SetDirection(1);
+					}
+					else if (inputManager.IsInputLeft)
+					{
+						anim.PlayAnimation("Move");
+						stateMachine.ChangeState("Move");
+						movement.SetDirection(-1);
+					}
+					else
+					{
+						stateMachine.ChangeState("Idle");
+						movement.Stop();
+					}
+				}
+			}
+        }
+
+        public override void EnterState()
+        {
+            //DO NOTHING
+        }
+
+        public override void ExitState()
+        {
+            //DO NOTHING
+        }
+
+        public override void OnInputMoveLeft()
+        {
+            movement.SetDirection(-1, true);
+        }
+
+        public override void OnInputMoveRight()
+        {
+            movement.SetDirection(1, true);
+        }
+
+        public override void OnInputJump()
+        {
+            //DO NOTHING
+        }
+
+        public override void OnInputStopMove()
+        {
+        }
+
+        public override void OnInputAttack()
+        {
+            // Attack turns into a dash only when a direction is held; without one it does nothing.
+            if (inputManager.IsInputLeft || inputManager.IsInputRight)
+            {
+                stateMachine.ChangeState("Dash");
+            }
+        }
+    }
+
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+
+namespace SYTENEX.Combat
+{
+    public class HeroIdleState : IdleState
+    {
+        private float idleElapse;
+        /// <summary>
+        /// Seconds of uninterrupted idling before the state switches to Relax.
+        /// </summary>
+        private float timeToRelax = 5f;
+
+        public override void UpdateState(float dt)
+        {
+            if (movement.IsInTheAir && movement.VerticleVelocity < 0)
+            {
+                stateMachine.ChangeState("JumpFall");
+                anim.PlayAnimation("DoubleJumpFall");
+			}
+			else if (anim.AnimTime("FallIdle") > anim.AnimTimeLength("FallIdle") - 0.1f){
+				anim.PlayAnimation("Idle");
+			}
+			else if (anim.AnimTime("MoveIdle") > anim.AnimTimeLength("MoveIdle") - 0.1f){
+				anim.PlayAnimation("Idle");
+			}
+			else if (anim.AnimTime("Hit") > anim.AnimTimeLength("Hit") - 0.1f)
+			{
+				anim.PlayAnimation("Idle");
+			}
+			else
+			{
+				idleElapse += dt;
+				if (idleElapse > timeToRelax)
+				{
+					stateMachine.ChangeState("Relax");
+				}
+			}
+        }
+
+        public override void EnterState()
+        {
+            idleElapse = 0;
+            // A direction held on entry moves straight to Move, so releasing one key while still
+            // holding the other does not leave the hero standing.
+            if (inputManager.IsInputLeft)
+            {
+                OnInputMoveLeft();
+            }
+            else if (inputManager.IsInputRight)
+            {
+                OnInputMoveRight();
+            }
+            else
+            {
+                // Runs one update right away so a fall or a finished clip is handled in the same
+                // frame.
+                UpdateState(Time.deltaTime);
+            }
+        }
+
+        public override void ExitState()
+        {
+            //DO NOTHING
+        }
+
+        public override void OnInputMoveLeft()
+        {
+            anim.PlayAnimation("Move");
+            stateMachine.ChangeState("Move");
+            movement.SetDirection(-1, true);
+        }
+
+        public override void OnInputMoveRight()
+        {
+            anim.PlayAnimation("Move");
+            stateMachine.ChangeState("Move");
+            movement.SetDirection(1, true);
+        }
+
+        public override void OnInputJump()
+        {
+            anim.PlayAnimation("Jump");
+            stateMachine.ChangeState("Jump");
+            movement.Jump();
+        }
+
+        public override void OnInputStopMove()
+        {
+            //DO NOTHING
+        }
+
+        public override void OnInputAttack()
+        {
+            // Attack choice is left to the state machine.
+            stateMachine.Attack();
+        }
+    }
+}

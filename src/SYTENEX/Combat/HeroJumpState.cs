@@ -1,0 +1,92 @@
+using UnityEngine;
+
+namespace SYTENEX.Combat
+{
+    public class HeroJumpState : JumpState
+    {
+        public override void UpdateState(float dt)
+        {
+            // Falling is checked first; if neither branch matches, the hero stays in Jump while
+            // still rising.
+            if (movement.IsInTheAir && movement.VerticleVelocity < 0)
+            {
+                anim.PlayAnimation("JumpFall");
+                stateMachine.ChangeState("JumpFall");
+            }
+            else if (!movement.IsInTheAir && movement.VerticleVelocity < 0)
+            {
+                if (inputManager.IsInputRight)
+                {
+                    anim.PlayAnimation("Move");
+                    stateMachine.ChangeState("Move");
+                    movement.SetDirection(1);
+                }
+                else if (inputManager.IsInputLeft)
+                {
+                    anim.PlayAnimation("Move");
+                    stateMachine.ChangeState("Move");
+                    movement.SetDirection(-1);
+                }
+                else
+                {
+                    stateMachine.ChangeState("Idle");
+                    movement.Stop();
+                    anim.PlayAnimation("Idle");
+                }
+            }
+        }
+
+        public override void EnterState()
+        {
+            //DO NOTHING
+
+        }
+
+        public override void ExitState()
+        {
+            //DO NOTHING
+        }
+
+        public override void OnInputMoveLeft()
+        {
+            movement.SetDirection(-1, true);
+        }
+
+        public override void OnInputMoveRight()
+        {
+            movement.SetDirection(1, true);
+        }
+
+        public override void OnInputJump()
+        {
+            // Near a wall, the jump flips the facing and wall-jumps but stays in Jump, so the
+            // double jump is still available afterward.
+            if (movement.DistanceToHardWall() < 0.4f && movement.IsInTheAir)
+            {
+                OnInputStopMove();
+                movement.SetDirection(-movement.Direction, false);
+                movement.JumpWall();
+                anim.PlayAnimation("Jump");
+                return;
+            }
+
+            // Otherwise, a jump while in Jump becomes the double jump.
+            movement.Jump();
+            stateMachine.ChangeState("DoubleJump");
+            anim.PlayAnimation("DoubleJump");
+        }
+
+        public override void OnInputAttack()
+        {
+            if (inputManager.IsInputLeft || inputManager.IsInputRight)
+            {
+                stateMachine.ChangeState("Dash");
+            }
+        }
+
+        public override void OnInputStopMove()
+        {
+            //DO NOTHING
+        }
+    }
+}

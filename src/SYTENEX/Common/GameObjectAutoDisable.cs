@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace SYTENEX.Common
+{
+    public class GameObjectAutoDisable : MonoBehaviour
+    {
+        public float timeLife = -1f;
+
+        /// <summary>
+        /// Runs on each activation; zero or negative lifetime never schedules disabling.
+        /// </summary>
+        private void OnEnable()
+        {
+            if(timeLife > 0f)
+            {
+                Invoke(nameof(DisableObject), timeLife);
+            }
+        }
+
+        private void DisableObject()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace SYTENEX.Common.Utilities
+{
+    public class TrailLayerSetter : MonoBehaviour
+    {
+        [SerializeField]
+        TrailRenderer trail;
+
+        void Awake()
+        {
+            // Set in code so the trail draws on the Gameplay layer at order 10.
+            trail.sortingLayerName = "Gameplay";
+            trail.sortingOrder = 10;
+        }
+    }
+}

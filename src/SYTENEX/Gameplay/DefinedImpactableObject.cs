@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using SYTENEX.Combat;
+using SYTENEX.Audio;
+using UnityEngine;
+
+namespace SYTENEX.Gameplay {
+
+        public class DefinedImpactableObject : MonoBehaviour {
+
+                #region static var
+                /// <summary>
+                /// A static map shared by every scene; entries are never removed.
+                /// </summary>
+                private static Dictionary<Collider2D, IImpactableObject> definedCollider = new Dictionary<Collider2D, IImpactableObject>();
+                #endregion
+
+                #region Static Methods
+
+                public static void DefineImpactableCollider (Collider2D collider, IImpactableObject damageAbleObject) {
+                        // The first registration wins; a second object for the same collider is
+                        // ignored.
+                        if (!definedCollider.ContainsKey(collider)) {
+                                definedCollider.Add(collider, damageAbleObject);
+                        }
+                }
+                
+                public static IImpactableObject GetImpactableObject (Collider2D itsCollider) {
+                        if (definedCollider.ContainsKey(itsCollider)) {
+                                return definedCollider[itsCollider];
+                        }
+
+                        // Null means the collider was never registered.
+                        return null;
+                }
+
+                public static bool IsContainObject (Collider2D itsCollider) {
+                        return definedCollider.ContainsKey(itsCollider);
+                }
+                
+                #endregion
+        }
+}

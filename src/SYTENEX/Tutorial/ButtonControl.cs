@@ -1,0 +1,11 @@
+namespace SYTENEX.Tutorial
+{
+    public enum ButtonControl
+    {
+        Jump,
+        Dash,
+        Attack,
+        Darts,
+        Skill
+    }
+}
