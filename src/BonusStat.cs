@@ -1,5 +1,4 @@
 using UnityEngine;
-using DestroyIt;
 
 /// <summary>
 /// Flat stat bonus: value is added as is.

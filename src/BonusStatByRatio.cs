@@ -1,5 +1,4 @@
 using UnityEngine;
-using DestroyIt;
 
 /// <summary>
 /// Ratio bonus where 0.25 means 25 percent.

@@ -1,4 +1,3 @@
-using SYTENEX.Base;
 using UnityEngine;
 
 public class DontDestroyOnLoadScript : MonoBehaviour

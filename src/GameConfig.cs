@@ -1,7 +1,6 @@
 using System;
 using SYTENEX.Combat;
 using SYTENEX.Data;
-using SYTENEX.Gameplay.Core;
 using UnityEngine;
 
 public class GameConfig : ScriptableObject

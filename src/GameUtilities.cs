@@ -1,6 +1,5 @@
 using DG.Tweening;
 using SYTENEX.Combat.Tower;
-using SYTENEX.Common.Singleton;
 using UnityEngine;
 
 public class GameUtilities : MonoBehaviour

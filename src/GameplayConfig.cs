@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SYTENEX.Combat;
-using SYTENEX.Combat.Character;
 using SYTENEX.Combat.Tower;
 using SYTENEX.Data;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DestroyIt;
 using SYTENEX.Data;
 using SYTENEX.Data.Shop;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SYTENEX.Combat.Tower;
-using SYTENEX.Enemy.Config;
 using SYTENEX.Combat;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SYTENEX.Data;
 using UnityEngine;
-using UnityEngine.Profiling;
 using SYTENEX.Utilities;
 
 public class WeaponConfig : ScriptableObject

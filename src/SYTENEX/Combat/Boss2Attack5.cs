@@ -1,4 +1,3 @@
-using SYTENEX.Combat.PlayerController;
 using SYTENEX.Common.Pooling;
 using System.Collections;
 using UnityEngine;

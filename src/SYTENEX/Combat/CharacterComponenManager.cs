@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using SYTENEX.Gameplay;
-using SYTENEX.Gameplay.Core;
 using SYTENEX.Gameplay.Loot;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using SYTENEX.Gameplay;
-using SYTENEX.Audio;
 using ScriptableObjectData;
 using UnityEngine;
 using SYTENEX.Utilities;

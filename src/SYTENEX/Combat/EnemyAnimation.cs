@@ -1,4 +1,3 @@
-using MyBox;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -12,7 +11,7 @@ namespace SYTENEX.Combat
     {
         private SkeletonAnimation spineAnim;
 
-        private AnimationState animState;
+        private Spine.AnimationState animState;
 
         private SkeletonData skeletonData;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.SoundManagement;
 using Com.LuisPedroFonseca.ProCamera2D;
 using SYTENEX.Gameplay.View;
 

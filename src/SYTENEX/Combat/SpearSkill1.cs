@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 
-using SYTENEX.ComponentManagers;
 using SYTENEX.Gameplay.View;
 
 namespace SYTENEX.Combat{

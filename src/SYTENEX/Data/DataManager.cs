@@ -1,10 +1,7 @@
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using SYTENEX.Analytics.Firebase;
 using SYTENEX.Data.Character;
-using SYTENEX.Data.Inventory;
 using SYTENEX.Data.Quest;
-using SYTENEX.Freeloader;
 using SYTENEX.Notification;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using SYTENEX.Combat.Tower;
-using SYTENEX.Combat.Unit;
 using SYTENEX.Entry.Tower;
 using UnityEngine;
 

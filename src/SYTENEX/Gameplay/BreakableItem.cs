@@ -1,4 +1,3 @@
-using SYTENEX.Audio;
 using SYTENEX.Combat;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Data;

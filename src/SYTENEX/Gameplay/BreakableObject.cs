@@ -1,5 +1,4 @@
 using System;
-using SYTENEX.Audio;
 using SYTENEX.Combat;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Gameplay.Loot;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SYTENEX.Combat;
-using SYTENEX.Audio;
 using UnityEngine;
 
 namespace SYTENEX.Gameplay {

@@ -5,18 +5,14 @@ using DG.Tweening;
 using GameEvent;
 using Com.LuisPedroFonseca.ProCamera2D;
 using SYTENEX.Combat;
-using SYTENEX.Combat.Configs;
 using SYTENEX.Combat.Events;
 using SYTENEX.Data;
 using SYTENEX.Data.Quest;
 using SYTENEX.Entry.Tower;
 using SYTENEX.Gameplay.View;
-using SYTENEX.LevelDesign;
 using SYTENEX.Segment;
-using SYTENEX.Utils;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Random = UnityEngine.Random;
 using UnityEngine.SceneManagement;
 

@@ -1,10 +1,8 @@
-using SYTENEX.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using Com.LuisPedroFonseca.ProCamera2D;
 using SYTENEX.Combat;
-using SYTENEX.Combat.Configs;
 using SYTENEX.Data;
 using SYTENEX.Data.Quest;
 

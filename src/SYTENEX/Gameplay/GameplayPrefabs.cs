@@ -1,5 +1,4 @@
 using SYTENEX.Combat;
-using SYTENEX.Combat.Character;
 using SYTENEX.Combat.Tower;
 using SYTENEX.Common.Pooling;
 using UnityEngine;

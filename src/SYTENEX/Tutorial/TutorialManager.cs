@@ -1,5 +1,4 @@
 using System.Collections;
-using Core;
 using GameEvent;
 using SYTENEX.Combat;
 using SYTENEX.Data;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameEvent;
-using GameDataEditor;
 using SYTENEX.Data;
 
 namespace SYTENEX.UI

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SYTENEX.Combat;
 using SYTENEX.Data.Character;
-using SYTENEX.Data.Inventory;
 using SYTENEX.Notification;
 
 namespace SYTENEX.Data.Character

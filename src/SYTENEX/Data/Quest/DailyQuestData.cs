@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SYTENEX.Quest;
 
 namespace SYTENEX.Data.Quest
 {

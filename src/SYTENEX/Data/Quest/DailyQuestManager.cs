@@ -1,4 +1,3 @@
-using SYTENEX.Quest;
 using UnityEngine;
 
 namespace SYTENEX.Data.Quest

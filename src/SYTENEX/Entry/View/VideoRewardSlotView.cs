@@ -4,7 +4,6 @@ using SYTENEX.Data;
 using SYTENEX.UI;
 using ScriptableObjectData;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SYTENEX.Data;
 using SYTENEX.Mission;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace SYTENEX.Gameplay.View
 {

@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine's TextMesh and TextAnchor (engine not available here): the text is held, not drawn.
+namespace UnityEngine
+{
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+
+    public class TextMesh : Component
+    {
+        [SerializeField] private string m_Text = "";
+
+        public string text
+        {
+            get { return m_Text; }
+            set { m_Text = value; }
+        }
+    }
+}
