@@ -22,8 +22,8 @@ public class GameUtilities : MonoBehaviour
 
     public static bool IsGroundSpawnPosition(SpawnPositionId spawnPositionId)
     {
-        // Only Ground, Ground2 and Ground3 count as ground.
-        return spawnPositionId == SpawnPositionId.Ground || spawnPositionId == SpawnPositionId.Ground2 ||
+        // Only Ground1, Ground2 and Ground3 count as ground.
+        return spawnPositionId == SpawnPositionId.Ground1 || spawnPositionId == SpawnPositionId.Ground2 ||
                spawnPositionId == SpawnPositionId.Ground3;
     }
 

@@ -1,6 +1,5 @@
 using System;
 using SYTENEX.Gameplay;
-using ScriptableObjectData;
 using UnityEngine;
 using SYTENEX.Utilities;
 using Motion = UnityEngine.Motion;
@@ -39,7 +38,7 @@ namespace SYTENEX.Combat {
 
                 private static void OnCharacterGetDamagedHandler (CharacterComponenManager character, DamageResult damageResult) {
                         // show data results and impact fx
-                        var log = GameplayPrefabs.GetTextLogInstance();
+                        var log = ScriptableObjectData.GameplayPrefabs.GetTextLogInstance();
                         log.GetComponent<CombatTextLog>().LogDamageResult(damageResult, character);
                 }
                 #endregion

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SYTENEX.Gameplay;
-using TorriRix;
 using SYTENEX.Gameplay.View;
 
 namespace SYTENEX.Combat
@@ -109,7 +108,7 @@ namespace SYTENEX.Combat
                 // Outside campaign mode, the hero stops after the game-over delay. In campaign
                 // mode, events are disabled for that delay, the keyboard is turned off, and the
                 // hero walks in the given direction: 1 is right, -1 is left, anything else stops.
-                if (GameplayManager.GameMode != GameModeType.CAMPAIGN)
+                if (GameplayManager.GameMode != GameMode.Story)
                 {
                     // Invoke looks the method up by name, so renaming StopMove breaks this call
                     // without a compile error.

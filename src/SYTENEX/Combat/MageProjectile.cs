@@ -1,4 +1,5 @@
 using DG.Tweening;
+using SYTENEX.Gameplay;
 using UnityEngine;
 
 namespace SYTENEX.Combat

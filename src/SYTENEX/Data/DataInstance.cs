@@ -12,7 +12,7 @@ namespace SYTENEX.Data
         [SerializeField] private int assetId;
         [SerializeField] int value;
 
-        public AssetStruct(AssetType type, int id, int value)
+        public AssetStruct(AssetType type, int id, int value = 0)
         {
             assetType = type;
             assetId = id;

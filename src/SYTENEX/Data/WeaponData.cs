@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SYTENEX.Data.Character;
-using ScriptableObjectData;
 using UnityEngine;
 
 namespace SYTENEX.Data {
@@ -154,7 +153,7 @@ namespace SYTENEX.Data {
                 {
                         // The indexer throws KeyNotFoundException for an unknown type.
                         var weapon = weaponDict[weaponType];
-                        var value = WeaponCollection.GetWeaponConfig(weaponType).GetPropertyStatByLevel(prop, weapon.Level, weapon.Star);
+                        var value = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetPropertyStatByLevel(prop, weapon.Level, weapon.Star);
                         return value;
                 }
                 
@@ -164,7 +163,7 @@ namespace SYTENEX.Data {
                 /// </summary>
                 public float GetPropStatByLevel(BaseStatProperty prop, WeaponType weaponType, int level, int star)
                 {
-                        var value = WeaponCollection.GetWeaponConfig(weaponType).GetPropertyStatByLevel(prop, level, star);
+                        var value = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, WeaponCollection.DEFAULT_WEAPON_ID).GetPropertyStatByLevel(prop, level, star);
                         return value;
                 }
 
@@ -173,7 +172,7 @@ namespace SYTENEX.Data {
                         // Looking up the weapon throws for an unowned type even though its value
                         // is not used.
                         var weapon = weaponDict[weaponType];
-                        var avatar = WeaponCollection.GetWeaponConfig(weaponType).GetAvatarByStar(star);
+                        var avatar = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetAvatarByStar(star);
                         return avatar;
                 }
                 #endregion

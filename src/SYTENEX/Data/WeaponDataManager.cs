@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SYTENEX.Data;
 using SYTENEX.Data.Character;
-using ScriptableObjectData;
 using UnityEngine;
 
 namespace SYTENEX.Data {
@@ -64,12 +63,12 @@ namespace SYTENEX.Data {
                 private void ValidateWeaponData () {
                         // validate default weapon
                         if (!weaponData.IsWeaponAvailableNew(WeaponCollection.DEFAULT_WEAPON_TYPE, WeaponCollection.DEFAULT_WEAPON_ID)) {
-                                weaponData.AddWeapon(WeaponCollection.DEFAULT_WEAPON_TYPE, WeaponCollection.GetDefaultWeapon(WeaponCollection.DEFAULT_WEAPON_TYPE));
+                                weaponData.AddWeapon(WeaponCollection.DEFAULT_WEAPON_TYPE, ScriptableObjectData.WeaponCollection.GetDefaultWeapon(WeaponCollection.DEFAULT_WEAPON_TYPE));
                         }
                         
                         // Any configured weapon whose type is missing gets a weapon built from its
                         // config.
-                        for (int i = 0; i < WeaponCollection.ListWeaponTypeConfigs.Count; i++)
+                        for (int i = 0; i < ScriptableObjectData.WeaponCollection.ListWeaponTypeConfigs.Count; i++)
                         {
                                 List<WeaponConfig> listWeaponConfig = ScriptableObjectData.WeaponCollection.ListWeaponTypeConfigs[i].WeaponConfigs;
                                 foreach (var weaponConfig in listWeaponConfig) {
@@ -81,7 +80,7 @@ namespace SYTENEX.Data {
                                         ) {
                                                 // add the valid one
                                                 Weapon weapon =
-                                                        WeaponCollection
+                                                        ScriptableObjectData.WeaponCollection
                                                                 .CreateWeaponFromConfig(
                                                                         weaponConfig);
                                                 weaponData.AddWeapon(weaponConfig.WeaponType, weapon);

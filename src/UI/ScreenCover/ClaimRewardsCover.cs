@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
-using ScriptableObjectData;
 using UnityEngine;
 
 namespace UI.ScreenCover
@@ -58,7 +57,7 @@ namespace UI.ScreenCover
 
         private GameObject GetSlotView()
         {
-            return DontDestroyObjectItem.GetAssetSlotItem();
+            return ScriptableObjectData.DontDestroyObjectItem.GetAssetSlotItem();
         }
     }
 }

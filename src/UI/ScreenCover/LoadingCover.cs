@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 
 using DG.Tweening.Core;
-using ScriptableObjectData;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -80,7 +79,7 @@ namespace UI.ScreenCover
 
         public void SetLoadingContentType(LoadingContentType type)
         {
-            var content = LoadingContentConfig.GetLoadingContent(type);
+            var content = ScriptableObjectData.LoadingContentConfig.GetLoadingContent(type);
 
             // The previous sprite is unloaded before the next Resources load, so only one loading
             // image is held at a time.

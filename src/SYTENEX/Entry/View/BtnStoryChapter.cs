@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using SYTENEX.Data;
 using SYTENEX.Entry;
-using ScriptableObjectData;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using SYTENEX.Data;
 using SYTENEX.Entry;
-using ScriptableObjectData;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -119,7 +118,7 @@ namespace SYTENEX.Entry.View
         /// </summary>
         private void ShowStagePoint(UpdateMissionPointButtonEvent @event = null)
         {
-            stagePoint = DataManager.Instance.StoryDataManager.GetStagePoint(GameplayConfig.ChapterId, stageId);
+            stagePoint = DataManager.Instance.StoryDataManager.GetStagePoint(ScriptableObjectData.GameplayConfig.ChapterId, stageId);
             for (int i = 0; i < stagePoints.Count; i++)
             {
                 // Shows the first stagePoint markers in order; a point count above the marker

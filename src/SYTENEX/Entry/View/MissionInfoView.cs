@@ -4,7 +4,6 @@ using SYTENEX.Common;
 using SYTENEX.Entry;
 using SYTENEX.Gameplay.View;
 using SYTENEX.Mission;
-using ScriptableObjectData;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -27,7 +26,7 @@ namespace SYTENEX.Entry.View
         public void ShowMissionInfo(int chapterId, int levelId)
         {
             missionName.text = "MISSION " + levelId;
-            UpdateMissionInfoView(StoryMission.GetStoryMissionData(chapterId, levelId));
+            UpdateMissionInfoView(ScriptableObjectData.StoryMission.GetStoryMissionData(chapterId, levelId));
         }
 
         /// <summary>

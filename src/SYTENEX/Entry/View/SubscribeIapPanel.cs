@@ -247,7 +247,7 @@ namespace SYTENEX.Entry.View
 
         public void GetResult(IAPResult result)
         {
-            if (result == IAPResult.SUCCESS)
+            if (result == IAPResult.Success)
             {
                 DataManager.Instance.SubscribeIAPDataManager.PurchaseSubscribeItem(subscribeIapItemConfig.SubscribeItemId);
                 // This goes through ClaimDayItems, so the grant follows its branches: unlock gifts

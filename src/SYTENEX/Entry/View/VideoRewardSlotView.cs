@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using SYTENEX.Data;
 using SYTENEX.UI;
-using ScriptableObjectData;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

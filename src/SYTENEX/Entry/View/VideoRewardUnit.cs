@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
 using SYTENEX.UI;
-using ScriptableObjectData;
 using Random = UnityEngine.Random;
 
 namespace SYTENEX.Entry.View

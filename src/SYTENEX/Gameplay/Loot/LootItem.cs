@@ -4,7 +4,6 @@ using SYTENEX.Combat;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
 using SYTENEX.Segment;
-using ScriptableObjectData;
 
 namespace SYTENEX.Gameplay.Loot {
 
@@ -38,7 +37,7 @@ namespace SYTENEX.Gameplay.Loot {
                         this.assetStruct = assetStruct.GetClone();
                         // The icon lookup uses the argument rather than the stored clone; both
                         // hold the same data.
-                        lootItemVisual.sprite = ItemDatabase.GetItemTemplate(assetStruct).ItemIcon;
+                        lootItemVisual.sprite = ScriptableObjectData.ItemDatabase.GetItemTemplate(assetStruct).ItemIcon;
                         
                         // show item in game world
                         gameObject.SetActive(true);
@@ -59,7 +58,7 @@ namespace SYTENEX.Gameplay.Loot {
                         }
 
                         // show text log
-                        var textLog = GameplayPrefabs.GetTextLogInstance();
+                        var textLog = ScriptableObjectData.GameplayPrefabs.GetTextLogInstance();
                         // The amount shown comes from the stored asset's Value, not from the value
                         // argument.
                         textLog.GetComponent<CombatTextLog>().LogLoot(GetLootItem().Value, impactPosition);

@@ -67,7 +67,7 @@ namespace SYTENEX.Gameplay.Loot {
                         return Random.Range(1f, 100f) <= DropRate;
                 }
 
-                public void Init (AssetStruct assetStruct, float dropRate, int baseValue, int raiseValue, int deltaValue) {
+                public void Init (AssetStruct assetStruct, float dropRate, int baseValue, int raiseValue, int deltaValue = 0) {
                         // The asset is cloned so later changes do not affect the source config.
                         this.assetStruct = assetStruct.GetClone();
                         this.dropRate = dropRate;

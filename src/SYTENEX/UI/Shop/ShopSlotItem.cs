@@ -66,18 +66,18 @@ namespace SYTENEX.UI.Shop
 
 
         /// <summary>
-        /// IAP callback; any result other than SUCCESS counts as failure.
+        /// IAP callback; any result other than Success counts as failure.
         /// </summary>
         public void GetResult(IAPResult result)
         {
-            if (result == IAPResult.SUCCESS)
+            if (result == IAPResult.Success)
             {
                 // Grants origin plus bonus, not the raw asset value.
                 DataManager.Instance.PlayerResourceManager.GainAsset(slotConfig.TotalAssetGain, true, true);
                 ScreenCover.ShowToast("Purchase succecced!");
                 SoundManager.Instance.PlaySfxGameplay(SfxGameplay.Gold_impact);
 
-                GameAnalytics.LogCustomEvent("PurchaseSuccess", new Firebase.Analytics.Parameter("name", slotConfig.IapProductId));
+                GameAnalytics.LogCustomEvent("PurchaseSuccess", new[] { new Firebase.Analytics.Parameter("name", slotConfig.IapProductId) });
             }
             else
             {

@@ -46,7 +46,7 @@ namespace SYTENEX.Entry.View.Tower
             {
                 AssetStruct asset = rewardItems[i];
                 AssetSlotView originAssetUI = GetAssetSlotIndex(i, clearAssetSlotViews);
-                originAssetUI.ShowAssetIcon(asset.AssetType, asset.AssetId, asset.Value, isTaken: isHasClearTower);
+                originAssetUI.ShowAssetIcon(asset.AssetType, asset.AssetId, asset.Value, isEnableTick: isHasClearTower);
                 originAssetUI.Init(clearRewardAnchor);
                 index = i;
             }
