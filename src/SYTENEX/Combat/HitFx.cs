@@ -7,7 +7,7 @@ namespace SYTENEX.Combat
     /// </summary>
     public class HitFx : MonoBehaviour
     {
-        [SerializeField] protected StatManager statManager;
+        [SerializeField] protected CharacterStatManager statManager;
         [SerializeField] protected GameObject fxPrefab;
 
         protected virtual void Start()

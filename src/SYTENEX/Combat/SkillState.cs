@@ -25,10 +25,7 @@ namespace SYTENEX.Combat
         }
 
         public virtual void OnInputTool() { }
-        /// <summary>
-        /// Not virtual, so skill states can't react to hits by overriding this.
-        /// </summary>
-        public void OnHit(int priority) { }
+        public virtual void OnHit(int priority) { }
 
         public virtual void OnInputDash() { }
 

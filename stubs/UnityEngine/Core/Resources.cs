@@ -80,8 +80,13 @@ namespace UnityEngine
             }
         }
 
+        // Host.Reset destroys every object, loaded assets too: scripts that cached one load it anew.
         internal static void ClearCache()
         {
+            foreach (Object asset in cache.Values)
+            {
+                asset.destroyed = true;
+            }
             cache.Clear();
         }
 

@@ -17,7 +17,7 @@ namespace SYTENEX.Gameplay.View
         [SerializeField] private SoulView soulView;
         [SerializeField] private TokenView tokenView;
         [SerializeField] private KillView killView;
-        [SerializeField] private LootItemsView lootItemsView;
+        [SerializeField] private CollectedGoldView lootItemsView;
 
         public void UpdateViewOnStart(GameplayModel data)
         {

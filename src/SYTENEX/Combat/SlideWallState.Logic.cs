@@ -1,0 +1,40 @@
+namespace SYTENEX.Combat
+{
+    /// <summary>
+    /// The state logic of the wall slide. Empty here; the hero's slide states override it.
+    /// </summary>
+    public partial class SlideWallState
+    {
+        public virtual void EnterState()
+        {
+        }
+
+        public virtual void ExitState()
+        {
+        }
+
+        public virtual void UpdateState(float dt)
+        {
+        }
+
+        public virtual void OnInputMoveLeft()
+        {
+        }
+
+        public virtual void OnInputMoveRight()
+        {
+        }
+
+        public virtual void OnInputJump()
+        {
+        }
+
+        public virtual void OnInputAttack()
+        {
+        }
+
+        public virtual void OnInputStopMove()
+        {
+        }
+    }
+}

@@ -1,0 +1,271 @@
+using Com.LuisPedroFonseca.ProCamera2D;
+using SYTENEX.Combat;
+using SYTENEX.Common.Pooling;
+using SYTENEX.Gameplay;
+using SYTENEX.Gameplay.View;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J5: the damage, stats and cooldown rules; the hero's attack on an enemy; an enemy that chases
+/// the hero and strikes it.
+/// </summary>
+public class CombatTests : EngineTest
+{
+    private const float Frame = 1f / 60f;
+
+    #region damage rule
+
+    [Fact]
+    public void DefenseReducesAHitAndACritAddsItsCritDamage()
+    {
+        // m·def = 0.00006 × 5000 = 0.3, so a hit keeps 1 - 0.3 / 1.3 = 1 / 1.3 of its value.
+        CharacterStatManager target = MakeStats(new Stats { hp = 1000f, def = 5000f });
+        float current = -1f, max = -1f;
+        int hits = 0;
+        target.onHealthChanged += (c, m) => { current = c; max = m; };
+        target.AddOnHitListener(priority => hits++);
+
+        target.GetDamaged(new Damage { value = 130f });
+        Assert.Equal(900f, current, 3);
+        Assert.Equal(1000f, max);
+        Assert.Equal(1, hits);
+
+        // 7000 crit rate points are a sure crit, and 3300 crit damage points double it.
+        target.GetDamaged(new Damage { value = 130f, critChance = 14000f, critDamage = 3300f });
+        Assert.Equal(700f, current, 3);
+        Assert.Equal(0.7f, target.HealthRate, 3);
+    }
+
+    [Fact]
+    public void ShieldBlocksAndDodgeMisses()
+    {
+        CharacterStatManager target = MakeStats(new Stats { hp = 100f });
+        target.EnableShield(true);
+        target.GetDamaged(new Damage { value = 50f });
+        Assert.Equal(1f, target.HealthRate);
+
+        target.EnableShield(false);
+        target.GetDamaged(new Damage { value = 50f });
+        Assert.Equal(0.5f, target.HealthRate, 3);
+
+        // 2000 dodge points dodge every hit.
+        CharacterStatManager dodger = MakeStats(new Stats { hp = 100f, dodge = 4000f });
+        dodger.GetDamaged(new Damage { value = 50f });
+        Assert.Equal(1f, dodger.HealthRate);
+    }
+
+    [Fact]
+    public void HealthRunsOutOnceAndTheSourceSkillHearsOfTheDamage()
+    {
+        CharacterStatManager target = MakeStats(new Stats { hp = 100f });
+        int hits = 0, runOuts = 0;
+        target.AddOnHitListener(priority => hits++);
+        target.AddRunOutOfHealthListener(() => runOuts++);
+        CharacterSkill skill = new GameObject("Skill").AddComponent<CharacterSkill>();
+        Damage damage = new Damage { value = 60f };
+        damage.SetDamageSource(skill);
+
+        target.GetDamaged(damage);
+        target.GetDamaged(damage);
+        target.GetDamaged(damage);
+
+        // The second hit empties the health and is reported as running out, not as a hit; the
+        // third finds nothing left to take.
+        Assert.Equal(1, hits);
+        Assert.Equal(1, runOuts);
+        Assert.Equal(0f, target.HealthRate);
+        Assert.Equal(120f, CombatFixtures.Get<float>(skill, "totalDamageCaused"));
+    }
+
+    #endregion
+
+    #region stats rule
+
+    [Fact]
+    public void BonusRatioRaisesItsStatAndStatsFollowTheSpawnedLevel()
+    {
+        Stats stats = new Stats { hp = 1000f, atk = 200f, def = 10f, critChance = 100f, critDamage = 100f, dodge = 50f };
+        stats.GetBonusByRatio(new BonusStatByRatio { stat = BaseStatProperty.Attack, ratio = 0.25f });
+        stats.GetBonusByRatio(new BonusStatByRatio { stat = BaseStatProperty.Dodge, ratio = 1f });
+        Assert.Equal(250f, stats.atk, 3);
+        Assert.Equal(100f, stats.dodge, 3);
+        Assert.Equal(1000f, stats.hp);
+        Assert.Equal(10f, stats.def);
+        Assert.Equal(100f, stats.critChance);
+        Assert.Equal(100f, stats.critDamage);
+
+        // Each level adds the level-up value, then multiplies by 1.02.
+        CharacterStatManager enemy = MakeStats(new Stats { hp = 100f, atk = 10f }, new Stats { hp = 10f, atk = 2f }, 2);
+        Assert.Equal(((100f + 10f) * 1.02f + 10f) * 1.02f, enemy.CurrentStats.hp, 3);
+        Assert.Equal(((10f + 2f) * 1.02f + 2f) * 1.02f, enemy.CurrentStats.atk, 3);
+        Assert.Equal(1f, enemy.HealthRate);
+    }
+
+    #endregion
+
+    #region cooldown rule
+
+    [Fact]
+    public void SkillIsUnavailableUntilItsCooldownHasRun()
+    {
+        CombatFixtures.MakeGround();
+        CombatFixtures.MakeHero(new Vector3(-15f, 0f, 0f), CombatFixtures.MakeInput(), 1000f, 100f, typeof(HeroDefaultMeleeAttack));
+        EnemyComponentManager enemy = CombatFixtures.MakeEnemy(Vector3.zero);
+        Host.Run(0.1f);
+        SamuraiAttack attack = enemy.GetComponentInChildren<SamuraiAttack>();
+
+        attack.BeTriggered();
+        Assert.Equal("SamuraiAttack", CombatFixtures.CurrentState(enemy));
+        Assert.False(attack.IsAvailable());
+
+        // The 0.5 s swing ends before the 1 s cooldown; a trigger in between does nothing.
+        Host.Run(0.6f);
+        Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(enemy));
+        attack.BeTriggered();
+        Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(enemy));
+        Assert.False(attack.IsAvailable());
+
+        Host.Run(0.5f);
+        Assert.True(attack.IsAvailable());
+    }
+
+    #endregion
+
+    #region fights
+
+    [Fact]
+    public void HeroAttackHitsAnEnemyForItsAttackStat()
+    {
+        CombatFixtures.MakeGround();
+        ProCamera2DShake camera = new GameObject("Camera").AddComponent<ProCamera2DShake>();
+        GiveStatusBarPrefab();
+        HeroComponentManager hero = CombatFixtures.MakeHero(Vector3.zero, CombatFixtures.MakeInput(), 1000f, 100f, typeof(HeroMeleeAttack1));
+        GameObject impacter = GiveSwing(hero.GetComponentInChildren<HeroMeleeAttack1>());
+        // The enemy stands within the swing but sees no one.
+        EnemyComponentManager enemy = CombatFixtures.MakeEnemy(new Vector3(1f, 0f, 0f), 500f, 50f, 0.1f);
+        Host.Run(0.1f);
+
+        Host.SetKey(KeyCode.K, true);
+        Host.Step(Frame);
+        Host.SetKey(KeyCode.K, false);
+        Assert.Equal("SwordAttack1", CombatFixtures.CurrentState(hero));
+
+        // The hitbox opens on the swing's hit frame, with a camera shake.
+        StepUntil(() => impacter.activeSelf);
+        Assert.Single(camera.Shakes);
+        impacter.SendMessage("OnTriggerEnter2D", SoftBody(enemy));
+
+        // 100 attack against no defense takes 100 of the enemy's 500.
+        Assert.Equal(0.8f, enemy.StatManager.HealthRate, 3);
+
+        // With no attack held, the swing ends in idle.
+        Host.Run(0.5f);
+        Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(hero));
+    }
+
+    [Fact]
+    public void EnemyChasesTheHeroAndStrikesIt()
+    {
+        CombatFixtures.MakeGround();
+        HeroComponentManager hero = CombatFixtures.MakeHero(Vector3.zero, CombatFixtures.MakeInput(), 1000f, 100f, typeof(HeroDefaultMeleeAttack));
+        EnemyComponentManager enemy = CombatFixtures.MakeEnemy(new Vector3(5f, 0f, 0f), 500f, 50f, 8f);
+        GameObject impacter = enemy.GetComponentInChildren<SkillImpacter>(true).gameObject;
+        // The enemy enters its first state one frame after it starts.
+        Host.Run(2 * Frame);
+
+        bool chased = false;
+        StepUntil(() =>
+        {
+            chased |= CombatFixtures.CurrentState(enemy) == StateMachine.chase;
+            return impacter.activeSelf;
+        });
+
+        // It walked up to its 1.2 reach and swung.
+        Assert.True(chased);
+        Assert.Equal("SamuraiAttack", CombatFixtures.CurrentState(enemy));
+        Assert.InRange(enemy.Transform.position.x, 0f, 1.3f);
+
+        impacter.SendMessage("OnTriggerEnter2D", SoftBody(hero));
+        Assert.Equal(0.95f, hero.StatManager.HealthRate, 3);
+    }
+
+    #endregion
+
+    #region host's part
+
+    /// <summary>
+    /// A lone stat manager with the given base stats (and level-up stats at a spawned level), read
+    /// as OnStart reads them.
+    /// </summary>
+    private static CharacterStatManager MakeStats(Stats baseStats, Stats statLevelUp = default, int level = 0)
+    {
+        CharacterStatConfig config = ScriptableObject.CreateInstance<CharacterStatConfig>();
+        CombatFixtures.Set(config, "baseStats", baseStats);
+        CombatFixtures.Set(config, "statLevelUp", statLevelUp);
+        CharacterStatManager stats = new GameObject("Stats").AddComponent<CharacterStatManager>();
+        CombatFixtures.Set(stats, "statConfig", config);
+        stats.SpawnedLevel = level;
+        stats.OnStart();
+        return stats;
+    }
+
+    /// <summary>
+    /// What the prefab gives a sword swing: a 0.4 s animation that hits at 0.1 s and checks for a
+    /// combo at 0.3 s, its hitbox (returned, inactive), slash particles and a shake preset.
+    /// </summary>
+    private static GameObject GiveSwing(CharacterSkill swing)
+    {
+        GameObject impacter = new GameObject("Impacter");
+        impacter.transform.SetParent(swing.transform);
+        impacter.transform.localPosition = new Vector3(0.6f, 0.5f, 0f);
+        impacter.AddComponent<BoxCollider2D>().isTrigger = true;
+        impacter.SetActive(false);
+        CombatFixtures.Set(swing, "skillImpacter", impacter.AddComponent<SkillImpacter>());
+        CombatFixtures.Set(swing, "fxSlash", new GameObject("FxSlash").AddComponent<ParticleSystem>());
+        CombatFixtures.Set(swing, "shakePreset", ScriptableObject.CreateInstance<ShakePreset>());
+        CombatFixtures.Set(swing, "animLength", 0.4f);
+        CombatFixtures.Set(swing, "cooldown", 0.5f);
+        SkillAction hit = new SkillAction();
+        CombatFixtures.Set(hit, "timeFrame", 0.1f);
+        SkillAction combo = new SkillAction();
+        CombatFixtures.Set(combo, "timeFrame", 0.3f);
+        CombatFixtures.Set(swing, "skillActions", new[] { hit, combo });
+        return impacter;
+    }
+
+    /// <summary>
+    /// The gameplay scene's pooled enemy status bar, which an enemy shows when its health changes.
+    /// </summary>
+    private static void GiveStatusBarPrefab()
+    {
+        GameObject bar = new GameObject("StatusBar");
+        StatusBar statusBar = bar.AddComponent<StatusBar>();
+        CombatFixtures.Set(statusBar, "rectHealthBar", bar.AddComponent<RectTransform>());
+        CombatFixtures.Set(statusBar, "trans", bar.transform);
+        bar.SetActive(false);
+
+        GameplayPrefabs prefabs = ScriptableObject.CreateInstance<GameplayPrefabs>();
+        CombatFixtures.Set(prefabs, "statusBarPoolItem", new ObjectPoolItem { poolItem = bar });
+        CombatFixtures.SetStatic(typeof(ScriptableObjectData), "gameplayPrefabs", prefabs);
+    }
+
+    private static Collider2D SoftBody(CharacterComponenManager character)
+    {
+        return character.transform.Find("SoftBody").GetComponent<Collider2D>();
+    }
+
+    /// <summary>
+    /// Steps frame by frame until the condition holds, for at most 10 seconds.
+    /// </summary>
+    private static void StepUntil(System.Func<bool> condition)
+    {
+        for (int i = 0; i < 600 && !condition(); i++)
+        {
+            Host.Step(Frame);
+        }
+        Assert.True(condition());
+    }
+
+    #endregion
+}
