@@ -151,7 +151,7 @@ public class SoundManager : MonoBehaviour
                 if(menuClip.Length > 0)
                 {
                     sceneMusic.clip = menuClip[0];
-                    sceneMusic.Play();
+                    PlayMusic(sceneMusic);
                 }
                 break;
             case "Gameplay":
@@ -162,7 +162,7 @@ public class SoundManager : MonoBehaviour
                     // The upper bound of the int Range is exclusive, so every gameplay track can
                     // be picked. For 3 clips the index is 0, 1 or 2.
                     sceneMusic.clip = gameplayClips[UnityEngine.Random.Range(0, gameplayClips.Length)];
-                    sceneMusic.Play();
+                    PlayMusic(sceneMusic);
                 }
                 break;
         }

@@ -14,12 +14,13 @@ using Xunit;
 public abstract class EngineTest : IDisposable
 {
     /// <summary>
-    /// Scripts that keep their handlers in static delegates for the whole run of the game (the
-    /// game builds them once); each test starts them again from no handler.
+    /// Scripts that keep handlers, pools and flags in static fields for the whole run of the game
+    /// (the game builds them once); each test starts them again empty.
     /// </summary>
-    private static readonly Type[] staticHandlerHolders =
+    private static readonly Type[] staticStateHolders =
     {
-        typeof(ScreenCover), typeof(SYTENEX.Combat.CombatEffectManager)
+        typeof(ScreenCover), typeof(SYTENEX.Combat.CombatEffectManager), typeof(SoundManager),
+        typeof(AdsManager), typeof(GameAnalytics)
     };
 
     protected readonly string saveFolder;
@@ -27,7 +28,7 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         Host.Reset();
-        foreach (Type type in staticHandlerHolders)
+        foreach (Type type in staticStateHolders)
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
             {
@@ -36,6 +37,22 @@ public abstract class EngineTest : IDisposable
                     ParameterInfo[] args = field.FieldType.GetMethod("Invoke").GetParameters();
                     field.SetValue(null, Expression.Lambda(field.FieldType, Expression.Empty(),
                         Array.ConvertAll(args, a => Expression.Parameter(a.ParameterType))).Compile());
+                }
+                else if (field.GetValue(null) is System.Collections.IList list)
+                {
+                    list.Clear();
+                }
+                else if (field.GetValue(null) is System.Collections.IDictionary dictionary)
+                {
+                    dictionary.Clear();
+                }
+                else if (field.FieldType == typeof(bool) && !field.IsLiteral)
+                {
+                    field.SetValue(null, false);
+                }
+                else if (!field.FieldType.IsValueType && !field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, null);
                 }
             }
         }

@@ -420,67 +420,6 @@ public class MenuViewTests : EngineTest
     }
 
     [Fact]
-    public void ClaimingAReachedDailyQuestGrantsItsRewardAndShowsTheNextTarget()
-    {
-        // The slot prefab DailyQuestPanel instantiates for each daily quest.
-        QuestSlotView slotPrefab = ViewFixtures.Make<QuestSlotView>("QuestSlotView");
-        ViewFixtures.Set(slotPrefab, "rectTrans", ViewFixtures.Rect(slotPrefab.gameObject));
-        ViewFixtures.Text(slotPrefab, "txtQuestName");
-        ViewFixtures.Text(slotPrefab, "txtQuestContent");
-        ViewFixtures.Text(slotPrefab, "txtProcess");
-        ViewFixtures.Set(slotPrefab, "imgProcess", ViewFixtures.Child(slotPrefab, "imgProcess").AddComponent<Image>());
-        AssetSlotView reward = ViewFixtures.AssetSlot("rewardSlot");
-        reward.transform.SetParent(slotPrefab.transform);
-        ViewFixtures.Set(slotPrefab, "rewardSlot", reward);
-        ViewFixtures.ChildField(slotPrefab, "btnClaim");
-        ViewFixtures.ChildField(slotPrefab, "claimedMark");
-
-        DailyQuestPanel panel = ViewFixtures.MakeInactive<DailyQuestPanel>("DailyQuestPanel");
-        ViewFixtures.Set(panel, "questSlotViewPrefab", slotPrefab.gameObject);
-        ViewFixtures.Set(panel, "specialQuestAnchor", ViewFixtures.Rect(ViewFixtures.Child(panel, "special")));
-        RectTransform list = ViewFixtures.Rect(ViewFixtures.Child(panel, "list"));
-        ViewFixtures.Set(panel, "scrollQuestContent", list);
-        ViewFixtures.Text(panel, "txtDailyQuestCountdown");
-        ViewFixtures.Text(panel, "txtWeekProgress");
-        ViewFixtures.Text(panel, "txtWeekCountdown");
-        ViewFixtures.Set(panel, "imgWeekProgress", ViewFixtures.Child(panel, "week").AddComponent<Image>());
-        var weekly = new AssetSlotView[ScriptableObjectData.DailyQuestConfig.WeeklyQuest.Targets.Length];
-        for (int i = 0; i < weekly.Length; i++)
-        {
-            weekly[i] = ViewFixtures.AssetSlot("week" + i);
-        }
-        ViewFixtures.Set(panel, "weeklyAssetSlotViews", weekly);
-        panel.gameObject.SetActive(true);
-
-        QuestConfig config = ScriptableObjectData.DailyQuestConfig.GetQuestConfig(QuestId.ClearStory);
-        int target = config.GetQuestTargetByIndex(0).Target;
-        DataManager.Instance.GainQuestProcess(QuestId.ClearStory, target);
-        panel.SetActive(false);
-        panel.SetActive(true);
-        QuestSlotView slot = null;
-        foreach (QuestSlotView candidate in list.GetComponentsInChildren<QuestSlotView>())
-        {
-            if (ViewFixtures.TextOf(candidate, "txtQuestContent") == string.Format(config.QuestContent, target))
-            {
-                slot = candidate;
-            }
-        }
-        GameObject btnClaim = slot.transform.Find("btnClaim").gameObject;
-        Assert.Equal(target + "/" + target, ViewFixtures.TextOf(slot, "txtProcess"));
-        Assert.True(btnClaim.activeSelf);
-
-        AssetStruct prize = config.GetQuestTargetByIndex(0).Reward;
-        int owned = DataManager.Instance.PlayerResourceManager.GetAsset(prize.AssetType, prize.AssetId);
-        slot.ClaimQuestReward();
-
-        int next = config.GetQuestTargetByIndex(1).Target;
-        Assert.Equal(owned + prize.Value, DataManager.Instance.PlayerResourceManager.GetAsset(prize.AssetType, prize.AssetId));
-        Assert.Equal(string.Format(config.QuestContent, next), ViewFixtures.TextOf(slot, "txtQuestContent"));
-        Assert.Equal(target + "/" + next, ViewFixtures.TextOf(slot, "txtProcess"));
-        Assert.False(btnClaim.activeSelf);
-    }
-
-    [Fact]
     public void UpgradeButtonReportsClicksAndShowsItsLabel()
     {
         BtnUpgradeStat button = ViewFixtures.Make<BtnUpgradeStat>("BtnUpgradeStat");
@@ -498,30 +437,6 @@ public class MenuViewTests : EngineTest
         Assert.False(cost.gameObject.activeSelf);
         Assert.Equal("MAX", label.text);
         Assert.Equal(TextAnchor.MiddleCenter, label.alignment);
-    }
-
-    [Fact]
-    public void StatsListShowsEachStatInItsOwnRow()
-    {
-        // The row prefab AllStatsPanel instantiates: a TextStat with its name and value texts.
-        TextStat rowPrefab = ViewFixtures.Make<TextStat>("TextStat");
-        rowPrefab.gameObject.AddComponent<RectTransform>();
-        ViewFixtures.Set(rowPrefab, "rectTrans", rowPrefab.GetComponent<RectTransform>());
-        ViewFixtures.Text(rowPrefab, "txtStatName");
-        ViewFixtures.Text(rowPrefab, "txtStatValue");
-        AllStatsPanel panel = ViewFixtures.Make<AllStatsPanel>("AllStatsPanel");
-        GameObject list = ViewFixtures.Child(panel, "statPanel");
-        list.AddComponent<RectTransform>();
-        ViewFixtures.Set(panel, "statPanel", list.GetComponent<RectTransform>());
-        ViewFixtures.Set(panel, "textStatPrefab", rowPrefab.gameObject);
-
-        panel.ShowStatsContent(new SYTENEX.Combat.Stats { atk = 120.9f, def = 30f, hp = 1000f, critChance = 5f, critDamage = 150f, dodge = 2f });
-
-        TextStat[] rows = list.GetComponentsInChildren<TextStat>();
-        Assert.Equal(6, rows.Length);
-        Assert.Equal("Attack", ViewFixtures.TextOf(rows[0], "txtStatName"));
-        Assert.Equal("120", ViewFixtures.TextOf(rows[0], "txtStatValue"));
-        Assert.Equal("1000", ViewFixtures.TextOf(rows[2], "txtStatValue"));
     }
 
     [Fact]
@@ -562,58 +477,6 @@ public class MenuViewTests : EngineTest
 
 public class MainMenuTests : EngineTest
 {
-    /// <summary>
-    /// The main menu's root as the Main scene holds it: EntryController on a canvas with its main
-    /// menu, top bar and rate panel (hidden).
-    /// </summary>
-    private static EntryController MakeEntry(out MainMenuController mainMenu, out RatePanel ratePanel, out GameObject topBar)
-    {
-        EntryController entry = ViewFixtures.MakeInactive<EntryController>("EntryController");
-        entry.gameObject.AddComponent<Canvas>();
-        mainMenu = ViewFixtures.Make<MainMenuController>("MainMenu");
-        mainMenu.transform.SetParent(entry.transform);
-        ratePanel = ViewFixtures.Child(entry, "RatePanel").AddComponent<RatePanel>();
-        ratePanel.SetActive(false);
-        EntryTopBarController bar = ViewFixtures.Child(entry, "TopBar").AddComponent<EntryTopBarController>();
-        bar.SetActive(false);
-        topBar = bar.gameObject;
-        ViewFixtures.Set(entry, "mainController", mainMenu);
-        ViewFixtures.Set(entry, "ratePanel", ratePanel);
-        ViewFixtures.Set(entry, "entryTopBar", bar);
-        entry.gameObject.SetActive(true);
-        return entry;
-    }
-
-    [Fact]
-    public void EveryThirdReturnToTheMenuAsksToRateUntilRated()
-    {
-        // Back from a level to the menu itself, with no mode panel open.
-        MainMenuController.ModePanel = ModePanel.None;
-        EntryController entry = MakeEntry(out MainMenuController mainMenu, out RatePanel ratePanel, out GameObject topBar);
-        Host.Step(0.02f);
-        Assert.True(topBar.activeSelf);
-        for (int stage = 1; stage <= 6; stage++)
-        {
-            DataManager.Instance.StoryDataManager.RecordStagePoint(1, stage, 3);
-        }
-        EntryController.reactiveCounter = 0;
-
-        entry.Reactive();
-        entry.Reactive();
-        Assert.False(ratePanel.gameObject.activeSelf);
-        entry.Reactive();
-        Assert.True(ratePanel.gameObject.activeSelf);
-
-        ratePanel.RateGame();
-        Assert.False(ratePanel.gameObject.activeSelf);
-        Assert.True(DataManager.Instance.UserManager.IsRated);
-        for (int i = 0; i < 3; i++)
-        {
-            entry.Reactive();
-        }
-        Assert.False(ratePanel.gameObject.activeSelf);
-    }
-
     [Fact]
     public void MainMenuSwitchesModePanelsAndReopensTheSelectedOne()
     {
@@ -630,7 +493,7 @@ public class MainMenuTests : EngineTest
         story.missionSelectionPanel = ViewFixtures.Child(story, "missions");
         story.chapterScrollContent = ViewFixtures.Rect(ViewFixtures.Child(story, "chapterScroll"));
         StoryModeController.currentPanel = StoryPanel.Chapter;
-        TowerModeController tower = TowerMenuTests.MakeTowerPanel(out FloorInfo floorInfo, out RectTransform floorAnchor);
+        TowerModeController tower = TowerMenuFixtures.MakeTowerPanel(out FloorInfo floorInfo, out RectTransform floorAnchor);
         MainMenuController mainMenu = ViewFixtures.Make<MainMenuController>("MainMenu");
         ViewFixtures.Set(mainMenu, "storyModeController", story);
         ViewFixtures.Set(mainMenu, "towerModeController", tower);
@@ -657,7 +520,7 @@ public class MainMenuTests : EngineTest
     }
 }
 
-public class TowerMenuTests : EngineTest
+internal static class TowerMenuFixtures
 {
     /// <summary>
     /// The tower panel of the main menu, still hidden: the floor prefab, the scroll view and the
@@ -694,246 +557,5 @@ public class TowerMenuTests : EngineTest
         ViewFixtures.Set(tower, "scrollTower", scroll);
         ViewFixtures.Set(tower, "floorInfo", floorInfo);
         return tower;
-    }
-
-    private static FloorTower Floor(RectTransform floorAnchor, int floorId)
-    {
-        foreach (FloorTower floor in floorAnchor.GetComponentsInChildren<FloorTower>(true))
-        {
-            if (ViewFixtures.TextOf(floor, "floorName") == "Floor " + floorId)
-            {
-                return floor;
-            }
-        }
-        return null;
-    }
-
-    private static GameObject Field(Component owner, string field)
-    {
-        return (GameObject)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
-    [Fact]
-    public void TowerOpensOnTheNextUnclearedFloorAndOffersPlayOnlyThere()
-    {
-        DataManager.Instance.TowerDataManager.AchieveTowerLevel(2);
-        TowerModeController tower = MakeTowerPanel(out FloorInfo floorInfo, out RectTransform floorAnchor);
-        tower.SetActive(true);
-        CanvasGroup play = floorInfo.GetComponentInChildren<CanvasGroup>();
-
-        Assert.Equal(TowerConfig.MAX_AVAILABLE_FLOOR, floorAnchor.GetComponentsInChildren<FloorTower>(true).Length);
-        Assert.True(Field(Floor(floorAnchor, 2), "tickClear").activeSelf);
-        Assert.False(Field(Floor(floorAnchor, 3), "tickClear").activeSelf);
-        Assert.True(Field(Floor(floorAnchor, 5), "specialMark").activeSelf);
-        Assert.Equal("Floor <color=red>3</color>", ViewFixtures.TextOf(floorInfo, "floorName"));
-        Assert.True(play.interactable);
-        Assert.Equal(TowerRewardConfig.GetClearReward(3).Count,
-            floorInfo.transform.Find("clearRewards").GetComponentsInChildren<AssetSlotView>().Length);
-
-        Floor(floorAnchor, 2).SelectedTower();
-
-        Assert.Equal("Floor <color=red>2</color>", ViewFixtures.TextOf(floorInfo, "floorName"));
-        Assert.False(play.interactable);
-        Assert.Equal(0.5f, play.alpha);
-    }
-}
-
-public class GameplaySceneTests : EngineTest
-{
-    private GameplayDataView hud;
-    private TimeView timeView;
-    private LifeView lifeView;
-    private KillView killView;
-    private TokenView tokenView;
-    private PauseView pauseView;
-    private VictoryView victoryView;
-    private LoseView loseView;
-    private MoreTryView moreTryView;
-    private GameObject[] stars;
-
-    private T View<T>(GameObject root, string field) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(root.transform);
-        T view = go.AddComponent<T>();
-        if (field != null)
-        {
-            ViewFixtures.Set(root.GetComponent<GameplayController>(), field, view);
-        }
-        return view;
-    }
-
-    /// <summary>
-    /// The Gameplay scene: GameplayManager, GameplayController and CombatEffectManager on one
-    /// object, the InputManager with its keyboard source under it, the HUD and the pause, victory,
-    /// lose and more-try views; plus the camera and the event system. It is activated last, as a
-    /// scene load wakes its objects.
-    /// </summary>
-    private GameplayController MakeGameplayScene()
-    {
-        new GameObject("Camera").AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
-        GameObject events = new GameObject("EventSystem");
-        events.AddComponent<UnityEngine.EventSystems.EventSystem>();
-        events.AddComponent<GameEventSysten>();
-
-        GameObject root = new GameObject("Gameplay");
-        root.SetActive(false);
-        root.AddComponent<GameplayManager>();
-        GameplayController controller = root.AddComponent<GameplayController>();
-        root.AddComponent<SYTENEX.Combat.CombatEffectManager>();
-        ViewFixtures.Set(controller, "gameplayCanvas", root.AddComponent<Canvas>());
-
-        SYTENEX.Combat.InputManager input = View<SYTENEX.Combat.InputManager>(root, null);
-        ViewFixtures.Set(input, "keyboardInput", ViewFixtures.Child(input, "Keyboard").AddComponent<SYTENEX.Combat.KeyboardInput>());
-        ViewFixtures.Set(input, "enableTouchInput", false);
-        ViewFixtures.ChildField(input, "inputView");
-
-        hud = View<GameplayDataView>(root, "dataView");
-        timeView = View<TimeView>(root, null);
-        ViewFixtures.Text(timeView, "txtGameTimer");
-        ViewFixtures.Text(timeView, "txtTimeTarget");
-        lifeView = View<LifeView>(root, null);
-        ViewFixtures.Text(lifeView, "txtLife");
-        HealthBar healthBar = View<HealthBar>(root, null);
-        ViewFixtures.Set(healthBar, "progress", ViewFixtures.Child(healthBar, "progress").AddComponent<Image>());
-        killView = View<KillView>(root, null);
-        SoulView soulView = View<SoulView>(root, null);
-        tokenView = View<TokenView>(root, null);
-        foreach (Component counter in new Component[] { killView, soulView, tokenView })
-        {
-            ViewFixtures.Text(counter, "txtTarget");
-            ViewFixtures.Text(counter, "txtProgress");
-        }
-        CollectedGoldView goldView = View<CollectedGoldView>(root, null);
-        ViewFixtures.Text(goldView, "txtCollectedGold");
-        ViewFixtures.Set(hud, "timeView", timeView);
-        ViewFixtures.Set(hud, "lifeView", lifeView);
-        ViewFixtures.Set(hud, "healthView", healthBar);
-        ViewFixtures.Set(hud, "killView", killView);
-        ViewFixtures.Set(hud, "soulView", soulView);
-        ViewFixtures.Set(hud, "tokenView", tokenView);
-        ViewFixtures.Set(hud, "lootItemsView", goldView);
-
-        pauseView = View<PauseView>(root, "pauseView");
-        pauseView.EnableView(false);
-        victoryView = View<VictoryView>(root, "victoryView");
-        stars = new GameObject[3];
-        for (int i = 0; i < stars.Length; i++)
-        {
-            stars[i] = ViewFixtures.Child(victoryView, "star" + i);
-        }
-        ViewFixtures.Set(victoryView, "stars", stars);
-        victoryView.EnableView(false);
-        loseView = View<LoseView>(root, "loseView");
-        loseView.EnableView(false);
-        moreTryView = View<MoreTryView>(root, "moreTryView");
-        moreTryView.EnableView(false);
-        ScreenBloodView blood = View<ScreenBloodView>(root, "screenBloodView");
-        ViewFixtures.Set(blood, "imgBlood", ViewFixtures.Child(blood, "blood").AddComponent<Image>());
-        View<BossHealthBar>(root, "bossHealthBar");
-
-        root.SetActive(true);
-        return controller;
-    }
-
-    private static CheckPoint MakeCheckPoint(int index, Vector3 position)
-    {
-        CheckPoint checkPoint = ViewFixtures.MakeInactive<CheckPoint>("CheckPoint" + index);
-        checkPoint.transform.position = position;
-        ViewFixtures.Set(checkPoint, "index", index);
-        ViewFixtures.Set(checkPoint, "fxActive", ViewFixtures.Child(checkPoint, "fx").AddComponent<ParticleSystem>());
-        checkPoint.gameObject.SetActive(true);
-        return checkPoint;
-    }
-
-    [Fact]
-    public void StoryLevelShowsItsTargetsCountsAndTheStarsOfTheWin()
-    {
-        ScriptableObjectData.GameplayConfig.GameMode = GameMode.Story;
-        ScriptableObjectData.GameplayConfig.ChapterId = 1;
-        ScriptableObjectData.GameplayConfig.MissionId = 1;
-        GameplayController controller = MakeGameplayScene();
-        // The level scene's checkpoints wake once the gameplay scene has.
-        MakeCheckPoint(0, Vector3.zero);
-        CheckPoint goal = MakeCheckPoint(1, new Vector3(30f, 0f, 0f));
-
-        // Start, the level load and the camera's half second; then the timer's first ticks.
-        Host.Run(4f);
-        GameplayModel model = GameplayManager.Instance.Model;
-        Assert.Equal(ScriptableObjectData.GameConfig.GetLifeCountByMode(GameMode.Story).ToString(), ViewFixtures.TextOf(lifeView, "txtLife"));
-        Assert.True(model.TimePassInsec > 0);
-        Assert.Equal(string.Format("{0:00}:{1:00}", model.TimePassInsec / 60, model.TimePassInsec % 60), ViewFixtures.TextOf(timeView, "txtGameTimer"));
-        foreach (MissionTarget target in model.MissionTargets)
-        {
-            if (target.Type == TargetType.Kills)
-            {
-                Assert.True(killView.gameObject.activeSelf);
-                Assert.Equal(target.Target.ToString(), ViewFixtures.TextOf(killView, "txtTarget"));
-            }
-        }
-
-        GameplayController.ReportEnemyDie();
-        Assert.Equal("1/" + model.TargetKills, ViewFixtures.TextOf(killView, "txtProgress"));
-
-        controller.PauseGame();
-        Assert.True(pauseView.gameObject.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
-        controller.KeepPlay();
-        Assert.False(pauseView.gameObject.activeSelf);
-        Assert.Equal(1f, Time.timeScale);
-
-        // Reaching the last checkpoint wins; the victory view follows after the 3 s delay.
-        goal.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Hero").AddComponent<BoxCollider2D>());
-        Host.Run(3.5f);
-
-        int evaluationStar = model.SummaryMissionResult();
-        Assert.InRange(evaluationStar, 1, stars.Length - 1);
-        Assert.True(victoryView.gameObject.activeSelf);
-        Assert.False(hud.gameObject.activeSelf);
-        for (int i = 0; i < stars.Length; i++)
-        {
-            Assert.Equal(i < evaluationStar, stars[i].activeSelf);
-        }
-        Assert.Equal(evaluationStar, DataManager.Instance.StoryDataManager.GetStagePoint(1, 1));
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
-    }
-
-    [Fact]
-    public void DecliningAnotherTryLosesTheGame()
-    {
-        ScriptableObjectData.GameplayConfig.GameMode = GameMode.Story;
-        MakeGameplayScene();
-        MakeCheckPoint(0, Vector3.zero);
-        Host.Run(1.5f);
-
-        moreTryView.EnableView(true);
-        moreTryView.DeclineRevival();
-        Host.Run(1.5f);
-
-        Assert.False(moreTryView.gameObject.activeSelf);
-        Assert.True(loseView.gameObject.activeSelf);
-        Assert.False(victoryView.gameObject.activeSelf);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
-    }
-
-    [Fact]
-    public void BuyingAnotherTryPaysTheRevivalCostAndGivesALife()
-    {
-        ScriptableObjectData.GameplayConfig.GameMode = GameMode.Story;
-        MakeGameplayScene();
-        MakeCheckPoint(0, Vector3.zero);
-        Host.Run(1.5f);
-        GameplayModel model = GameplayManager.Instance.Model;
-        AssetStruct cost = ScriptableObjectData.GameConfig.RevivalCost(model.RevivalCount);
-        int owned = DataManager.Instance.PlayerResourceManager.GetAsset(cost.AssetType, cost.AssetId);
-
-        moreTryView.EnableView(true);
-        moreTryView.RevivalByPurchase();
-
-        // The revival itself follows 0.3 s later at the checkpoint and takes that life again.
-        Assert.False(moreTryView.gameObject.activeSelf);
-        Assert.Equal(owned - cost.Value, DataManager.Instance.PlayerResourceManager.GetAsset(cost.AssetType, cost.AssetId));
-        Assert.Equal(1, model.PurchaseRevivalUsed);
-        Assert.Equal((model.RegistedPlayerLife + 1).ToString(), ViewFixtures.TextOf(lifeView, "txtLife"));
     }
 }

@@ -215,9 +215,10 @@ namespace SYTENEX.Data
             if (File.Exists(filePath))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(filePath, FileMode.Open);
-                dataObject = bf.Deserialize(file) as T;
-                file.Close();
+                using (FileStream file = File.Open(filePath, FileMode.Open))
+                {
+                    dataObject = bf.Deserialize(file) as T;
+                }
             }
 
             return dataObject;

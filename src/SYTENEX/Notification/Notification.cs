@@ -28,7 +28,7 @@ namespace SYTENEX.Notification
 
         private void Handler(NotifyEvent @event)
         {
-
+            UpdateNotiStatus(null);
         }
         /// <summary>
         /// Each type asks its own data manager. An unhandled type never shows a dot.

@@ -68,7 +68,7 @@ namespace SYTENEX.Data.Quest
                 var questItemData = GetQuestItemData(questId);
                 var process = questItemData.Process;
                 var achievedLevel = questItemData.AchievedLevel;
-                var questTarget = quest.GetQuestTargetByIndex(achievedLevel - 1);
+                var questTarget = quest.GetQuestTargetByIndex(achievedLevel);
                 if (questTarget.Target <= process && achievedLevel < quest.Targets.Length) return true;
             }
 

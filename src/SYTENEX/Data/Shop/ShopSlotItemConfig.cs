@@ -94,9 +94,9 @@ namespace SYTENEX.Data.Shop
         {
             get
             {
-                // Copies the struct so the stored asset keeps its own value; 1000 origin plus 200
+                // Copies the asset so the stored one keeps its own value; 1000 origin plus 200
                 // bonus gives 1200.
-                AssetStruct asset = assetAgain;
+                AssetStruct asset = assetAgain.GetClone();
                 asset.Value = originValue + bonusValue;
                 return asset;
             }

@@ -251,6 +251,7 @@ namespace SYTENEX.Entry.Quest
             ScreenCover.ShowClaimRewardsPanel(new List<AssetStruct> {reward});
             var newAchievedLevel = weeklyItem.AchievedLevel + 1;
             weeklyItem.AchieveLevel(newAchievedLevel);
+            DataManager.Instance.DailyQuestManager.SaveData();
             UpdateWeekStatus();
          }
       }

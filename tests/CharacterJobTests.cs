@@ -1,0 +1,473 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using SYTENEX.Combat;
+using SYTENEX.Common.Pooling;
+using SYTENEX.Data;
+using SYTENEX.Data.Character;
+using SYTENEX.Entry.Character;
+using SYTENEX.Gameplay;
+using SYTENEX.UI;
+using UI.ScreenCover;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static CombatFixtures;
+
+/// <summary>
+/// The character screen (J10-J13): weapon type select, equip and unlock, weapon upgrade, hero stats
+/// and property levels, costumes. The panels are built as their prefabs would hold them (see Wire),
+/// and the tests press the buttons by calling the handlers the buttons are wired to.
+/// </summary>
+public class CharacterJobTests : EngineTest
+{
+    private ScreenCover cover;
+
+    private static DataManager Data => DataManager.Instance;
+
+    private string Toast => Get<ToastMessage>(cover, "toastMessage").textMessage.text;
+
+    private ConfirmCover Confirm => Get<ConfirmCover>(cover, "confirmCover");
+
+    private NotifyCover Notify => Get<NotifyCover>(cover, "notifyCover");
+
+    private static Text TextField(Component view, string field) => Get<Text>(view, field);
+
+    private static GameObject Obj(Component view, string field) => Get<GameObject>(view, field);
+
+    private static BtnSelectWeaponType TypeButton(WeaponUpgrade panel, int index) =>
+        Get<BtnSelectWeaponType[]>(panel, "listBtnSelectWeaponType")[index];
+
+    private static bool Locked(WeaponUpgrade panel, int index) => Obj(TypeButton(panel, index), "locker").activeSelf;
+
+    [Fact]
+    public void WeaponTab_SelectUnlockByPriceAndEquip()
+    {
+        MakeScreenCover();
+        StartAnalytics();
+        CharacterPanelController screen = MakeCharacterScreen(out WeaponUpgrade panel);
+        Toggle[] tabs = Get<Toggle[]>(screen, "allToggle");
+        tabs[0].isOn = false;
+        tabs[1].isOn = true;
+        screen.OnSelectPanel();
+
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.False(screen.BaseStatUpgrade.gameObject.activeSelf);
+        WeaponConfig sword = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Sword, 0);
+        WeaponConfig spear = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Spear, 0);
+        Assert.Equal(sword.WeaponName, TextField(panel, "txtWeaponName").text);
+        Assert.True(Obj(panel, "equipedMark").activeSelf);
+        Assert.False(Locked(panel, 0));
+        Assert.True(Locked(panel, 1));
+
+        // The Spear tab shows its price; with nothing to pay the confirmed purchase fails.
+        Hold(spear.UnlockPrice, 0);
+        TypeButton(panel, 1).SelectWeaponIndex();
+        Assert.Equal(spear.WeaponName, TextField(panel, "txtWeaponName").text);
+        Assert.Equal(ScriptableObjectData.WeaponCollection.GetWeaponTypeConfig(WeaponType.Spear).SkillName,
+            TextField(Get<WeaponSkillInfoPanel>(panel, "weaponSkillInfoPanel"), "txtSkillName").text);
+        Assert.True(Obj(panel, "btnUnlock").activeSelf);
+        Assert.False(Obj(panel, "btnEquip").activeSelf);
+        Assert.Equal(spear.UnlockPrice.Value.ToString("N0"), TextField(Get<AssetSlotView>(panel, "unlockPrice"), "assetValue").text);
+        panel.UnlockWeapon();
+        Confirm.OnAccept();
+        Assert.Equal("Unlock failed. Not enough resources!", Toast);
+        Assert.False(Data.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
+
+        // Paid: the price is spent, the Spear unlocked, equipped and saved.
+        Hold(spear.UnlockPrice, spear.UnlockPrice.Value + 7);
+        panel.UnlockWeapon();
+        Confirm.OnAccept();
+        Assert.Equal(7, Data.PlayerResourceManager.GetAsset(spear.UnlockPrice.AssetType, spear.UnlockPrice.AssetId));
+        Assert.False(Locked(panel, 1));
+        Assert.True(Obj(panel, "equipedMark").activeSelf);
+        Assert.False(Obj(panel, "btnUnlock").activeSelf);
+        Assert.Contains("FirebaseAnalytics.LogEvent UnlockSpear", Host.Log);
+        WeaponDataManager savedWeapons = new WeaponDataManager();
+        savedWeapons.LoadData();
+        Assert.True(savedWeapons.IsWeaponAvailable(WeaponType.Spear, 0));
+        HeroDataManager savedHero = new HeroDataManager();
+        savedHero.LoadData();
+        Assert.Equal(WeaponType.Spear, savedHero.GetSelectedWeaponType(0));
+
+        // Back to the Sword: the equip button takes it.
+        TypeButton(panel, 0).SelectWeaponIndex();
+        Assert.True(Obj(panel, "btnEquip").activeSelf);
+        panel.EquipWeapon();
+        Assert.Equal("Weapon equiped", Toast);
+        Assert.True(Obj(panel, "equipedMark").activeSelf);
+        savedHero.LoadData();
+        Assert.Equal(WeaponType.Sword, savedHero.GetSelectedWeaponType(0));
+        AssertNoException();
+    }
+
+    [Fact]
+    public void Spear_UnlocksFreeOnSelectOnceChapter1Has36Stars()
+    {
+        MakeScreenCover();
+        for (int stage = 1; stage <= 11; stage++)
+        {
+            Data.StoryDataManager.RecordStagePoint(1, stage, 3);
+        }
+        WeaponUpgrade panel = MakeWeaponPanel(null);
+        panel.gameObject.SetActive(true);
+
+        // 33 stars: still locked, and asking with the popup says what is missing.
+        TypeButton(panel, 1).SelectWeaponIndex();
+        Assert.False(Data.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
+        Assert.False(Data.WeaponDataManager.IsWeaponTypeUnlocked(WeaponType.Spear, true));
+        Assert.Equal("Get enough 36 stars in chapter I to unlock.", TextField(Notify, "txtContent").text);
+
+        // 36 stars: selecting the Spear unlocks it for free, without equipping it.
+        Data.StoryDataManager.RecordStagePoint(1, 12, 3);
+        TypeButton(panel, 0).SelectWeaponIndex();
+        TypeButton(panel, 1).SelectWeaponIndex();
+        Assert.True(Data.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
+        Assert.Equal("Congratulation!", TextField(Notify, "txtTittle").text);
+        Assert.False(Locked(panel, 1));
+        Assert.True(Obj(panel, "btnEquip").activeSelf);
+        Assert.Equal(WeaponType.Sword, Data.HeroDataManager.GetSelectedWeaponType(0));
+        AssertNoException();
+    }
+
+    [Fact]
+    public void WeaponUpgrade_LevelUpSpendsMaterialsOnlyWhenAllAreHeld()
+    {
+        MakeScreenCover();
+        WeaponUpgrade panel = MakeWeaponPanel(null);
+        panel.gameObject.SetActive(true);
+        BtnUpgradeStat button = Get<BtnUpgradeStat>(panel, "btnUpgradeStat");
+        List<AssetStruct> cost = ScriptableObjectData.WeaponUpgradeResourceConfig.GetUpgradeMatterial(0, 0);
+        Assert.NotEmpty(cost);
+        Assert.Equal("UPGRADE", TextField(button, "txtContent").text);
+
+        // One unit short of the last material: nothing is spent.
+        for (int i = 0; i < cost.Count; i++)
+        {
+            Hold(cost[i], cost[i].Value - (i == cost.Count - 1 ? 1 : 0));
+        }
+        button.OnUpgradeClicked();
+        Assert.Equal("Upgrade failed. Not enough resources!", Toast);
+        Assert.Equal(0, Data.WeaponDataManager.GetWeapon(WeaponType.Sword).Level);
+        Assert.Equal(cost[0].Value - (cost.Count == 1 ? 1 : 0), Held(cost[0]));
+
+        Hold(cost[cost.Count - 1], cost[cost.Count - 1].Value);
+        button.OnUpgradeClicked();
+        Assert.Equal("Upgrade Success!!", Toast);
+        foreach (AssetStruct asset in cost)
+        {
+            Assert.Equal(0, Held(asset));
+        }
+        WeaponDataManager saved = new WeaponDataManager();
+        saved.LoadData();
+        Assert.Equal(1, saved.GetWeapon(WeaponType.Sword).Level);
+        Assert.Equal("+1", TextField(panel, "txtWeaponLevelBefore").text);
+        Assert.Equal("+2", TextField(panel, "txtWeaponLevelAfter").text);
+        WeaponConfig sword = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Sword, 0);
+        int now = (int)sword.GetPropertyStatByLevel(BaseStatProperty.Attack, 1, 0);
+        int next = (int)sword.GetPropertyStatByLevel(BaseStatProperty.Attack, 2, 0);
+        StatWeaponDisplayComponent damage = Get<StatWeaponDisplayComponent>(panel, "weaponDmgDisplay");
+        Assert.Equal(now.ToString(), TextField(damage, "statBeforeTxt").text);
+        Assert.Equal($"<color=orange>{next}</color> <color=green>(+{next - now})</color>", TextField(damage, "statAfterTxt").text);
+        AssertNoException();
+    }
+
+    [Fact]
+    public void WeaponUpgrade_Level20RaisesStarAndStar4Level20IsMax()
+    {
+        MakeScreenCover();
+        WeaponUpgrade panel = MakeWeaponPanel(null);
+        panel.gameObject.SetActive(true);
+        BtnUpgradeStat button = Get<BtnUpgradeStat>(panel, "btnUpgradeStat");
+        WeaponUpgradeResourceConfig costs = ScriptableObjectData.WeaponUpgradeResourceConfig;
+        for (int level = 0; level < 20; level++)
+        {
+            costs.GetUpgradeMatterial(level, 0).ForEach(asset => Hold(asset, asset.Value));
+            button.OnUpgradeClicked();
+        }
+        Assert.Equal(20, Data.WeaponDataManager.GetWeapon(WeaponType.Sword).Level);
+        Assert.Equal("RAISE UP", TextField(button, "txtContent").text);
+        Assert.Equal("+1", TextField(panel, "txtWeaponLevelAfter").text);
+
+        // At level 20 the click raises the star with the star materials and starts over at level 1.
+        costs.GetUpStarMatterial(0).ForEach(asset => Hold(asset, asset.Value));
+        button.OnUpgradeClicked();
+        Assert.Equal("Raise Success!!", Toast);
+        Weapon weapon = Data.WeaponDataManager.GetWeapon(WeaponType.Sword);
+        Assert.Equal((1, 1), (weapon.Star, weapon.Level));
+        costs.GetUpStarMatterial(0).ForEach(asset => Assert.Equal(0, Held(asset)));
+
+        // Star 4 at level 20 is the top: the button shows MAX and a click spends nothing. The data
+        // caps hold too: the fourth star raise from star 1 and a level past 20 change nothing.
+        for (int raise = 0; raise < 4; raise++)
+        {
+            Data.WeaponDataManager.UpgradeStar(WeaponType.Sword);
+        }
+        for (int level = 1; level < 19; level++)
+        {
+            Data.WeaponDataManager.UpgradeLevel(WeaponType.Sword);
+        }
+        costs.GetUpgradeMatterial(19, 4).ForEach(asset => Hold(asset, asset.Value));
+        button.OnUpgradeClicked();
+        weapon = Data.WeaponDataManager.GetWeapon(WeaponType.Sword);
+        Assert.Equal((4, 20), (weapon.Star, weapon.Level));
+        Assert.Equal("MAX", TextField(button, "txtContent").text);
+        costs.GetUpStarMatterial(4).ForEach(asset => Hold(asset, asset.Value));
+        button.OnUpgradeClicked();
+        costs.GetUpStarMatterial(4).ForEach(asset => Assert.Equal(asset.Value, Held(asset)));
+        Data.WeaponDataManager.UpgradeLevel(WeaponType.Sword);
+        weapon = Data.WeaponDataManager.GetWeapon(WeaponType.Sword);
+        Assert.Equal((4, 20), (weapon.Star, weapon.Level));
+        AssertNoException();
+    }
+
+    [Fact]
+    public void HeroStats_ShowPropertyLevelsUpToTheCap()
+    {
+        AllStatsPanel stats = Make<AllStatsPanel>(null, "AllStatsPanel");
+        Set(stats, "textStatPrefab", Make<TextStat>(null, "TextStat").gameObject);
+        stats.gameObject.SetActive(true);
+        HeroPropertyConfig config = ScriptableObjectData.GetHeroConfig(0).PropertyConfig;
+
+        stats.OnToggleClicked();
+        Assert.True(Get<RectTransform>(stats, "statPanel").gameObject.activeSelf);
+        List<TextStat> rows = Get<List<TextStat>>(stats, "listTextStats");
+        Assert.Equal(6, rows.Count);
+        Assert.Equal("Attack", TextField(rows[0], "txtStatName").text);
+        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 0, 5)).ToString(), TextField(rows[0], "txtStatValue").text);
+
+        // Levels past the cap of 5 add nothing; the cap rises by 5 only once every property is at it.
+        HeroDataManager hero = Data.HeroDataManager;
+        for (int i = 0; i < 7; i++)
+        {
+            hero.LevelUpProperty(BaseStatProperty.Attack, 0);
+        }
+        hero.RaiseMaxLevelProperty(0);
+        Assert.Equal(5, hero.GetMaxPropertyLevel(0));
+        stats.OnToggleClicked();
+        stats.OnToggleClicked();
+        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 5, 5)).ToString(), TextField(rows[0], "txtStatValue").text);
+        foreach (BaseStatProperty property in Enum.GetValues(typeof(BaseStatProperty)))
+        {
+            while (hero.GetPropertyLevel(property, 0) < 5)
+            {
+                hero.LevelUpProperty(property, 0);
+            }
+        }
+        hero.RaiseMaxLevelProperty(0);
+        HeroDataManager saved = new HeroDataManager();
+        saved.LoadData();
+        Assert.Equal(10, saved.GetMaxPropertyLevel(0));
+        Assert.Equal(config.GetPropertyStatLevel(BaseStatProperty.Attack, 7, 10), saved.GetHeroStats(0).atk);
+        AssertNoException();
+    }
+
+    [Fact]
+    public void PropertyUpgradeRedDot_NeedsGoldChaosAndTheStatMaterial()
+    {
+        HeroDataManager hero = Data.HeroDataManager;
+        PropertyUpgradeConfig config = ScriptableObjectData.PropertyUpgradeConfig;
+        AssetStruct[] needs =
+        {
+            config.GetAssetUpgradeRequire(BaseStatProperty.Attack, 0, 5),
+            config.GetChaosMaterialNeed(0, 5),
+            config.GetMaterialNeed(BaseStatProperty.Attack, 0, 5),
+            config.GetAssetRaiseMaxLevelRequire(5),
+        };
+        for (int i = 0; i < needs.Length; i++)
+        {
+            Hold(needs[i], 0);
+        }
+        for (int property = 1; property < 6; property++)
+        {
+            Hold(config.GetMaterialAssetStruct((BaseStatProperty)property), 0);
+        }
+        // One unit short of any of the three shows no dot.
+        for (int missing = 0; missing < 3; missing++)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Hold(needs[i], needs[i].Value - (i == missing ? 1 : 0));
+            }
+            Assert.False(hero.IsAvailableToUpgrade());
+        }
+        Hold(needs[2], needs[2].Value);
+        Assert.True(hero.IsAvailableToUpgrade());
+    }
+
+    [Fact]
+    public void Costumes_DefaultSkinUnlockedAndEquippedSkinBonusAppliedToHero()
+    {
+        SkinCharacterConfig defaultSkin = ScriptableObjectData.SkinCharacterCollection.GetDefaultSkinByHeroId(0);
+        SkinCharacterConfig other = ScriptableObjectData.SkinCharacterCollection.GetHeroCostumeCollection(0)
+            .Find(skin => !skin.IsDefaultSkin && skin.ListBonusStatByRatio.Count > 0);
+        Assert.NotNull(other);
+
+        Assert.True(Data.SkinCharDataManager.IsCostumeUnlocked(0, defaultSkin.SkinId));
+        Assert.False(Data.SkinCharDataManager.IsCostumeUnlocked(0, other.SkinId));
+        Data.SkinCharDataManager.UnlockCostume(0, other.SkinId);
+        Data.HeroDataManager.EquipCostume(0, other.SkinId);
+        SkinCharacterDataManager saved = new SkinCharacterDataManager();
+        saved.LoadData();
+        Assert.True(saved.IsCostumeUnlocked(0, other.SkinId));
+
+        Stats expected = Data.HeroDataManager.GetHeroStats(0);
+        foreach (BonusStatByRatio bonus in other.ListBonusStatByRatio)
+        {
+            expected.GetBonusByRatio(bonus);
+        }
+        // A story level: GameplayManager takes the mode from GameplayConfig as the level starts.
+        SetStatic(typeof(GameplayManager), "gameMode", GameMode.Story);
+        HeroStatManager heroStats = new GameObject("Hero").AddComponent<HeroStatManager>();
+        heroStats.OnStart();
+        Assert.Equal(expected, heroStats.CurrentStats);
+        Assert.NotEqual(Data.HeroDataManager.GetHeroStats(0), heroStats.CurrentStats);
+        AssertNoException();
+    }
+
+    #region the host's part: prefabs made from the project's classes
+
+    /// <summary>
+    /// The ScreenCover prefab: the covers on children, a Canvas on the root; Awake registers it.
+    /// </summary>
+    private void MakeScreenCover()
+    {
+        cover = Make<ScreenCover>(null, "ScreenCover");
+        cover.gameObject.AddComponent<Canvas>();
+        cover.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// The scene's GameAnalytics object, run until its dependency check has reported.
+    /// </summary>
+    private static void StartAnalytics()
+    {
+        new GameObject("GameAnalytics").AddComponent<GameAnalytics>();
+        Host.Run(0.6f);
+        FieldInfo ready = typeof(GameAnalytics).GetField("isFirebaseReady", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(SpinWait.SpinUntil(() => (bool)ready.GetValue(null), 2000));
+    }
+
+    /// <summary>
+    /// The character screen with its three tabs; the stats tab is open as the screen opens. The
+    /// panels it would load from Resources are given to it as already made.
+    /// </summary>
+    private static CharacterPanelController MakeCharacterScreen(out WeaponUpgrade weaponPanel)
+    {
+        CharacterPanelController screen = Make<CharacterPanelController>(null, "CharacterPanel");
+        Transform tabs = UiChild(screen.transform, "Tabs").transform;
+        Set(screen, "allToggle", new[] { Make<Toggle>(tabs, "Stats"), Make<Toggle>(tabs, "Weapon"), Make<Toggle>(tabs, "Costume") });
+        Set(screen, "baseStatUpgrade", Make<BaseStatUpgrade>(screen.transform, "BaseStatUpgrade"));
+        weaponPanel = MakeWeaponPanel(screen.transform);
+        weaponPanel.gameObject.SetActive(false);
+        Set(screen, "weaponUpgrade", weaponPanel);
+        SkinCharacterUI costumes = Make<SkinCharacterUI>(screen.transform, "CostumeCharacterUI");
+        costumes.gameObject.SetActive(false);
+        Set(screen, "costumeCharacter", costumes);
+        screen.gameObject.SetActive(true);
+        return screen;
+    }
+
+    /// <summary>
+    /// The WeaponUpgrade prefab: one type button per usable weapon type under one parent, a
+    /// background per star 0-4, and the pooled asset slot the material list takes its slots from.
+    /// </summary>
+    private static WeaponUpgrade MakeWeaponPanel(Transform parent)
+    {
+        WeaponUpgrade panel = Make<WeaponUpgrade>(parent, "WeaponUpgrade");
+        Transform types = UiChild(panel.transform, "WeaponTypes").transform;
+        Set(panel, "listBtnSelectWeaponType", new[] { Make<BtnSelectWeaponType>(types, "Sword"), Make<BtnSelectWeaponType>(types, "Spear") });
+        Set(panel, "listBgAvatarByStar", new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() });
+        Set(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem", new ObjectPoolItem { poolItem = Make<AssetSlotView>(null, "AssetSlot").gameObject });
+        return panel;
+    }
+
+    /// <summary>
+    /// A view on its own UI object under the parent (or an inactive root when there is none), with
+    /// its references wired.
+    /// </summary>
+    private static T Make<T>(Transform parent, string name) where T : Component
+    {
+        return (T)Make(typeof(T), parent, name);
+    }
+
+    private static Component Make(Type type, Transform parent, string name)
+    {
+        GameObject go = UiChild(parent, name);
+        if (parent == null)
+        {
+            go.SetActive(false);
+        }
+        Component view = go.AddComponent(type);
+        if (!(type.Namespace ?? string.Empty).StartsWith("UnityEngine"))
+        {
+            Wire(view);
+        }
+        return view;
+    }
+
+    /// <summary>
+    /// Gives each unset serialized reference of a project view what the prefab holds there: a child
+    /// object, the view's own RectTransform for "rectTrans", or a child carrying the component.
+    /// Lists and arrays are left to the caller.
+    /// </summary>
+    private static void Wire(Component view)
+    {
+        for (Type type = view.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type kind = field.FieldType;
+                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || !(field.GetValue(view) is null))
+                {
+                    continue;
+                }
+                if (kind == typeof(GameObject))
+                {
+                    field.SetValue(view, UiChild(view.transform, field.Name));
+                }
+                else if (typeof(Transform).IsAssignableFrom(kind))
+                {
+                    field.SetValue(view, field.Name == "rectTrans" ? view.transform : UiChild(view.transform, field.Name).transform);
+                }
+                else if (typeof(Component).IsAssignableFrom(kind))
+                {
+                    field.SetValue(view, Make(kind, view.transform, field.Name));
+                }
+            }
+        }
+    }
+
+    private static GameObject UiChild(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Makes the player hold exactly this amount of the asset.
+    /// </summary>
+    private static void Hold(AssetStruct asset, int amount)
+    {
+        int held = Held(asset);
+        if (held > 0)
+        {
+            Data.PlayerResourceManager.ConsumeAsset(new AssetStruct(asset.AssetType, asset.AssetId, held));
+        }
+        if (amount > 0)
+        {
+            Data.PlayerResourceManager.GainAsset(new AssetStruct(asset.AssetType, asset.AssetId, amount));
+        }
+    }
+
+    private static int Held(AssetStruct asset) => Data.PlayerResourceManager.GetAsset(asset.AssetType, asset.AssetId);
+
+    private static void AssertNoException()
+    {
+        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+    }
+}

@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using SYTENEX.Common.Pooling;
+using SYTENEX.Data;
+using SYTENEX.Data.Quest;
+using SYTENEX.Entry.Inventory;
+using SYTENEX.Entry.Quest;
+using SYTENEX.Entry.View;
+using SYTENEX.Notification;
+using SYTENEX.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static CombatFixtures;
+
+public class RewardJobTests : EngineTest
+{
+    private readonly ScreenCover cover;
+
+    public RewardJobTests()
+    {
+        MenuUi.GiveAssetSlotPrefab();
+        cover = MenuUi.MakeScreenCover();
+    }
+
+    private static DailyQuestManager Quests => DataManager.Instance.DailyQuestManager;
+
+    private static DailyLoginPanel MakeLoginPanel(out DayRewardSlotView[] days)
+    {
+        var panel = MenuUi.Inactive<DailyLoginPanel>("DailyLoginPanel");
+        days = new DayRewardSlotView[DailyLoginRewardConfig.MAX_DAY];
+        for (int i = 0; i < days.Length; i++)
+        {
+            days[i] = MenuUi.Ui<DayRewardSlotView>(panel.gameObject, "Day" + (i + 1));
+            Set(days[i], "textDay", MenuUi.Ui<Text>(days[i].gameObject, "TextDay"));
+            Set(days[i], "assetSlotView", MenuUi.AssetSlot(days[i].gameObject, "Reward"));
+            Set(days[i], "claimedCover", MenuUi.Ui<RectTransform>(days[i].gameObject, "Claimed").gameObject);
+        }
+        Set(panel, "dailyRewardSlotViews", days);
+        Set(panel, "highlight", MenuUi.Ui<RectTransform>(panel.gameObject, "Highlight"));
+        panel.gameObject.SetActive(true);
+        return panel;
+    }
+
+    private static bool Claimed(DayRewardSlotView day)
+    {
+        return Get<GameObject>(day, "claimedCover").activeSelf;
+    }
+
+    /// <summary>
+    /// The quest panel with its slot prefab; it wakes and opens.
+    /// </summary>
+    private static DailyQuestPanel MakeQuestPanel()
+    {
+        var prefab = MenuUi.Ui<QuestSlotView>(null, "QuestSlot");
+        Set(prefab, "rectTrans", prefab.transform);
+        foreach (string text in new[] { "txtQuestName", "txtQuestContent", "txtProcess" })
+        {
+            Set(prefab, text, MenuUi.Ui<Text>(prefab.gameObject, text));
+        }
+        Set(prefab, "imgProcess", MenuUi.Ui<Image>(prefab.gameObject, "Process"));
+        Set(prefab, "rewardSlot", MenuUi.AssetSlot(prefab.gameObject, "Reward"));
+        Set(prefab, "btnClaim", MenuUi.Ui<RectTransform>(prefab.gameObject, "BtnClaim").gameObject);
+        Set(prefab, "claimedMark", MenuUi.Ui<RectTransform>(prefab.gameObject, "Claimed").gameObject);
+
+        var panel = MenuUi.Inactive<DailyQuestPanel>("DailyQuestPanel");
+        GameObject go = panel.gameObject;
+        Set(panel, "questSlotViewPrefab", prefab.gameObject);
+        Set(panel, "specialQuestAnchor", MenuUi.Ui<RectTransform>(go, "Special"));
+        Set(panel, "scrollQuestContent", MenuUi.Ui<RectTransform>(go, "Scroll"));
+        Set(panel, "imgWeekProgress", MenuUi.Ui<Image>(go, "WeekProgress"));
+        foreach (string text in new[] { "txtDailyQuestCountdown", "txtWeekProgress", "txtWeekCountdown" })
+        {
+            Set(panel, text, MenuUi.Ui<Text>(go, text));
+        }
+        var week = new AssetSlotView[ScriptableObjectData.DailyQuestConfig.WeeklyQuest.Targets.Length];
+        for (int i = 0; i < week.Length; i++)
+        {
+            week[i] = MenuUi.AssetSlot(go, "Week" + i);
+        }
+        Set(panel, "weeklyAssetSlotViews", week);
+        go.SetActive(true);
+        return panel;
+    }
+
+    private static QuestSlotView Slot(DailyQuestPanel panel, QuestId quest)
+    {
+        return Get<Dictionary<QuestId, QuestSlotView>>(panel, "questSlotDictionary")[quest];
+    }
+
+    private static void Reopen(Component panel)
+    {
+        panel.gameObject.SetActive(false);
+        panel.gameObject.SetActive(true);
+    }
+
+    private static string Label(Component owner, string field)
+    {
+        return Get<Text>(owner, field).text;
+    }
+
+    private static bool Shown(Component owner, string field)
+    {
+        return Get<GameObject>(owner, field).activeSelf;
+    }
+
+    private static GameObject MakeDot(NotifyType type)
+    {
+        var notification = MenuUi.Inactive<Notification>("Notification" + type);
+        GameObject dot = MenuUi.Ui<RectTransform>(notification.gameObject, "Dot").gameObject;
+        Set(notification, "notifyType", type);
+        Set(notification, "notifyDot", dot);
+        notification.gameObject.SetActive(true);
+        return dot;
+    }
+
+    [Fact]
+    public void FirstLoginPaysDayOneOnceAndLeavesDayTwoForTomorrow()
+    {
+        GameObject dot = MakeDot(NotifyType.DailyReward);
+        DailyLoginPanel panel = MakeLoginPanel(out DayRewardSlotView[] days);
+        Assert.True(dot.activeSelf);
+        Assert.Equal("Day 3", Label(days[2], "textDay"));
+        Assert.Equal("5", MenuUi.Amount(Get<AssetSlotView>(days[2], "assetSlotView")));
+        Assert.Same(days[0].transform, Get<RectTransform>(panel, "highlight").parent);
+        Assert.DoesNotContain(days, Claimed);
+        int gold = MenuUi.Gold;
+
+        days[0].ClaimLoginReward();
+        Assert.Equal(gold + 100, MenuUi.Gold);
+        Assert.Equal(new[] { "100" }, MenuUi.ClaimedAmounts(cover));
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.True(Claimed(days[0]));
+        Assert.False(dot.activeSelf);
+        Assert.Equal(1, Quests.GetQuestProcess(QuestId.ClaimVideoReward));
+
+        days[1].ClaimLoginReward();
+        Assert.Equal(gold + 100, MenuUi.Gold);
+        Assert.Equal("Daily reward is not available at the moment!", MenuUi.Toast(cover));
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void LoginDaysGoInOrderOneEachCalendarDayAndStartOverAfterTheSeventh()
+    {
+        RewardDataManager rewards = DataManager.Instance.RewardDataManager;
+        DateTime weekAgo = DateTime.Now.AddDays(-7);
+        rewards.ClaimDailyReward(2, weekAgo);
+        Assert.Equal(0, rewards.LastDailyRewardDay);
+        for (int day = 1; day <= 7; day++)
+        {
+            rewards.ClaimDailyReward(day, weekAgo.AddDays(day - 1));
+        }
+        Assert.Equal(7, rewards.LastDailyRewardDay);
+        // Day 7 was taken yesterday: a second claim that day is refused.
+        rewards.ClaimDailyReward(1, weekAgo.AddDays(6));
+        Assert.Equal(7, rewards.LastDailyRewardDay);
+
+        DailyLoginPanel panel = MakeLoginPanel(out DayRewardSlotView[] days);
+        Assert.Same(days[0].transform, Get<RectTransform>(panel, "highlight").parent);
+        Assert.DoesNotContain(days, Claimed);
+        int gold = MenuUi.Gold;
+        days[1].ClaimLoginReward();
+        Assert.Equal(gold, MenuUi.Gold);
+        days[0].ClaimLoginReward();
+        Assert.Equal(gold + 100, MenuUi.Gold);
+        Assert.Equal(1, rewards.LastDailyRewardDay);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void ReachedQuestPaysItsRewardOnceAndCountsForTheDailyAndWeeklyChallenge()
+    {
+        GameObject dot = MakeDot(NotifyType.DailyQuest);
+        DailyQuestPanel panel = MakeQuestPanel();
+        QuestSlotView tower = Slot(panel, QuestId.ClearTower);
+        Assert.Same(Get<RectTransform>(panel, "scrollQuestContent"), tower.transform.parent);
+        Assert.Same(Get<RectTransform>(panel, "specialQuestAnchor"), Slot(panel, QuestId.FinishDailyChallenge).transform.parent);
+        Assert.Equal("0/1", Label(tower, "txtProcess"));
+        Assert.False(Shown(tower, "btnClaim"));
+        Assert.False(dot.activeSelf);
+
+        // A tower floor is cleared.
+        DataManager.Instance.GainQuestProcess(QuestId.ClearTower, 1);
+        Assert.True(dot.activeSelf);
+        Reopen(panel);
+        Assert.Equal("1/1", Label(tower, "txtProcess"));
+        Assert.True(Shown(tower, "btnClaim"));
+
+        int gold = MenuUi.Gold;
+        tower.ClaimQuestReward();
+        Assert.Equal(gold + 200, MenuUi.Gold);
+        Assert.Equal(new[] { "200" }, MenuUi.ClaimedAmounts(cover));
+        Assert.True(Shown(tower, "claimedMark"));
+        Assert.False(Shown(tower, "btnClaim"));
+        Assert.False(dot.activeSelf);
+        Assert.Equal(1, Quests.GetQuestProcess(QuestId.FinishDailyChallenge));
+        Assert.Equal("(1/36)", Label(panel, "txtWeekProgress"));
+
+        tower.ClaimQuestReward();
+        Assert.Equal(gold + 200, MenuUi.Gold);
+        Assert.Equal(1, Quests.GetWeeklyProcess().Process);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void QuestWithTwoTargetsShowsItsDotOnlyWhileTheNextTargetIsReached()
+    {
+        GameObject dot = MakeDot(NotifyType.DailyQuest);
+        DailyQuestPanel panel = MakeQuestPanel();
+        QuestSlotView story = Slot(panel, QuestId.ClearStory);
+        int gold = MenuUi.Gold;
+
+        DataManager.Instance.GainQuestProcess(QuestId.ClearStory, 4);
+        Assert.True(dot.activeSelf);
+        Reopen(panel);
+        story.ClaimQuestReward();
+        Assert.Equal(gold + 200, MenuUi.Gold);
+        Assert.False(Shown(story, "btnClaim"));
+        Assert.False(dot.activeSelf);
+
+        DataManager.Instance.GainQuestProcess(QuestId.ClearStory, 2);
+        Assert.True(dot.activeSelf);
+        Reopen(panel);
+        story.ClaimQuestReward();
+        Assert.Equal(gold + 600, MenuUi.Gold);
+        Assert.True(Shown(story, "claimedMark"));
+        Assert.False(dot.activeSelf);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void WeeklyLevelIsPaidOnceEvenAcrossARestartAndANewDayClearsOnlyDailyProgress()
+    {
+        Quests.GainWeekProgress(7);
+        Quests.GainQuestProcess(QuestId.KillEnemy, 10);
+        DailyQuestPanel panel = MakeQuestPanel();
+        AssetSlotView[] week = Get<AssetSlotView[]>(panel, "weeklyAssetSlotViews");
+        Assert.True(Shown(week[0], "highlight"));
+        Assert.False(Shown(week[1], "highlight"));
+        int gold = MenuUi.Gold;
+
+        panel.ClaimWeekReward();
+        Assert.Equal(gold + 500, MenuUi.Gold);
+        Assert.True(Shown(week[0], "tick"));
+        // The second level needs 12.
+        panel.ClaimWeekReward();
+        Assert.Equal(gold + 500, MenuUi.Gold);
+
+        // The game is closed and started again.
+        Host.Reset();
+        Host.PersistentDataPath = saveFolder;
+        Assert.Equal(1, Quests.GetWeeklyProcess().AchievedLevel);
+
+        // The last check-in was yesterday.
+        Quests.CheckIn(DateTime.Now.AddDays(-1));
+        panel = MakeQuestPanel();
+        Assert.Equal("0/50", Label(Slot(panel, QuestId.KillEnemy), "txtProcess"));
+        Assert.Equal(0, Quests.GetQuestProcess(QuestId.KillEnemy));
+        Assert.Equal(7, Quests.GetWeeklyProcess().Process);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void MenuVideoRewardPaysTheRewardOfThatWatchAndCountsIt()
+    {
+        // The menu controller that joins the unit to the ads and the reward data is not in the
+        // project; the test plays its part: a watch click shows the video, and the finished video
+        // records the watch and pays the reward of that watch count.
+        // A fresh app: no ad service yet.
+        SetStatic(typeof(AdsManager), "rewardBasedVideo", null);
+        GameObject dot = MakeDot(NotifyType.VideoReward);
+        Assert.False(dot.activeSelf);
+        new GameObject("AdsManager").AddComponent<AdsManager>();
+        Host.Step(0.02f);
+        Assert.True(dot.activeSelf);
+
+        RewardDataManager rewards = DataManager.Instance.RewardDataManager;
+        VideoRewardConfig config = ScriptableObjectData.VideoRewardConfig;
+        var unit = MenuUi.Inactive<VideoRewardUnit>("VideoRewardUnit");
+        RectTransform items = MenuUi.Ui<RectTransform>(unit.gameObject, "Items");
+        Set(unit, "watchButton", unit.gameObject.AddComponent<CanvasGroup>());
+        unit.gameObject.SetActive(true);
+        int watch = rewards.DailyWatchVideoReward + 1;
+        unit.SetUpRewardView(config.GetVideoRewardByWatchCount(watch));
+        unit.Init(watch, count => AdsManager.ShowVideoRewardedAds(AdsManager.VIDEO_REWARD_ADS, () =>
+        {
+            rewards.WatchVideoReward(TimeHelper.Now);
+            DataManager.Instance.PlayerResourceManager.GainAssets(config.GetVideoRewardByWatchCount(count).AssetStructs);
+            unit.SetRewardStatus(true);
+        }));
+        AssetSlotView reward = items.GetChild(0).GetComponent<AssetSlotView>();
+        Assert.Equal("100", MenuUi.Amount(reward));
+        int gold = MenuUi.Gold;
+
+        unit.OnClickWatchVideo();
+        Host.Run(0.1f);
+        Assert.Equal(gold + 100, MenuUi.Gold);
+        Assert.Equal(1, rewards.DailyWatchVideoReward);
+        Assert.False(rewards.IsPassedVideoRewardDay(TimeHelper.Now));
+        Assert.True(Shown(reward, "tick"));
+        Assert.True(dot.activeSelf);
+        Assert.Equal(200, config.GetVideoRewardByWatchCount(rewards.DailyWatchVideoReward + 1).AssetStructs[0].Value);
+
+        // Hiding the unit gives its reward slots back to the pool.
+        unit.gameObject.SetActive(false);
+        Assert.Same(ObjectPooler.Instance.transform, reward.transform.parent);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void InventoryShowsHeldItemsSkipsUnknownOnesAndGivesBackSlotsNoLongerNeeded()
+    {
+        PlayerResourceManager resources = DataManager.Instance.PlayerResourceManager;
+        resources.GainAsset(new AssetStruct(AssetType.Item, 1, 3));
+        resources.GainAsset(new AssetStruct(AssetType.Item, 4, 2));
+        // Id 8 is not in the item database.
+        resources.GainAsset(new AssetStruct(AssetType.Item, 8, 5));
+        var inventory = MenuUi.Inactive<InventoryPanelController>("InventoryPanel");
+        RectTransform layout = MenuUi.Ui<RectTransform>(inventory.gameObject, "Layout");
+        Set(inventory, "layout", layout);
+
+        inventory.SetActive(true);
+        Assert.Equal(2, layout.childCount);
+        Assert.Equal("3", MenuUi.Amount(layout.GetChild(0).GetComponent<AssetSlotView>()));
+        Assert.Equal("2", MenuUi.Amount(layout.GetChild(1).GetComponent<AssetSlotView>()));
+
+        resources.ConsumeAsset(new AssetStruct(AssetType.Item, 4, 2));
+        inventory.SetActive(false);
+        inventory.SetActive(true);
+        Assert.Equal(1, layout.childCount);
+        Assert.Equal("3", MenuUi.Amount(layout.GetChild(0).GetComponent<AssetSlotView>()));
+        Assert.Equal(1, ObjectPooler.Instance.transform.childCount);
+        MenuUi.AssertNoException();
+    }
+}

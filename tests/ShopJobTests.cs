@@ -1,0 +1,416 @@
+using System.Collections.Generic;
+using GameEvent;
+using Purchasing;
+using SYTENEX.Common.Pooling;
+using SYTENEX.Data;
+using SYTENEX.Data.Shop;
+using SYTENEX.Entry;
+using SYTENEX.Entry.Inventory;
+using SYTENEX.Entry.View;
+using SYTENEX.UI;
+using SYTENEX.UI.Shop;
+using UI.ScreenCover;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static CombatFixtures;
+
+/// <summary>
+/// The menu objects a scene or prefab would give, built from the project's own classes (the
+/// host's part), shared by the shop, reward and save tests.
+/// </summary>
+internal static class MenuUi
+{
+    /// <summary>
+    /// A UI object (with a RectTransform) holding T, or the RectTransform itself.
+    /// </summary>
+    public static T Ui<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        RectTransform rect = go.AddComponent<RectTransform>();
+        if (parent != null)
+        {
+            rect.SetParent(parent.transform, false);
+        }
+        return rect as T ?? go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// An inactive UI object holding T, so that T wakes only once its references are set.
+    /// </summary>
+    public static T Inactive<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<RectTransform>();
+        return go.AddComponent<T>();
+    }
+
+    public static AssetSlotView AssetSlot(GameObject parent, string name)
+    {
+        var slot = Ui<AssetSlotView>(parent, name);
+        Set(slot, "assetIcon", Ui<Image>(slot.gameObject, "Icon"));
+        Set(slot, "assetValue", Ui<Text>(slot.gameObject, "Value"));
+        Set(slot, "rectTrans", slot.transform);
+        Set(slot, "tick", Ui<RectTransform>(slot.gameObject, "Tick").gameObject);
+        Set(slot, "highlight", Ui<RectTransform>(slot.gameObject, "Highlight").gameObject);
+        return slot;
+    }
+
+    public static string Amount(AssetSlotView slot)
+    {
+        return Get<Text>(slot, "assetValue").text;
+    }
+
+    /// <summary>
+    /// The asset slot prefab that the DontDestroyObjectItem asset names.
+    /// </summary>
+    public static void GiveAssetSlotPrefab()
+    {
+        AssetSlotView prefab = AssetSlot(null, "AssetSlot");
+        prefab.gameObject.SetActive(false);
+        Object.DontDestroyOnLoad(prefab.gameObject);
+        Get<ObjectPoolItem>(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem").poolItem = prefab.gameObject;
+    }
+
+    /// <summary>
+    /// The ScreenCover prefab with the covers the menu jobs show: confirm, notify, toast and
+    /// claim rewards.
+    /// </summary>
+    public static ScreenCover MakeScreenCover()
+    {
+        var go = new GameObject("ScreenCover");
+        go.SetActive(false);
+        go.AddComponent<Canvas>();
+        ScreenCover cover = go.AddComponent<ScreenCover>();
+        var confirm = Ui<ConfirmCover>(go, "ConfirmCover");
+        var notify = Ui<NotifyCover>(go, "NotifyCover");
+        foreach (Component dialog in new Component[] { confirm, notify })
+        {
+            Set(dialog, "txtTittle", Ui<Text>(dialog.gameObject, "Title"));
+            Set(dialog, "txtContent", Ui<Text>(dialog.gameObject, "Content"));
+            dialog.gameObject.SetActive(false);
+        }
+        var toast = Ui<ToastMessage>(go, "Toast");
+        toast.textMessage = Ui<Text>(toast.gameObject, "Message");
+        Set(toast, "groupMessage", toast.gameObject.AddComponent<CanvasGroup>());
+        var claim = Ui<ClaimRewardsCover>(go, "ClaimRewardsCover");
+        Set(claim, "root", Ui<RectTransform>(claim.gameObject, "Root"));
+        Set(claim, "fxClaim", claim.gameObject.AddComponent<ParticleSystem>());
+        claim.gameObject.SetActive(false);
+        Set(cover, "confirmCover", confirm);
+        Set(cover, "notifyCover", notify);
+        Set(cover, "toastMessage", toast);
+        Set(cover, "claimRewardsCover", claim);
+        go.SetActive(true);
+        return cover;
+    }
+
+    public static T Cover<T>(ScreenCover cover) where T : Component
+    {
+        return cover.GetComponentInChildren<T>(true);
+    }
+
+    public static string Toast(ScreenCover cover)
+    {
+        return Cover<ToastMessage>(cover).textMessage.text;
+    }
+
+    public static string Content<T>(ScreenCover cover) where T : Component
+    {
+        return Get<Text>(Cover<T>(cover), "txtContent").text;
+    }
+
+    /// <summary>
+    /// The amounts the claim-rewards cover shows.
+    /// </summary>
+    public static List<string> ClaimedAmounts(ScreenCover cover)
+    {
+        var amounts = new List<string>();
+        foreach (AssetSlotView slot in Get<List<AssetSlotView>>(Cover<ClaimRewardsCover>(cover), "slotViews"))
+        {
+            amounts.Add(Amount(slot));
+        }
+        return amounts;
+    }
+
+    public static int Gold => DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GOLD_ID);
+
+    public static int Gems => DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GEM_ID);
+
+    public static void AssertNoException()
+    {
+        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+    }
+}
+
+public class ShopJobTests : EngineTest
+{
+    private readonly ScreenCover cover;
+
+    public ShopJobTests()
+    {
+        MenuUi.GiveAssetSlotPrefab();
+        cover = MenuUi.MakeScreenCover();
+    }
+
+    /// <summary>
+    /// The menu root as the Main scene holds it: EntryController on a canvas with its main menu,
+    /// top bar and the given panels.
+    /// </summary>
+    private static MainMenuController MakeMenu(ShopPanel shop = null, SubscribeIapPanel subscribe = null,
+        InventoryPanelController inventory = null)
+    {
+        var root = new GameObject("EntryController");
+        root.SetActive(false);
+        root.AddComponent<Canvas>();
+        var entry = root.AddComponent<EntryController>();
+        var main = MenuUi.Ui<MainMenuController>(root, "MainMenu");
+        Set(main, "subscribeIapPanel", subscribe);
+        Set(main, "inventoryPanelController", inventory);
+        Set(entry, "mainController", main);
+        Set(entry, "shopPanel", shop);
+        Set(entry, "entryTopBar", MenuUi.Ui<EntryTopBarController>(root, "TopBar"));
+        MainMenuController.ModePanel = ModePanel.None;
+        root.SetActive(true);
+        return main;
+    }
+
+    private static ShopPanel MakeShopPanel()
+    {
+        var shop = MenuUi.Inactive<ShopPanel>("ShopPanel");
+        GameObject go = shop.gameObject;
+        Set(shop, "hightLight", MenuUi.Ui<RectTransform>(go, "HighLight"));
+        Set(shop, "btnGemTab", MenuUi.Ui<RectTransform>(go, "BtnGemTab"));
+        Set(shop, "btnGoldTab", MenuUi.Ui<RectTransform>(go, "BtnGoldTab"));
+        Set(shop, "gemTab", MenuUi.Ui<RectTransform>(go, "GemTab").gameObject);
+        Set(shop, "goldTab", MenuUi.Ui<RectTransform>(go, "GoldTab").gameObject);
+        Set(shop, "btnRemoveAds", MenuUi.Ui<RectTransform>(go, "BtnRemoveAds").gameObject);
+        return shop;
+    }
+
+    private static ShopSlotItem MakeSlotItem(PurchaseType purchaseType, AssetStruct gain, int origin, int bonus,
+        AssetStruct exchange = null)
+    {
+        var config = ScriptableObject.CreateInstance<ShopSlotItemConfig>();
+        Set(config, "purchaseType", purchaseType);
+        Set(config, "iapProductId", "gem_pack_small");
+        Set(config, "fixedPriceContent", "$0.99");
+        Set(config, "ingameCurrency", gain.AssetId == ResourceConfig.GEM_ID ? "Gems" : "Gold");
+        Set(config, "assetAgain", gain);
+        Set(config, "originValue", origin);
+        Set(config, "bonusValue", bonus);
+        Set(config, "assetExchange", exchange ?? new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID));
+
+        var item = MenuUi.Inactive<ShopSlotItem>("ShopSlotItem");
+        GameObject go = item.gameObject;
+        Set(item, "slotConfig", config);
+        Set(item, "txtValueContent", MenuUi.Ui<Text>(go, "Value"));
+        Set(item, "txtPriceContent", MenuUi.Ui<Text>(go, "Price"));
+        Set(item, "txtBonus", MenuUi.Ui<Text>(go, "Bonus"));
+        Set(item, "imgPack", MenuUi.Ui<Image>(go, "Pack"));
+        Set(item, "exchangeAssetView", MenuUi.AssetSlot(go, "ExchangeAsset"));
+        go.SetActive(true);
+        return item;
+    }
+
+    private static SubscribeIapPanel MakeSubscribePanel()
+    {
+        var panel = MenuUi.Inactive<SubscribeIapPanel>("SubscribeIapPanel");
+        GameObject go = panel.gameObject;
+        foreach (string text in new[] { "txtSubscribeItemName", "txtSubscribePackageContent", "txtDayProgress", "txtTimerNextDay" })
+        {
+            Set(panel, text, MenuUi.Ui<Text>(go, text));
+        }
+        foreach (string rect in new[] { "itemsAnchor", "claimedProgress", "availableProgress" })
+        {
+            Set(panel, rect, MenuUi.Ui<RectTransform>(go, rect));
+        }
+        Set(panel, "btnPurchase", MenuUi.Ui<RectTransform>(go, "BtnPurchase").gameObject);
+        Set(panel, "btnClaim", MenuUi.Ui<RectTransform>(go, "BtnClaim").gameObject);
+        return panel;
+    }
+
+    private static string Label(Component owner, string field)
+    {
+        return Get<Text>(owner, field).text;
+    }
+
+    private static bool Shown(Component owner, string field)
+    {
+        return Get<GameObject>(owner, field).activeSelf;
+    }
+
+    [Fact]
+    public void CurrencyButtonOpensTheShopWhereOnlyAPaidPackGrantsGemsAndBackRestoresTheMode()
+    {
+        ShopPanel shop = MakeShopPanel();
+        var inventory = MenuUi.Inactive<InventoryPanelController>("InventoryPanel");
+        Set(inventory, "layout", MenuUi.Ui<RectTransform>(inventory.gameObject, "Layout"));
+        MainMenuController menu = MakeMenu(shop, inventory: inventory);
+        menu.SelectModePanel((int)ModePanel.Inventory);
+
+        // The gem counter's buy button.
+        EventDispatcher.Instance.Dispatch(new AssetBuyClickedEvent(ResourceConfig.GEM_ID));
+
+        Assert.True(shop.gameObject.activeSelf);
+        Assert.False(inventory.gameObject.activeSelf);
+        Assert.True(Shown(shop, "gemTab"));
+        Assert.False(Shown(shop, "goldTab"));
+        Assert.True(Shown(shop, "btnRemoveAds"));
+        Assert.Same(Get<RectTransform>(shop, "btnGemTab"), Get<RectTransform>(shop, "hightLight").parent);
+
+        ShopSlotItem pack = MakeSlotItem(PurchaseType.Cash, new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID), 100, 20);
+        Assert.Equal("100 + 20 Gems", Label(pack, "txtValueContent"));
+        // The store stand-in knows no localized price.
+        Assert.Equal("Buy $0.99", Label(pack, "txtPriceContent"));
+        Assert.False(Get<AssetSlotView>(pack, "exchangeAssetView").gameObject.activeSelf);
+        int gems = MenuUi.Gems;
+
+        pack.BuyItem();
+        Assert.Equal(gems, MenuUi.Gems);
+        Assert.Equal("Failed to purchase package!", MenuUi.Toast(cover));
+
+        AppStore.PayNextPurchase();
+        pack.BuyItem();
+        Assert.Equal(gems + 120, MenuUi.Gems);
+        Assert.Equal("Purchase succecced!", MenuUi.Toast(cover));
+
+        ApplicationHandler.InvokeBack();
+        Assert.False(shop.gameObject.activeSelf);
+        Assert.True(inventory.gameObject.activeSelf);
+        Host.Run(1f);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void ExchangePackTradesOnlyAfterConfirmAndOnlyWhenTheCostIsHeld()
+    {
+        var cost = new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID, 30);
+        ShopSlotItem pack = MakeSlotItem(PurchaseType.AssetExchange, new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID), 1000, 0, cost);
+        var warnings = new List<AssetInvaidWarning>();
+        EventDispatcher.Instance.AddListener<AssetInvaidWarning>(warnings.Add);
+        ConfirmCover confirm = MenuUi.Cover<ConfirmCover>(cover);
+        AssetSlotView costView = Get<AssetSlotView>(pack, "exchangeAssetView");
+        Assert.Equal("1000 Gold", Label(pack, "txtValueContent"));
+        Assert.Equal(string.Empty, Label(pack, "txtPriceContent"));
+        Assert.True(costView.gameObject.activeSelf);
+        Assert.Equal("30", MenuUi.Amount(costView));
+        int gold = MenuUi.Gold;
+        int gems = MenuUi.Gems;
+        Assert.True(gems >= 30 && gems < 60);
+
+        pack.BuyItem();
+        Assert.True(confirm.gameObject.activeSelf);
+        confirm.OnDecline();
+        Assert.Equal((gold, gems), (MenuUi.Gold, MenuUi.Gems));
+
+        pack.BuyItem();
+        confirm.OnAccept();
+        Assert.Equal((gold + 1000, gems - 30), (MenuUi.Gold, MenuUi.Gems));
+        Assert.Equal("Purchase succeceed!", MenuUi.Toast(cover));
+        Assert.Empty(warnings);
+
+        // Fewer gems than the price now: nothing is traded.
+        pack.BuyItem();
+        confirm.OnAccept();
+        Assert.Equal((gold + 1000, gems - 30), (MenuUi.Gold, MenuUi.Gems));
+        Assert.Equal("Not enough resource!", MenuUi.Toast(cover));
+        Assert.Single(warnings);
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void SaleBannerOpensTheStonePackWhoseGiftIsFreeAndWhoseDailyBundleNeedsAPaidPurchase()
+    {
+        SubscribeIapPanel panel = MakeSubscribePanel();
+        MakeMenu(subscribe: panel);
+        var banner = MenuUi.Inactive<SalePackageBannerController>("SaleBanner");
+        Set(banner, "txtPackName", MenuUi.Ui<Text>(banner.gameObject, "PackName"));
+        Set(banner, "pack1Rect", MenuUi.Ui<RectTransform>(banner.gameObject, "Pack1"));
+        Set(banner, "pack2Rect", MenuUi.Ui<RectTransform>(banner.gameObject, "Pack2"));
+        banner.gameObject.SetActive(true);
+        Host.Step(0.02f);
+        Assert.Equal("BRAVE SANTA", Label(banner, "txtPackName"));
+
+        banner.ShowNextPack();
+        Assert.Equal("STONE PACKAGE", Label(banner, "txtPackName"));
+        // A tap during the slide is ignored.
+        banner.OpenCurrentPackIndex();
+        Assert.False(panel.gameObject.activeSelf);
+        Host.Run(0.5f);
+        Assert.Equal(0f, Get<RectTransform>(banner, "pack2Rect").localPosition.x, 3);
+
+        banner.OpenCurrentPackIndex();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("Daily Stones", Label(panel, "txtSubscribeItemName"));
+        Assert.True(Shown(panel, "btnClaim"));
+        Assert.False(Shown(panel, "btnPurchase"));
+        int gems = MenuUi.Gems;
+        panel.ClaimDayItems();
+        Assert.Equal(gems + 5, MenuUi.Gems);
+        Assert.Equal(new[] { "5" }, MenuUi.ClaimedAmounts(cover));
+        Assert.False(panel.gameObject.activeSelf);
+
+        banner.OpenCurrentPackIndex();
+        Assert.True(Shown(panel, "btnPurchase"));
+        Assert.False(Shown(panel, "btnClaim"));
+        panel.Purchase();
+        Assert.Equal("Purchase failed!", MenuUi.Toast(cover));
+        Assert.Equal(gems + 5, MenuUi.Gems);
+        Assert.False(DataManager.Instance.SubscribeIAPDataManager.GetSubscribeIapItem("dailystones7").IsPurchased);
+
+        AppStore.PayNextPurchase();
+        panel.Purchase();
+        // The purchase claims the first day's bundle at once.
+        Assert.Equal(gems + 15, MenuUi.Gems);
+        Assert.False(panel.gameObject.activeSelf);
+
+        banner.OpenCurrentPackIndex();
+        Assert.False(Shown(panel, "btnClaim"));
+        Assert.Equal("Day 1/7", Label(panel, "txtDayProgress"));
+        Host.Step(0.02f);
+        Assert.Contains("until the next day", Label(panel, "txtTimerNextDay"));
+        MenuUi.AssertNoException();
+    }
+
+    [Fact]
+    public void SubscriptionPaysOneBundleADayAndResetsAfterTheLastDay()
+    {
+        SubscribeIapPanel panel = MakeSubscribePanel();
+        SubscribeIAPDataManager packs = DataManager.Instance.SubscribeIAPDataManager;
+        const string pack = "christmas2018";
+
+        panel.OpenSubscribePackage("newyear2019");
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal("Subscribe package is not available", MenuUi.Content<NotifyCover>(cover));
+
+        // A bought package that was claimed on six days, the last one yesterday.
+        packs.UnlockSubscribeItem(pack);
+        packs.PurchaseSubscribeItem(pack);
+        for (int day = 6; day >= 1; day--)
+        {
+            packs.ClaimSubscribeItemAOnDay(pack, System.DateTime.Now.AddDays(-day));
+        }
+        panel.OpenSubscribePackage(pack);
+        Assert.True(Shown(panel, "btnClaim"));
+        Assert.Equal("Day 6/7", Label(panel, "txtDayProgress"));
+        Assert.Equal("Available to accquire", Label(panel, "txtTimerNextDay"));
+
+        int gold = MenuUi.Gold;
+        panel.ClaimDayItems();
+        Assert.Equal(gold + 500, MenuUi.Gold);
+        SubscribeIAPItem state = packs.GetSubscribeIapItem(pack);
+        Assert.True(state.IsUnlocked);
+        Assert.False(state.IsPurchased);
+
+        // Reset: the package must be bought again; claiming pays nothing.
+        panel.OpenSubscribePackage(pack);
+        Assert.True(Shown(panel, "btnPurchase"));
+        Assert.False(Shown(panel, "btnClaim"));
+        panel.ClaimDayItems();
+        Assert.Equal(gold + 500, MenuUi.Gold);
+        Assert.Equal("You need to purchase to unlock this package!", MenuUi.Content<NotifyCover>(cover));
+        MenuUi.AssertNoException();
+    }
+}
