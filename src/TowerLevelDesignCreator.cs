@@ -227,13 +227,13 @@ public class TowerLevelDesignCreator : ScriptableObject
         // tier 1, a roll up to 90 gives tier 2, and anything higher falls through to tier 3.
         if (rate <= tier1Rate)
         {
-            return ScriptableObjectData.EnemyCollection.GetEnemyIdByTier(1, true);
+            return 1;
         }
         else if (rate <= tier1Rate + tier2Rate)
         {
-            return ScriptableObjectData.EnemyCollection.GetEnemyIdByTier(2, true);
+            return 2;
         }
-        return ScriptableObjectData.EnemyCollection.GetEnemyIdByTier(3, true);
+        return 3;
     }
 
     static void SetUpEnemyTierRateBaseOnTowerLevel(int towerLevel)
