@@ -137,11 +137,7 @@ namespace SYTENEX.Combat
                 characterSkills[i].OnReady();
             }
 
-            selectedSkill = null;
-            if (delaySelectSkill <= 0)
-            {
-                SelectSkillToCast();
-            }
+            RestartSkillChoice();
         }
 
         public virtual void UpdateComponent(float deltaTime)
@@ -187,11 +183,7 @@ namespace SYTENEX.Combat
         /// </summary>
         public virtual void OnExitSkillState()
         {
-            selectedSkill = null;
-            if (delaySelectSkill <= 0)
-            {
-                SelectSkillToCast();
-            }
+            RestartSkillChoice();
         }
 
         #endregion
@@ -214,6 +206,18 @@ namespace SYTENEX.Combat
             {
                 componentManager.CharacterStateMachine.DefineSkills(characterSkills[i].Name(), characterSkills[i], i);
                 characterSkills[i].OnAwake();
+            }
+        }
+
+        /// <summary>
+        /// Drops the selected skill; without a selection delay the next one is chosen at once.
+        /// </summary>
+        private void RestartSkillChoice()
+        {
+            selectedSkill = null;
+            if (delaySelectSkill <= 0)
+            {
+                SelectSkillToCast();
             }
         }
 

@@ -9,8 +9,8 @@ namespace SYTENEX.Utilities
     {
         /// <summary>
         /// Each level adds the raise value and then multiplies by raiseMul, so with start 100,
-        /// raise 10 and multiplier 1.05, level 2 gives (100 + 10) * 1.05 = 115.5, then
-        /// (115.5 + 10) * 1.05 = 131.775. The level counts only up to maxLevel.
+        /// raise 10 and multiplier 1.05, level 1 gives (100 + 10) * 1.05 = 115.5 and level 2
+        /// gives (115.5 + 10) * 1.05 = 131.775. The level counts only up to maxLevel.
         /// </summary>
         public static float CalculatePropertyStat(float startValue, float raiseValue, float raiseMul, int level, int maxLevel)
         {

@@ -15,9 +15,7 @@ namespace SYTENEX.Entry.Character
         [SerializeField] private Text txtContent;
         [SerializeField] private AssetSlotView assetRequire;
 
-        private Action onUpgrade = delegate
-        {
-        };
+        private Action onUpgrade = delegate { };
 
         public void AddOnUpgradeListener(Action listener)
         {
