@@ -24,15 +24,12 @@ namespace DG.Tweening
 
     public enum LogBehaviour
     {
-        Default,
-        Verbose,
         ErrorsOnly
     }
 
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360
+        Fast
     }
 
     public interface IDOTweenInit
@@ -96,14 +93,10 @@ namespace DG.Tweening
             return Register(new TweenerCore<Vector2>(getter, set, endValue, duration, (a, b, f) => a + (b - a) * f, (a, b) => a + b), target);
         }
 
-        internal static Tweener Euler(Transform target, Vector3 endValue, float duration, RotateMode mode)
+        // RotateMode.Fast: each axis turns the short way round.
+        internal static Tweener Euler(Transform target, Vector3 endValue, float duration)
         {
-            // Fast turns each axis the short way round; FastBeyond360 goes through every degree.
-            Func<Vector3, Vector3, float, Vector3> lerp = (a, b, f) => a + (b - a) * f;
-            if (mode == RotateMode.Fast)
-            {
-                lerp = (a, b, f) => a + new Vector3(Shortest(a.x, b.x), Shortest(a.y, b.y), Shortest(a.z, b.z)) * f;
-            }
+            Func<Vector3, Vector3, float, Vector3> lerp = (a, b, f) => a + new Vector3(Shortest(a.x, b.x), Shortest(a.y, b.y), Shortest(a.z, b.z)) * f;
             return Register(new TweenerCore<Vector3>(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration, lerp, (a, b) => a + b), target);
         }
 

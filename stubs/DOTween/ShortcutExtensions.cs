@@ -1,4 +1,5 @@
 // Stand-in for DOTween's ShortcutExtensions (library not available here): tweens of Transform, CanvasGroup and AudioSource values.
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -22,48 +23,28 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Float(target, () => target.position.x, x =>
-            {
-                Vector3 p = target.position;
-                p.x = x;
-                target.position = p;
-            }, endValue, duration, snapping);
+            return Axis(target, () => target.position, p => target.position = p, 0, endValue, duration, snapping);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Float(target, () => target.position.y, y =>
-            {
-                Vector3 p = target.position;
-                p.y = y;
-                target.position = p;
-            }, endValue, duration, snapping);
+            return Axis(target, () => target.position, p => target.position = p, 1, endValue, duration, snapping);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Float(target, () => target.localPosition.x, x =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = x;
-                target.localPosition = p;
-            }, endValue, duration, snapping);
+            return Axis(target, () => target.localPosition, p => target.localPosition = p, 0, endValue, duration, snapping);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Float(target, () => target.localPosition.y, y =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = y;
-                target.localPosition = p;
-            }, endValue, duration, snapping);
+            return Axis(target, () => target.localPosition, p => target.localPosition = p, 1, endValue, duration, snapping);
         }
 
         // Euler angles in degrees.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return DOTween.Euler(target, endValue, duration, mode);
+            return DOTween.Euler(target, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -73,12 +54,18 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Float(target, () => target.localScale.y, y =>
+            return Axis(target, () => target.localScale, s => target.localScale = s, 1, endValue, duration, false);
+        }
+
+        // A tween of one axis (0: x, 1: y) of a Transform vector; the other axes keep their values.
+        private static Tweener Axis(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, int axis, float endValue, float duration, bool snapping)
+        {
+            return DOTween.Float(target, () => getter()[axis], value =>
             {
-                Vector3 s = target.localScale;
-                s.y = y;
-                target.localScale = s;
-            }, endValue, duration, false);
+                Vector3 v = getter();
+                v[axis] = value;
+                setter(v);
+            }, endValue, duration, snapping);
         }
     }
 }

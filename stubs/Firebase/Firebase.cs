@@ -5,16 +5,11 @@ namespace Firebase
 {
     public enum DependencyStatus
     {
-        Available,
-        UnavailableOther
+        Available
     }
 
-    public sealed class FirebaseApp
+    public static class FirebaseApp
     {
-        private FirebaseApp()
-        {
-        }
-
         // Already complete. A ContinueWith on it still runs on the thread pool, as with the real SDK.
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {

@@ -4,12 +4,8 @@ using UnityEngine;
 
 namespace Firebase.Analytics
 {
-    public sealed class FirebaseAnalytics
+    public static class FirebaseAnalytics
     {
-        private FirebaseAnalytics()
-        {
-        }
-
         // Logged as "FirebaseAnalytics.LogEvent name".
         public static void LogEvent(string name)
         {

@@ -34,11 +34,55 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class RewardBasedVideoAd
+    // What the two ad kinds share: LoadAd loads at once and raises OnAdLoaded (handlers added
+    // after the call miss it); Show plays the ad through and raises OnAdClosed; a shown ad is used
+    // up, the next needs a new LoadAd.
+    public abstract class AdBase
+    {
+        private protected string adUnitId;
+        private protected bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            loaded = false;
+            Debug.Log(GetType().Name + " shown: " + adUnitId);
+            Played();
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+
+        private protected void Load()
+        {
+            loaded = true;
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
+        }
+
+        // What happens between opening and closing: nothing, unless the ad rewards.
+        private protected virtual void Played()
+        {
+        }
+    }
+
+    public class RewardBasedVideoAd : AdBase
     {
         private static RewardBasedVideoAd instance;
-        private bool loaded;
-        private string adUnitId;
 
         static RewardBasedVideoAd()
         {
@@ -49,9 +93,7 @@ namespace GoogleMobileAds.Api
         {
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public static RewardBasedVideoAd Instance
         {
@@ -65,47 +107,24 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        // Loads at once and raises OnAdLoaded.
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            loaded = true;
-            if (OnAdLoaded != null)
-            {
-                OnAdLoaded(this, EventArgs.Empty);
-            }
+            Load();
         }
 
-        public bool IsLoaded()
+        // The video is watched to the end: OnAdRewarded (one unit of the ad unit's reward).
+        private protected override void Played()
         {
-            return loaded;
-        }
-
-        // The video is watched to the end: OnAdRewarded (one unit of the ad unit's reward), then
-        // OnAdClosed. A shown video is used up; the next needs a new LoadAd.
-        public void Show()
-        {
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            Debug.Log("RewardBasedVideoAd shown: " + adUnitId);
             if (OnAdRewarded != null)
             {
                 OnAdRewarded(this, new Reward { Type = adUnitId, Amount = 1 });
             }
-            if (OnAdClosed != null)
-            {
-                OnAdClosed(this, EventArgs.Empty);
-            }
         }
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : AdBase
     {
-        private readonly string adUnitId;
-        private bool loaded;
         private bool destroyed;
 
         public InterstitialAd(string adUnitId)
@@ -113,40 +132,12 @@ namespace GoogleMobileAds.Api
             this.adUnitId = adUnitId;
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdClosed;
-
-        // Loads at once and raises OnAdLoaded (handlers added after this call miss it).
+        // A destroyed ad no longer loads.
         public void LoadAd(AdRequest request)
         {
-            if (destroyed)
+            if (!destroyed)
             {
-                return;
-            }
-            loaded = true;
-            if (OnAdLoaded != null)
-            {
-                OnAdLoaded(this, EventArgs.Empty);
-            }
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        // The ad opens and is closed: OnAdClosed. A shown ad is used up.
-        public void Show()
-        {
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            Debug.Log("InterstitialAd shown: " + adUnitId);
-            if (OnAdClosed != null)
-            {
-                OnAdClosed(this, EventArgs.Empty);
+                Load();
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for ProCamera2D's ProCamera2D, CameraTarget and BasePC2D (library not available here): the camera holds its targets; it does not move.
+// Stand-in for ProCamera2D's ProCamera2D and CameraTarget (library not available here): the camera holds its targets; it does not move.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,22 +12,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public Vector2 TargetOffset;
     }
 
-    // Instance is the last one that woke or was enabled, until it is destroyed.
-    public class ProCamera2D : MonoBehaviour
+    public class ProCamera2D : PC2DSingleton<ProCamera2D>
     {
-        private static ProCamera2D instance;
-
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
-
-        static ProCamera2D()
-        {
-            Host.Resetting += () => instance = null;
-        }
-
-        public static ProCamera2D Instance
-        {
-            get { return instance; }
-        }
 
         // The duration of the blend in of the new target is not modelled: it counts at once.
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f, Vector2 targetOffset = default(Vector2))
@@ -47,15 +34,32 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         {
             CameraTargets.Clear();
         }
+    }
+
+    // The singleton part of ProCamera2D and ProCamera2DShake: Instance is the last one that woke
+    // or was enabled, until it is destroyed.
+    public abstract class PC2DSingleton<T> : MonoBehaviour where T : PC2DSingleton<T>
+    {
+        private static T instance;
+
+        static PC2DSingleton()
+        {
+            Host.Resetting += () => instance = null;
+        }
+
+        public static T Instance
+        {
+            get { return instance; }
+        }
 
         private void Awake()
         {
-            instance = this;
+            instance = (T)this;
         }
 
         private void OnEnable()
         {
-            instance = this;
+            instance = (T)this;
         }
 
         private void OnDestroy()
@@ -65,9 +69,5 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 instance = null;
             }
         }
-    }
-
-    public class BasePC2D : MonoBehaviour
-    {
     }
 }

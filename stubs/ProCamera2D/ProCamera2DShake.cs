@@ -4,8 +4,7 @@ using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
-    // Instance is the last one that woke or was enabled, until it is destroyed.
-    public class ProCamera2DShake : BasePC2D
+    public class ProCamera2DShake : PC2DSingleton<ProCamera2DShake>
     {
         public struct ShakeRecord
         {
@@ -19,23 +18,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             public bool IgnoreTimeScale;
         }
 
-        private static ProCamera2DShake instance;
-
         public List<ShakePreset> ShakePresets = new List<ShakePreset>();
 
         // Every shake asked for, oldest first.
         [System.NonSerialized]
         public List<ShakeRecord> Shakes = new List<ShakeRecord>();
-
-        static ProCamera2DShake()
-        {
-            Host.Resetting += () => instance = null;
-        }
-
-        public static ProCamera2DShake Instance
-        {
-            get { return instance; }
-        }
 
         public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default(Vector3), float smoothness = 0.1f, bool ignoreTimeScale = false)
         {
@@ -50,24 +37,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 Smoothness = smoothness,
                 IgnoreTimeScale = ignoreTimeScale
             });
-        }
-
-        private void Awake()
-        {
-            instance = this;
-        }
-
-        private void OnEnable()
-        {
-            instance = this;
-        }
-
-        private void OnDestroy()
-        {
-            if (instance == this)
-            {
-                instance = null;
-            }
         }
     }
 

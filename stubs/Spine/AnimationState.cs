@@ -86,13 +86,10 @@ namespace Spine
 
         public bool Loop { get; set; }
 
-        public float TimeScale { get; set; } = 1f;
-
         // Seconds since the entry was set; keeps growing after a non-looping animation ends.
         public float TrackTime
         {
             get { return trackTime; }
-            set { trackTime = value; }
         }
 
         internal void Advance(float delta)
@@ -100,7 +97,7 @@ namespace Spine
             float last = advanced ? trackTime : -1f;
             float lastTime = trackTime;
             advanced = true;
-            trackTime += delta * TimeScale;
+            trackTime += delta;
             float duration = Animation.Duration;
             FireEvents(last, trackTime, duration);
             bool complete;

@@ -25,11 +25,9 @@ namespace Spine.Unity
         // A rebuild replaces the AnimationState: entries and handlers of the old one are dropped.
         public override void Initialize(bool overwrite)
         {
-            Skeleton before = skeleton;
-            base.Initialize(overwrite);
-            if (state == null || skeleton != before)
+            if (Build(skeletonDataAsset, overwrite, ref skeleton, ref valid) || state == null)
             {
-                state = new AnimationState(valid ? skeletonDataAsset.GetAnimationStateData() : new AnimationStateData(skeleton.Data));
+                state = NewState(skeletonDataAsset, valid, skeleton);
             }
         }
 

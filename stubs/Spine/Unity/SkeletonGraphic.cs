@@ -44,13 +44,10 @@ namespace Spine.Unity
         // Same rules as SkeletonRenderer.Initialize; a rebuild replaces the AnimationState.
         public void Initialize(bool overwrite)
         {
-            if (!overwrite && skeleton != null && (valid || skeletonDataAsset == null))
+            if (SkeletonRenderer.Build(skeletonDataAsset, overwrite, ref skeleton, ref valid))
             {
-                return;
+                state = SkeletonRenderer.NewState(skeletonDataAsset, valid, skeleton);
             }
-            valid = skeletonDataAsset != null;
-            skeleton = new Skeleton(valid ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData());
-            state = new AnimationState(valid ? skeletonDataAsset.GetAnimationStateData() : new AnimationStateData(skeleton.Data));
         }
 
         private void Update()

@@ -31,16 +31,28 @@ namespace Spine.Unity
             Initialize(false);
         }
 
-        // Rebuilds when overwrite is true, when nothing is built yet, or when the first build had
-        // no asset and one is set now.
         public virtual void Initialize(bool overwrite)
         {
-            if (!overwrite && skeleton != null && (valid || skeletonDataAsset == null))
+            Build(skeletonDataAsset, overwrite, ref skeleton, ref valid);
+        }
+
+        // Rebuilds when overwrite is true, when nothing is built yet, or when the first build had
+        // no asset and one is set now; true when it rebuilt. Shared with SkeletonGraphic.
+        internal static bool Build(SkeletonDataAsset asset, bool overwrite, ref Skeleton skeleton, ref bool valid)
+        {
+            if (!overwrite && skeleton != null && (valid || asset == null))
             {
-                return;
+                return false;
             }
-            valid = skeletonDataAsset != null;
-            skeleton = new Skeleton(valid ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData());
+            valid = asset != null;
+            skeleton = new Skeleton(valid ? asset.GetSkeletonData(false) : new SkeletonData());
+            return true;
+        }
+
+        // A new state for the skeleton: the asset's own state data when built from it.
+        internal static AnimationState NewState(SkeletonDataAsset asset, bool valid, Skeleton skeleton)
+        {
+            return new AnimationState(valid ? asset.GetAnimationStateData() : new AnimationStateData(skeleton.Data));
         }
     }
 }

@@ -30,11 +30,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return pressed.Contains(key);
@@ -81,65 +76,22 @@ namespace UnityEngine
     // Unity's key codes (a subset, with Unity's values).
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
         A = 97,
-        B = 98,
-        C = 99,
         D = 100,
-        E = 101,
-        F = 102,
-        G = 103,
-        H = 104,
         I = 105,
         J = 106,
         K = 107,
         L = 108,
-        M = 109,
-        N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
-        R = 114,
-        S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
-        W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276
+        U = 117
     }
 
-    // Lines: the message for Log, "Warning: ..." and "Error: ..." for the others, "Exception: ..." for exceptions.
+    // Lines: the message for Log, "Error: ..." for errors, "Exception: ..." for exceptions.
     public static class Debug
     {
         public static void Log(object message)
         {
             Host.Write(Text(message));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Host.Write("Warning: " + Text(message));
         }
 
         public static void LogError(object message)

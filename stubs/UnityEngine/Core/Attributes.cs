@@ -65,8 +65,6 @@ namespace UnityEngine
         public string fileName { get; set; }
 
         public string menuName { get; set; }
-
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
@@ -98,13 +96,6 @@ namespace UnityEngine
 
     public class MissingComponentException : Exception
     {
-        public MissingComponentException()
-        {
-        }
-
-        public MissingComponentException(string message) : base(message)
-        {
-        }
     }
 
     public class MissingReferenceException : Exception

@@ -16,22 +16,11 @@ namespace UnityEngine
 
         public Transform transform { get { return go.tf; } }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         internal virtual bool IsEnabledForMessages { get { return true; } }
 
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -129,16 +118,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Coroutines.Stop(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
         }
 
         // Calls the named method (any visibility, whole class hierarchy) after `time` seconds of scaled time.

@@ -73,8 +73,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -138,14 +136,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine co)
-        {
-            if (co != null && ReferenceEquals(co.owner, owner))
-            {
-                Finish(co);
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             for (int i = running.Count - 1; i >= 0; i--)
@@ -186,7 +176,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Host.LogException(e);
+                    Debug.LogException(e);
                     Finish(co);
                     return;
                 }

@@ -15,22 +15,12 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
         internal void Add(Delegate call)
         {
             if (call != null)
             {
                 calls.Add(call);
             }
-        }
-
-        internal void Remove(Delegate call)
-        {
-            calls.RemoveAll(c => c.Equals(call));
         }
     }
 
@@ -40,11 +30,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Remove(call);
         }
 
         public void Invoke()
@@ -62,11 +47,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Remove(call);
         }
 
         public void Invoke(T0 arg0)

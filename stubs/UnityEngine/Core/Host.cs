@@ -114,7 +114,7 @@ namespace UnityEngine
                         }
                         catch (Exception e)
                         {
-                            LogException(e);
+                            Debug.LogException(e);
                         }
                     }
                 }
@@ -247,7 +247,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException ?? e);
                 return null;
             }
         }
@@ -288,11 +288,6 @@ namespace UnityEngine
             {
                 Invoke(pair[0], target, null);
             }
-        }
-
-        internal static void LogException(Exception e)
-        {
-            Debug.LogException(e);
         }
 
         internal static void Write(string line)

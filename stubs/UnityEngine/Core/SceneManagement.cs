@@ -155,7 +155,7 @@ namespace UnityEngine.SceneManagement
                 }
                 catch (Exception e)
                 {
-                    Host.LogException(e);
+                    Debug.LogException(e);
                 }
             }
         }

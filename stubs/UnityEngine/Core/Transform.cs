@@ -22,12 +22,6 @@ namespace UnityEngine
             set { localPos = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return localRot; }
-            set { localRot = value; }
-        }
-
         public Vector3 localScale
         {
             get { return localScl; }
@@ -91,25 +85,12 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = FromTo(Vector3.right, value); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = FromTo(Vector3.up, value); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
+            set { rotation = Quaternion.FromTo(Vector3.right, value); }
         }
 
         public Transform parent
         {
             get { return parentT; }
-            set { SetParent(value, true); }
         }
 
         public int childCount { get { return children.Count; } }
@@ -238,11 +219,6 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
@@ -258,25 +234,6 @@ namespace UnityEngine
         private static float Div(float a, float b)
         {
             return b == 0f ? 0f : a / b;
-        }
-
-        // The shortest rotation taking direction `from` to direction `to`.
-        private static Quaternion FromTo(Vector3 from, Vector3 to)
-        {
-            Vector3 f = from.normalized;
-            Vector3 t = to.normalized;
-            float dot = Vector3.Dot(f, t);
-            if (dot < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.forward, f);
-                if (axis.sqrMagnitude < 1e-6f)
-                {
-                    axis = Vector3.Cross(Vector3.up, f);
-                }
-                return Quaternion.AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(f, t);
-            return Quaternion.Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
     }
 

@@ -6,8 +6,6 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 1e-6f;
-
         public float x;
         public float y;
         public float z;
@@ -61,10 +59,6 @@ namespace UnityEngine
                 }
                 return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -77,17 +71,12 @@ namespace UnityEngine
 
         public static Quaternion LookRotation(Vector3 forward)
         {
-            return LookRotation(forward, Vector3.up);
-        }
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
             Vector3 f = forward.normalized;
             if (f == Vector3.zero)
             {
                 return identity;
             }
-            Vector3 r = Vector3.Cross(upwards, f);
+            Vector3 r = Vector3.Cross(Vector3.up, f);
             if (r.sqrMagnitude < 1e-10f)
             {
                 return FromTo(Vector3.forward, f);
@@ -151,16 +140,6 @@ namespace UnityEngine
                 (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
         }
 
-        public static bool operator ==(Quaternion lhs, Quaternion rhs)
-        {
-            return Dot(lhs, rhs) > 1f - kEpsilon;
-        }
-
-        public static bool operator !=(Quaternion lhs, Quaternion rhs)
-        {
-            return !(lhs == rhs);
-        }
-
         public override bool Equals(object other)
         {
             return other is Quaternion q && Equals(q);
@@ -191,15 +170,23 @@ namespace UnityEngine
             return angle >= 360f || angle == 0f ? 0f : angle;
         }
 
-        private static Quaternion FromTo(Vector3 from, Vector3 to)
+        // The shortest rotation taking direction `from` to direction `to`.
+        internal static Quaternion FromTo(Vector3 from, Vector3 to)
         {
-            Vector3 axis = Vector3.Cross(from, to);
-            float dot = Mathf.Clamp(Vector3.Dot(from, to), -1f, 1f);
-            if (axis.sqrMagnitude < 1e-10f)
+            Vector3 f = from.normalized;
+            Vector3 t = to.normalized;
+            float dot = Vector3.Dot(f, t);
+            if (dot < -0.999999f)
             {
-                return dot > 0f ? identity : AngleAxis(180f, Vector3.up);
+                Vector3 axis = Vector3.Cross(Vector3.forward, f);
+                if (axis.sqrMagnitude < 1e-6f)
+                {
+                    axis = Vector3.Cross(Vector3.up, f);
+                }
+                return AngleAxis(180f, axis);
             }
-            return AngleAxis((float)Math.Acos(dot) * Mathf.Rad2Deg, axis);
+            Vector3 c = Vector3.Cross(f, t);
+            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
 
         private static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public Collider2D collider { get { return hitCollider; } }
 
-        public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
-
         public Vector2 point { get; set; }
 
         public Vector2 normal { get; set; }

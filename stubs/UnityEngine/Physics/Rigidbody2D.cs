@@ -14,20 +14,18 @@ namespace UnityEngine
 
         public bool isKinematic { get; set; }
 
-        public float mass { get; set; } = 1f;
-
         public Vector2 position
         {
             get { return transform.position; }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        // A force acting for one fixed step; ignored by a kinematic body.
+        // A force acting for one fixed step on a mass of 1; ignored by a kinematic body.
         public void AddForce(Vector2 force)
         {
             if (!isKinematic)
             {
-                velocity += force / mass * Time.fixedDeltaTime;
+                velocity += force * Time.fixedDeltaTime;
             }
         }
 

@@ -98,9 +98,9 @@ namespace UnityEngine
             this.clip = clip;
         }
 
-        public string name { get; set; }
+        public string name { get; }
 
-        public AnimationClip clip { get; private set; }
+        public AnimationClip clip { get; }
 
         // True while playing.
         public bool enabled { get; set; }

@@ -5,29 +5,12 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-        }
     }
 
     [System.Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
-
-        public AnimationCurve()
-        {
-            keys = new Keyframe[0];
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys ?? new Keyframe[0];
-            System.Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
-        }
 
         // 0 without keys; clamped to the first and last key outside their times.
         public float Evaluate(float time)

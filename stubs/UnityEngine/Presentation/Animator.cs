@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator (engine not available here): no controller asset; it records parameters, plays states by hash and advances their time with the frame loop.
+// Stand-in for UnityEngine's Animator (engine not available here): no controller asset, so parameters are not kept; it plays states by hash and advances their time with the frame loop.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine.Experimental.Director;
@@ -17,8 +17,6 @@ namespace UnityEngine
 
         private static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
-        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         private readonly Dictionary<int, AnimationClip> clips = new Dictionary<int, AnimationClip>();
         private bool hasState;
         private int stateHash;
@@ -55,61 +53,20 @@ namespace UnityEngine
 
         public void SetTrigger(int id)
         {
-            bools[id] = true;
             PlayState(id, 0f);
-            bools[id] = false;
         }
 
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
+        // Without a controller no transition reads the parameters, so they are not kept.
         public void ResetTrigger(int id)
         {
-            bools[id] = false;
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            SetBool(StringToHash(name), value);
         }
 
         public void SetBool(int id, bool value)
         {
-            bools[id] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetBool(StringToHash(name));
-        }
-
-        public bool GetBool(int id)
-        {
-            bool value;
-            return bools.TryGetValue(id, out value) && value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetInteger(StringToHash(name), value);
         }
 
         public void SetInteger(int id, int value)
         {
-            ints[id] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return GetInteger(StringToHash(name));
-        }
-
-        public int GetInteger(int id)
-        {
-            int value;
-            return ints.TryGetValue(id, out value) ? value : 0;
         }
 
         // Without a normalizedTime the current state keeps its time and another state starts at 0.

@@ -15,8 +15,7 @@ namespace UnityEngine
         }
 
         // One material by default. As in Unity, the getter returns a new array holding the
-        // renderer's own materials, so writing into that array changes nothing; assign the whole
-        // array to replace them.
+        // renderer's own materials, so writing into that array changes nothing.
         public Material[] materials
         {
             get
@@ -26,10 +25,6 @@ namespace UnityEngine
                     m_Materials = new[] { new Material() };
                 }
                 return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
             }
         }
 
@@ -79,11 +74,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
     }
 
