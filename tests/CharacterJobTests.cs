@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using SYTENEX.Combat;
-using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
 using SYTENEX.Data.Character;
 using SYTENEX.Entry.Character;
@@ -22,29 +20,23 @@ using static CombatFixtures;
 /// </summary>
 public class CharacterJobTests : EngineTest
 {
-    private ScreenCover cover;
-
     private static DataManager Data => DataManager.Instance;
 
-    private string Toast => Get<ToastMessage>(cover, "toastMessage").textMessage.text;
+    private static string Toast => MenuUi.Toast();
 
-    private ConfirmCover Confirm => Get<ConfirmCover>(cover, "confirmCover");
+    private static ConfirmCover Confirm => MenuUi.Cover<ConfirmCover>();
 
-    private NotifyCover Notify => Get<NotifyCover>(cover, "notifyCover");
-
-    private static Text TextField(Component view, string field) => Get<Text>(view, field);
-
-    private static GameObject Obj(Component view, string field) => Get<GameObject>(view, field);
+    private static NotifyCover Notify => MenuUi.Cover<NotifyCover>();
 
     private static BtnSelectWeaponType TypeButton(WeaponUpgrade panel, int index) =>
         Get<BtnSelectWeaponType[]>(panel, "listBtnSelectWeaponType")[index];
 
-    private static bool Locked(WeaponUpgrade panel, int index) => Obj(TypeButton(panel, index), "locker").activeSelf;
+    private static bool Locked(WeaponUpgrade panel, int index) => Shown(TypeButton(panel, index), "locker");
 
     [Fact]
     public void WeaponTab_SelectUnlockByPriceAndEquip()
     {
-        MakeScreenCover();
+        MenuUi.MakeScreenCover();
         StartAnalytics();
         CharacterPanelController screen = MakeCharacterScreen(out WeaponUpgrade panel);
         Toggle[] tabs = Get<Toggle[]>(screen, "allToggle");
@@ -56,20 +48,20 @@ public class CharacterJobTests : EngineTest
         Assert.False(screen.BaseStatUpgrade.gameObject.activeSelf);
         WeaponConfig sword = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Sword, 0);
         WeaponConfig spear = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Spear, 0);
-        Assert.Equal(sword.WeaponName, TextField(panel, "txtWeaponName").text);
-        Assert.True(Obj(panel, "equipedMark").activeSelf);
+        Assert.Equal(sword.WeaponName, TextOf(panel, "txtWeaponName"));
+        Assert.True(Shown(panel, "equipedMark"));
         Assert.False(Locked(panel, 0));
         Assert.True(Locked(panel, 1));
 
         // The Spear tab shows its price; with nothing to pay the confirmed purchase fails.
         Hold(spear.UnlockPrice, 0);
         TypeButton(panel, 1).SelectWeaponIndex();
-        Assert.Equal(spear.WeaponName, TextField(panel, "txtWeaponName").text);
+        Assert.Equal(spear.WeaponName, TextOf(panel, "txtWeaponName"));
         Assert.Equal(ScriptableObjectData.WeaponCollection.GetWeaponTypeConfig(WeaponType.Spear).SkillName,
-            TextField(Get<WeaponSkillInfoPanel>(panel, "weaponSkillInfoPanel"), "txtSkillName").text);
-        Assert.True(Obj(panel, "btnUnlock").activeSelf);
-        Assert.False(Obj(panel, "btnEquip").activeSelf);
-        Assert.Equal(spear.UnlockPrice.Value.ToString("N0"), TextField(Get<AssetSlotView>(panel, "unlockPrice"), "assetValue").text);
+            TextOf(Get<WeaponSkillInfoPanel>(panel, "weaponSkillInfoPanel"), "txtSkillName"));
+        Assert.True(Shown(panel, "btnUnlock"));
+        Assert.False(Shown(panel, "btnEquip"));
+        Assert.Equal(spear.UnlockPrice.Value.ToString("N0"), TextOf(Get<AssetSlotView>(panel, "unlockPrice"), "assetValue"));
         panel.UnlockWeapon();
         Confirm.OnAccept();
         Assert.Equal("Unlock failed. Not enough resources!", Toast);
@@ -81,8 +73,8 @@ public class CharacterJobTests : EngineTest
         Confirm.OnAccept();
         Assert.Equal(7, Data.PlayerResourceManager.GetAsset(spear.UnlockPrice.AssetType, spear.UnlockPrice.AssetId));
         Assert.False(Locked(panel, 1));
-        Assert.True(Obj(panel, "equipedMark").activeSelf);
-        Assert.False(Obj(panel, "btnUnlock").activeSelf);
+        Assert.True(Shown(panel, "equipedMark"));
+        Assert.False(Shown(panel, "btnUnlock"));
         Assert.Contains("FirebaseAnalytics.LogEvent UnlockSpear", Host.Log);
         WeaponDataManager savedWeapons = new WeaponDataManager();
         savedWeapons.LoadData();
@@ -93,10 +85,10 @@ public class CharacterJobTests : EngineTest
 
         // Back to the Sword: the equip button takes it.
         TypeButton(panel, 0).SelectWeaponIndex();
-        Assert.True(Obj(panel, "btnEquip").activeSelf);
+        Assert.True(Shown(panel, "btnEquip"));
         panel.EquipWeapon();
         Assert.Equal("Weapon equiped", Toast);
-        Assert.True(Obj(panel, "equipedMark").activeSelf);
+        Assert.True(Shown(panel, "equipedMark"));
         savedHero.LoadData();
         Assert.Equal(WeaponType.Sword, savedHero.GetSelectedWeaponType(0));
         AssertNoException();
@@ -105,7 +97,7 @@ public class CharacterJobTests : EngineTest
     [Fact]
     public void Spear_UnlocksFreeOnSelectOnceChapter1Has36Stars()
     {
-        MakeScreenCover();
+        MenuUi.MakeScreenCover();
         for (int stage = 1; stage <= 11; stage++)
         {
             Data.StoryDataManager.RecordStagePoint(1, stage, 3);
@@ -117,16 +109,16 @@ public class CharacterJobTests : EngineTest
         TypeButton(panel, 1).SelectWeaponIndex();
         Assert.False(Data.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
         Assert.False(Data.WeaponDataManager.IsWeaponTypeUnlocked(WeaponType.Spear, true));
-        Assert.Equal("Get enough 36 stars in chapter I to unlock.", TextField(Notify, "txtContent").text);
+        Assert.Equal("Get enough 36 stars in chapter I to unlock.", TextOf(Notify, "txtContent"));
 
         // 36 stars: selecting the Spear unlocks it for free, without equipping it.
         Data.StoryDataManager.RecordStagePoint(1, 12, 3);
         TypeButton(panel, 0).SelectWeaponIndex();
         TypeButton(panel, 1).SelectWeaponIndex();
         Assert.True(Data.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
-        Assert.Equal("Congratulation!", TextField(Notify, "txtTittle").text);
+        Assert.Equal("Congratulation!", TextOf(Notify, "txtTittle"));
         Assert.False(Locked(panel, 1));
-        Assert.True(Obj(panel, "btnEquip").activeSelf);
+        Assert.True(Shown(panel, "btnEquip"));
         Assert.Equal(WeaponType.Sword, Data.HeroDataManager.GetSelectedWeaponType(0));
         AssertNoException();
     }
@@ -134,13 +126,13 @@ public class CharacterJobTests : EngineTest
     [Fact]
     public void WeaponUpgrade_LevelUpSpendsMaterialsOnlyWhenAllAreHeld()
     {
-        MakeScreenCover();
+        MenuUi.MakeScreenCover();
         WeaponUpgrade panel = MakeWeaponPanel(null);
         panel.gameObject.SetActive(true);
         BtnUpgradeStat button = Get<BtnUpgradeStat>(panel, "btnUpgradeStat");
         List<AssetStruct> cost = ScriptableObjectData.WeaponUpgradeResourceConfig.GetUpgradeMatterial(0, 0);
         Assert.NotEmpty(cost);
-        Assert.Equal("UPGRADE", TextField(button, "txtContent").text);
+        Assert.Equal("UPGRADE", TextOf(button, "txtContent"));
 
         // One unit short of the last material: nothing is spent.
         for (int i = 0; i < cost.Count; i++)
@@ -162,21 +154,21 @@ public class CharacterJobTests : EngineTest
         WeaponDataManager saved = new WeaponDataManager();
         saved.LoadData();
         Assert.Equal(1, saved.GetWeapon(WeaponType.Sword).Level);
-        Assert.Equal("+1", TextField(panel, "txtWeaponLevelBefore").text);
-        Assert.Equal("+2", TextField(panel, "txtWeaponLevelAfter").text);
+        Assert.Equal("+1", TextOf(panel, "txtWeaponLevelBefore"));
+        Assert.Equal("+2", TextOf(panel, "txtWeaponLevelAfter"));
         WeaponConfig sword = ScriptableObjectData.WeaponCollection.GetWeaponConfig(WeaponType.Sword, 0);
         int now = (int)sword.GetPropertyStatByLevel(BaseStatProperty.Attack, 1, 0);
         int next = (int)sword.GetPropertyStatByLevel(BaseStatProperty.Attack, 2, 0);
         StatWeaponDisplayComponent damage = Get<StatWeaponDisplayComponent>(panel, "weaponDmgDisplay");
-        Assert.Equal(now.ToString(), TextField(damage, "statBeforeTxt").text);
-        Assert.Equal($"<color=orange>{next}</color> <color=green>(+{next - now})</color>", TextField(damage, "statAfterTxt").text);
+        Assert.Equal(now.ToString(), TextOf(damage, "statBeforeTxt"));
+        Assert.Equal($"<color=orange>{next}</color> <color=green>(+{next - now})</color>", TextOf(damage, "statAfterTxt"));
         AssertNoException();
     }
 
     [Fact]
     public void WeaponUpgrade_Level20RaisesStarAndStar4Level20IsMax()
     {
-        MakeScreenCover();
+        MenuUi.MakeScreenCover();
         WeaponUpgrade panel = MakeWeaponPanel(null);
         panel.gameObject.SetActive(true);
         BtnUpgradeStat button = Get<BtnUpgradeStat>(panel, "btnUpgradeStat");
@@ -187,8 +179,8 @@ public class CharacterJobTests : EngineTest
             button.OnUpgradeClicked();
         }
         Assert.Equal(20, Data.WeaponDataManager.GetWeapon(WeaponType.Sword).Level);
-        Assert.Equal("RAISE UP", TextField(button, "txtContent").text);
-        Assert.Equal("+1", TextField(panel, "txtWeaponLevelAfter").text);
+        Assert.Equal("RAISE UP", TextOf(button, "txtContent"));
+        Assert.Equal("+1", TextOf(panel, "txtWeaponLevelAfter"));
 
         // At level 20 the click raises the star with the star materials and starts over at level 1.
         costs.GetUpStarMatterial(0).ForEach(asset => Hold(asset, asset.Value));
@@ -212,7 +204,7 @@ public class CharacterJobTests : EngineTest
         button.OnUpgradeClicked();
         weapon = Data.WeaponDataManager.GetWeapon(WeaponType.Sword);
         Assert.Equal((4, 20), (weapon.Star, weapon.Level));
-        Assert.Equal("MAX", TextField(button, "txtContent").text);
+        Assert.Equal("MAX", TextOf(button, "txtContent"));
         costs.GetUpStarMatterial(4).ForEach(asset => Hold(asset, asset.Value));
         button.OnUpgradeClicked();
         costs.GetUpStarMatterial(4).ForEach(asset => Assert.Equal(asset.Value, Held(asset)));
@@ -234,8 +226,8 @@ public class CharacterJobTests : EngineTest
         Assert.True(Get<RectTransform>(stats, "statPanel").gameObject.activeSelf);
         List<TextStat> rows = Get<List<TextStat>>(stats, "listTextStats");
         Assert.Equal(6, rows.Count);
-        Assert.Equal("Attack", TextField(rows[0], "txtStatName").text);
-        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 0, 5)).ToString(), TextField(rows[0], "txtStatValue").text);
+        Assert.Equal("Attack", TextOf(rows[0], "txtStatName"));
+        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 0, 5)).ToString(), TextOf(rows[0], "txtStatValue"));
 
         // Levels past the cap of 5 add nothing; the cap rises by 5 only once every property is at it.
         HeroDataManager hero = Data.HeroDataManager;
@@ -247,7 +239,7 @@ public class CharacterJobTests : EngineTest
         Assert.Equal(5, hero.GetMaxPropertyLevel(0));
         stats.OnToggleClicked();
         stats.OnToggleClicked();
-        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 5, 5)).ToString(), TextField(rows[0], "txtStatValue").text);
+        Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 5, 5)).ToString(), TextOf(rows[0], "txtStatValue"));
         foreach (BaseStatProperty property in Enum.GetValues(typeof(BaseStatProperty)))
         {
             while (hero.GetPropertyLevel(property, 0) < 5)
@@ -329,34 +321,13 @@ public class CharacterJobTests : EngineTest
     #region the host's part: prefabs made from the project's classes
 
     /// <summary>
-    /// The ScreenCover prefab: the covers on children, a Canvas on the root; Awake registers it.
-    /// </summary>
-    private void MakeScreenCover()
-    {
-        cover = Make<ScreenCover>(null, "ScreenCover");
-        cover.gameObject.AddComponent<Canvas>();
-        cover.gameObject.SetActive(true);
-    }
-
-    /// <summary>
-    /// The scene's GameAnalytics object, run until its dependency check has reported.
-    /// </summary>
-    private static void StartAnalytics()
-    {
-        new GameObject("GameAnalytics").AddComponent<GameAnalytics>();
-        Host.Run(0.6f);
-        FieldInfo ready = typeof(GameAnalytics).GetField("isFirebaseReady", BindingFlags.NonPublic | BindingFlags.Static);
-        Assert.True(SpinWait.SpinUntil(() => (bool)ready.GetValue(null), 2000));
-    }
-
-    /// <summary>
     /// The character screen with its three tabs; the stats tab is open as the screen opens. The
     /// panels it would load from Resources are given to it as already made.
     /// </summary>
     private static CharacterPanelController MakeCharacterScreen(out WeaponUpgrade weaponPanel)
     {
         CharacterPanelController screen = Make<CharacterPanelController>(null, "CharacterPanel");
-        Transform tabs = UiChild(screen.transform, "Tabs").transform;
+        Transform tabs = MenuUi.Ui<RectTransform>(screen.gameObject, "Tabs");
         Set(screen, "allToggle", new[] { Make<Toggle>(tabs, "Stats"), Make<Toggle>(tabs, "Weapon"), Make<Toggle>(tabs, "Costume") });
         Set(screen, "baseStatUpgrade", Make<BaseStatUpgrade>(screen.transform, "BaseStatUpgrade"));
         weaponPanel = MakeWeaponPanel(screen.transform);
@@ -376,10 +347,10 @@ public class CharacterJobTests : EngineTest
     private static WeaponUpgrade MakeWeaponPanel(Transform parent)
     {
         WeaponUpgrade panel = Make<WeaponUpgrade>(parent, "WeaponUpgrade");
-        Transform types = UiChild(panel.transform, "WeaponTypes").transform;
+        Transform types = MenuUi.Ui<RectTransform>(panel.gameObject, "WeaponTypes");
         Set(panel, "listBtnSelectWeaponType", new[] { Make<BtnSelectWeaponType>(types, "Sword"), Make<BtnSelectWeaponType>(types, "Spear") });
         Set(panel, "listBgAvatarByStar", new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() });
-        Set(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem", new ObjectPoolItem { poolItem = Make<AssetSlotView>(null, "AssetSlot").gameObject });
+        MenuUi.GiveAssetSlotPrefab();
         return panel;
     }
 
@@ -394,12 +365,7 @@ public class CharacterJobTests : EngineTest
 
     private static Component Make(Type type, Transform parent, string name)
     {
-        GameObject go = UiChild(parent, name);
-        if (parent == null)
-        {
-            go.SetActive(false);
-        }
-        Component view = go.AddComponent(type);
+        Component view = MenuUi.Ui<RectTransform>(parent?.gameObject, name, parent != null).gameObject.AddComponent(type);
         if (!(type.Namespace ?? string.Empty).StartsWith("UnityEngine"))
         {
             Wire(view);
@@ -425,11 +391,11 @@ public class CharacterJobTests : EngineTest
                 }
                 if (kind == typeof(GameObject))
                 {
-                    field.SetValue(view, UiChild(view.transform, field.Name));
+                    field.SetValue(view, MenuUi.Ui<RectTransform>(view.gameObject, field.Name).gameObject);
                 }
                 else if (typeof(Transform).IsAssignableFrom(kind))
                 {
-                    field.SetValue(view, field.Name == "rectTrans" ? view.transform : UiChild(view.transform, field.Name).transform);
+                    field.SetValue(view, field.Name == "rectTrans" ? view.transform : MenuUi.Ui<RectTransform>(view.gameObject, field.Name));
                 }
                 else if (typeof(Component).IsAssignableFrom(kind))
                 {
@@ -437,13 +403,6 @@ public class CharacterJobTests : EngineTest
                 }
             }
         }
-    }
-
-    private static GameObject UiChild(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent);
-        return go;
     }
 
     #endregion
@@ -465,9 +424,4 @@ public class CharacterJobTests : EngineTest
     }
 
     private static int Held(AssetStruct asset) => Data.PlayerResourceManager.GetAsset(asset.AssetType, asset.AssetId);
-
-    private static void AssertNoException()
-    {
-        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
-    }
 }

@@ -1,10 +1,9 @@
 using Com.LuisPedroFonseca.ProCamera2D;
 using SYTENEX.Combat;
-using SYTENEX.Common.Pooling;
 using SYTENEX.Gameplay;
-using SYTENEX.Gameplay.View;
 using UnityEngine;
 using Xunit;
+using static CombatFixtures;
 
 /// <summary>
 /// J5: the damage, stats and cooldown rules; the hero's attack on an enemy; an enemy that chases
@@ -12,8 +11,6 @@ using Xunit;
 /// </summary>
 public class CombatTests : EngineTest
 {
-    private const float Frame = 1f / 60f;
-
     #region damage rule
 
     [Fact]
@@ -139,16 +136,15 @@ public class CombatTests : EngineTest
     {
         CombatFixtures.MakeGround();
         ProCamera2DShake camera = new GameObject("Camera").AddComponent<ProCamera2DShake>();
-        GiveStatusBarPrefab();
+        // A fresh GameplayPrefabs asset, whose status bar MakeEnemy gives.
+        SetStatic(typeof(ScriptableObjectData), "gameplayPrefabs", ScriptableObject.CreateInstance<GameplayPrefabs>());
         HeroComponentManager hero = CombatFixtures.MakeHero(Vector3.zero, CombatFixtures.MakeInput(), 1000f, 100f, typeof(HeroMeleeAttack1));
         GameObject impacter = GiveSwing(hero.GetComponentInChildren<HeroMeleeAttack1>());
         // The enemy stands within the swing but sees no one.
         EnemyComponentManager enemy = CombatFixtures.MakeEnemy(new Vector3(1f, 0f, 0f), 500f, 50f, 0.1f);
         Host.Run(0.1f);
 
-        Host.SetKey(KeyCode.K, true);
-        Host.Step(Frame);
-        Host.SetKey(KeyCode.K, false);
+        Press(KeyCode.K);
         Assert.Equal("SwordAttack1", CombatFixtures.CurrentState(hero));
 
         // The hitbox opens on the swing's hit frame, with a camera shake.
@@ -216,9 +212,7 @@ public class CombatTests : EngineTest
     /// </summary>
     private static GameObject GiveSwing(CharacterSkill swing)
     {
-        GameObject impacter = new GameObject("Impacter");
-        impacter.transform.SetParent(swing.transform);
-        impacter.transform.localPosition = new Vector3(0.6f, 0.5f, 0f);
+        GameObject impacter = Child(swing.gameObject, "Impacter", new Vector3(0.6f, 0.5f, 0f)).gameObject;
         impacter.AddComponent<BoxCollider2D>().isTrigger = true;
         impacter.SetActive(false);
         CombatFixtures.Set(swing, "skillImpacter", impacter.AddComponent<SkillImpacter>());
@@ -226,45 +220,8 @@ public class CombatTests : EngineTest
         CombatFixtures.Set(swing, "shakePreset", ScriptableObject.CreateInstance<ShakePreset>());
         CombatFixtures.Set(swing, "animLength", 0.4f);
         CombatFixtures.Set(swing, "cooldown", 0.5f);
-        SkillAction hit = new SkillAction();
-        CombatFixtures.Set(hit, "timeFrame", 0.1f);
-        SkillAction combo = new SkillAction();
-        CombatFixtures.Set(combo, "timeFrame", 0.3f);
-        CombatFixtures.Set(swing, "skillActions", new[] { hit, combo });
+        CombatFixtures.Set(swing, "skillActions", Actions(0.1f, 0.3f));
         return impacter;
-    }
-
-    /// <summary>
-    /// The gameplay scene's pooled enemy status bar, which an enemy shows when its health changes.
-    /// </summary>
-    private static void GiveStatusBarPrefab()
-    {
-        GameObject bar = new GameObject("StatusBar");
-        StatusBar statusBar = bar.AddComponent<StatusBar>();
-        CombatFixtures.Set(statusBar, "rectHealthBar", bar.AddComponent<RectTransform>());
-        CombatFixtures.Set(statusBar, "trans", bar.transform);
-        bar.SetActive(false);
-
-        GameplayPrefabs prefabs = ScriptableObject.CreateInstance<GameplayPrefabs>();
-        CombatFixtures.Set(prefabs, "statusBarPoolItem", new ObjectPoolItem { poolItem = bar });
-        CombatFixtures.SetStatic(typeof(ScriptableObjectData), "gameplayPrefabs", prefabs);
-    }
-
-    private static Collider2D SoftBody(CharacterComponenManager character)
-    {
-        return character.transform.Find("SoftBody").GetComponent<Collider2D>();
-    }
-
-    /// <summary>
-    /// Steps frame by frame until the condition holds, for at most 10 seconds.
-    /// </summary>
-    private static void StepUntil(System.Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++)
-        {
-            Host.Step(Frame);
-        }
-        Assert.True(condition());
     }
 
     #endregion

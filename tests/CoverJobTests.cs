@@ -19,14 +19,9 @@ public class CoverJobTests : EngineTest
         MenuFixtures.FreshRun();
     }
 
-    private static void AssertRanCleanly()
-    {
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception:"));
-    }
-
     private static bool Shown<T>() where T : Component
     {
-        return MenuFixtures.Cover<T>().gameObject.activeSelf;
+        return MenuUi.Cover<T>().gameObject.activeSelf;
     }
 
     /// <summary>
@@ -41,18 +36,18 @@ public class CoverJobTests : EngineTest
     [Fact]
     public void ScreenCoverShowsEachCoverThroughItsStaticCalls()
     {
-        MenuFixtures.MakeScreenCover();
-        MenuFixtures.GiveAssetSlots();
+        MenuUi.MakeScreenCover();
+        MenuUi.GiveAssetSlotPrefab();
 
         ScreenCover.ShowToast("Saved");
-        Assert.Equal("Saved", MenuFixtures.Cover<ToastMessage>().textMessage.text);
+        Assert.Equal("Saved", MenuUi.Toast());
         Host.Run(2.3f);
         Assert.False(Shown<ToastMessage>());
 
         int accepted = 0, declined = 0;
         ScreenCover.ShowConfirm("Buy?", "100 gems", () => accepted++, () => declined++);
-        Assert.Equal(("Buy?", "100 gems"), (MenuFixtures.TextOf(MenuFixtures.Cover<ConfirmCover>(), "txtTittle"), MenuFixtures.TextOf(MenuFixtures.Cover<ConfirmCover>(), "txtContent")));
-        MenuFixtures.Cover<ConfirmCover>().OnAccept();
+        Assert.Equal(("Buy?", "100 gems"), (TextOf(MenuUi.Cover<ConfirmCover>(), "txtTittle"), TextOf(MenuUi.Cover<ConfirmCover>(), "txtContent")));
+        MenuUi.Cover<ConfirmCover>().OnAccept();
         Assert.Equal((1, 0), (accepted, declined));
         Assert.False(Shown<ConfirmCover>());
 
@@ -60,7 +55,7 @@ public class CoverJobTests : EngineTest
         ScreenCover.ShowNotify("Done", "Saved", () => okay = true);
         ScreenCover.EnableProcessCover(true);
         Host.Run(2.05f);
-        Assert.Equal("Please wait a second.", MenuFixtures.TextOf(MenuFixtures.Cover<ProcessCover>(), "messageText"));
+        Assert.Equal("Please wait a second.", TextOf(MenuUi.Cover<ProcessCover>(), "messageText"));
         ApplicationHandler.InvokeBack();
         Assert.False(okay);
         ScreenCover.EnableProcessCover(false);
@@ -69,9 +64,9 @@ public class CoverJobTests : EngineTest
         Assert.False(Shown<NotifyCover>() || Shown<ProcessCover>());
 
         ScreenCover.Instance.SetLoadingTextureType(LoadingContentType.Tower);
-        LoadingCover loading = MenuFixtures.Cover<LoadingCover>();
+        LoadingCover loading = MenuUi.Cover<LoadingCover>();
         Assert.Equal("Tower", Get<Image>(loading, "imageLoading").sprite.name);
-        Assert.Equal(ScriptableObjectData.LoadingContentConfig.GetLoadingContent(LoadingContentType.Tower).tipContent, MenuFixtures.TextOf(loading, "textTip"));
+        Assert.Equal(ScriptableObjectData.LoadingContentConfig.GetLoadingContent(LoadingContentType.Tower).tipContent, TextOf(loading, "textTip"));
         bool loaded = false;
         ScreenCover.ShowLoading(true, () => loaded = true, 1f);
         Host.Run(0.5f);
@@ -82,13 +77,13 @@ public class CoverJobTests : EngineTest
         Assert.False(Shown<LoadingCover>());
 
         ScreenCover.ShowClaimRewardsPanel(new List<AssetStruct> { new AssetStruct(AssetType.Asset, 1, 1500), new AssetStruct(AssetType.Item, 7, 2) });
-        RectTransform root = Get<RectTransform>(MenuFixtures.Cover<ClaimRewardsCover>(), "root");
-        Assert.Equal(new[] { "1,500", "2" }, root.GetComponentsInChildren<AssetSlotView>().Select(slot => MenuFixtures.TextOf(slot, "assetValue")));
+        RectTransform root = Get<RectTransform>(MenuUi.Cover<ClaimRewardsCover>(), "root");
+        Assert.Equal(new[] { "1,500", "2" }, root.GetComponentsInChildren<AssetSlotView>().Select(slot => TextOf(slot, "assetValue")));
         Assert.Equal("Reward", PlayingSfx().clip.name);
         ApplicationHandler.InvokeBack();
         Assert.False(Shown<ClaimRewardsCover>());
         Assert.Equal(2, ObjectPooler.Instance.GetComponentsInChildren<AssetSlotView>(true).Length);
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     // A new toast cuts the running one off and gets its full time; the loading cover a scene load
@@ -96,14 +91,14 @@ public class CoverJobTests : EngineTest
     [Fact]
     public void ANewToastRestartsItsTimeAndAStayingLoadingCoverWaitsToBeTakenDown()
     {
-        MenuFixtures.MakeScreenCover();
+        MenuUi.MakeScreenCover();
 
         ScreenCover.ShowToast("first");
         Host.Run(1f);
         ScreenCover.ShowToast("second");
         Host.Run(1.5f);
         Assert.True(Shown<ToastMessage>());
-        Assert.Equal("second", MenuFixtures.Cover<ToastMessage>().textMessage.text);
+        Assert.Equal("second", MenuUi.Toast());
         Host.Run(0.8f);
         Assert.False(Shown<ToastMessage>());
 
@@ -118,7 +113,7 @@ public class CoverJobTests : EngineTest
         Host.Run(0.1f);
         Assert.Equal(1, hides);
         Assert.False(Shown<LoadingCover>());
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     // Without the ScreenCover prefab every call only reports the missing prefab.
@@ -132,7 +127,7 @@ public class CoverJobTests : EngineTest
         Assert.True(ScreenCover.Instance == null);
         Assert.False(accepted);
         Assert.Contains("Error: Fail to load ScreenCover prefab!!!", Host.Log);
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     // J23: the settings panel's music and sound toggles stop what plays, are saved, and hold
@@ -163,15 +158,15 @@ public class CoverJobTests : EngineTest
         Assert.False(music.isPlaying);
 
         // The next launch reads the settings.
-        AssertRanCleanly();
-        Host.Reset();
+        AssertNoException();
+        Restart();
         MenuFixtures.FreshRun();
         music = Get<AudioSource>(SoundManager.Instance, "sceneMusic");
         Assert.False(music.isPlaying);
         SoundManager.ToggleMusicSetting();
         Assert.True(music.isPlaying);
         Assert.False(DataManager.Instance.PlayerSettingManager.IsMuteMusic);
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     // J24: every third return to the menu asks for a rating once stage 1-6 is passed, until the
@@ -200,7 +195,7 @@ public class CoverJobTests : EngineTest
         Assert.True(DataManager.Instance.UserManager.IsRated);
         ReturnToMenu(3);
         Assert.False(rate.gameObject.activeSelf);
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     /// <summary>
@@ -238,7 +233,7 @@ public class CoverJobTests : EngineTest
 
         SoundManager.Instance.StopSceneMusic();
         Assert.False(music.isPlaying);
-        AssertRanCleanly();
+        AssertNoException();
     }
 
     // J28: events are dropped until Firebase reports ready half a second after start, then logged
@@ -252,12 +247,12 @@ public class CoverJobTests : EngineTest
         Assert.DoesNotContain(Host.Log, line => line.Contains("LogEvent"));
 
         Host.Run(0.2f);
-        Assert.True(SpinWait.SpinUntil(() => MenuFixtures.GetStatic<bool>(typeof(GameAnalytics), "isFirebaseReady"), 2000));
+        Assert.True(SpinWait.SpinUntil(() => GetStatic<bool>(typeof(GameAnalytics), "isFirebaseReady"), 2000));
         GameAnalytics.LogPlayStory(1, 2);
         GameAnalytics.LogTowerFail(7);
 
         Assert.Contains("FirebaseAnalytics.LogEvent PlayStage chapter=1 stage=2", Host.Log);
         Assert.Contains("FirebaseAnalytics.LogEvent TowerFail tower=7", Host.Log);
-        AssertRanCleanly();
+        AssertNoException();
     }
 }

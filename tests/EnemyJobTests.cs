@@ -10,6 +10,7 @@ using SYTENEX.Segment;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CombatFixtures;
 using static GameplayFixtures;
 
 /// <summary>
@@ -19,8 +20,6 @@ using static GameplayFixtures;
 /// </summary>
 public class EnemyJobTests : EngineTest
 {
-    private const float Frame = 1f / 60f;
-
     #region boss
 
     [Fact]
@@ -28,7 +27,7 @@ public class EnemyJobTests : EngineTest
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
         GameplayFixtures.Begin(scene);
-        BossHealthBar bar = LevelFixtures.MakeBossHealthBar(scene);
+        BossHealthBar bar = scene.BossHealthBar;
         // The chapter boss (the Boss2 brain) waits at the end of the level and sees no one yet.
         GameObject bossObject = LevelFixtures.MakeEnemy(typeof(BossComponentManager), typeof(Boss2StateMachine), typeof(Boss2Movement),
             typeof(CharacterSkill), new Vector3(8f, 0f, 0f), 1000f, 0.1f);
@@ -44,8 +43,8 @@ public class EnemyJobTests : EngineTest
         GameObject portalObject = new GameObject("Portal");
         portalObject.SetActive(false);
         Portal portal = portalObject.AddComponent<Portal>();
-        Transform visual = LevelFixtures.Child(portalObject, "Visual", Vector3.zero);
-        GameObject portalDetector = LevelFixtures.Child(portalObject, "Detecter", Vector3.zero).gameObject;
+        Transform visual = Child(portalObject, "Visual", Vector3.zero);
+        GameObject portalDetector = Child(portalObject, "Detecter", Vector3.zero).gameObject;
         CombatFixtures.Set(portal, "portalVisual", visual);
         CombatFixtures.Set(portal, "detecter", portalDetector);
         CombatFixtures.Set(portal, "isListenEventToOpen", true);
@@ -55,7 +54,7 @@ public class EnemyJobTests : EngineTest
         Assert.False(bar.gameObject.activeSelf);
 
         // The hero reaches the boss point: the bar names the boss, fills and slides in.
-        detector.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(scene.Hero));
+        detector.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
         Assert.False(detector.activeSelf);
         Assert.True(bar.gameObject.activeSelf);
         Assert.Equal("Orochi", bar.transform.Find("Name").GetComponent<Text>().text);
@@ -79,13 +78,13 @@ public class EnemyJobTests : EngineTest
         Assert.False(bar.gameObject.activeSelf);
         Assert.False(bossObject.activeSelf);
 
-        portalObject.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(scene.Hero));
+        portalObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
         Host.Run(0.6f);
         Assert.Equal(3f, visual.localPosition.y, 3);
-        portalObject.SendMessage("OnTriggerExit2D", LevelFixtures.SoftBody(scene.Hero));
+        portalObject.SendMessage("OnTriggerExit2D", SoftBody(scene.Hero));
         Host.Run(0.6f);
         Assert.Equal(3f, visual.localPosition.y, 3);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     #endregion
@@ -103,7 +102,7 @@ public class EnemyJobTests : EngineTest
         // A plain trap hits whatever impactable enters it for its damage; a wall is not one.
         Trap trap = new GameObject("Trap").AddComponent<Trap>();
         CombatFixtures.Set(trap, "damage", new Damage { value = 100f });
-        trap.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(hero));
+        trap.SendMessage("OnTriggerEnter2D", SoftBody(hero));
         trap.SendMessage("OnTriggerEnter2D", wall);
         Assert.Equal(0.9f, hero.StatManager.HealthRate, 3);
 
@@ -135,7 +134,7 @@ public class EnemyJobTests : EngineTest
         Assert.False(damageCollider.enabled);
         Host.Run(1f);
         Assert.Equal(Animator.StringToHash(Trap.raise), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     [Fact]
@@ -150,7 +149,7 @@ public class EnemyJobTests : EngineTest
         laserObject.transform.position = new Vector3(-5f, 0.5f, 0f);
         LazerTrap laser = laserObject.AddComponent<LazerTrap>();
         LineRenderer beam = laserObject.AddComponent<LineRenderer>();
-        Transform beamEnd = LevelFixtures.Child(laserObject, "BeamEnd", Vector3.zero);
+        Transform beamEnd = Child(laserObject, "BeamEnd", Vector3.zero);
         CombatFixtures.Set(laser, "lazerLine", beam);
         CombatFixtures.Set(laser, "startPoint", laserObject.transform);
         CombatFixtures.Set(laser, "beamStart", laserObject.AddComponent<ParticleSystem>());
@@ -178,7 +177,7 @@ public class EnemyJobTests : EngineTest
         Assert.Equal(health, scene.Hero.StatManager.HealthRate);
         Host.Run(0.6f);
         Assert.True(beam.enabled);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     [Fact]
@@ -186,7 +185,7 @@ public class EnemyJobTests : EngineTest
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
         GameplayFixtures.Begin(scene);
-        Collider2D hero = LevelFixtures.SoftBody(scene.Hero);
+        Collider2D hero = SoftBody(scene.Hero);
 
         // A row of three spikes raised from 1 unit right of the trap, one every 0.2 s after 1 s.
         GameObject spike = new GameObject("MuiChong");
@@ -227,7 +226,7 @@ public class EnemyJobTests : EngineTest
         row.gameObject.SendMessage("OnTriggerEnter2D", hero);
         Host.Run(1.5f);
         Assert.Equal(3, Spikes().Length);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
 
         GameObject[] Spikes() => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
             .Where(go => go.name.StartsWith("MuiChong(Clone)")).ToArray();
@@ -246,7 +245,7 @@ public class EnemyJobTests : EngineTest
         wallObject.SetActive(false);
         BoxCollider2D wallCollider = wallObject.AddComponent<BoxCollider2D>();
         HiddenWall wall = wallObject.AddComponent<HiddenWall>();
-        SpriteRenderer visual = LevelFixtures.Child(wallObject, "Visual", Vector3.zero).gameObject.AddComponent<SpriteRenderer>();
+        SpriteRenderer visual = Child(wallObject, "Visual", Vector3.zero).gameObject.AddComponent<SpriteRenderer>();
         Sprite cracked = new Sprite();
         CombatFixtures.Set(wall, "objectCollider", wallCollider);
         CombatFixtures.Set(wall, "brokenVisual", visual);
@@ -270,7 +269,7 @@ public class EnemyJobTests : EngineTest
         blade.SendMessage("OnTriggerEnter2D", wallCollider);
         Assert.False(visual.gameObject.activeSelf);
         Assert.False(wallCollider.enabled);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     #endregion
@@ -302,7 +301,7 @@ public class EnemyJobTests : EngineTest
         scene.Hero.Transform.position = Vector3.zero;
         Host.Step(Frame);
         Assert.Equal(velocity, enemy.Rigid2D.velocity.x, 3);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     [Fact]
@@ -313,14 +312,12 @@ public class EnemyJobTests : EngineTest
         GameObject sniperObject = LevelFixtures.MakeEnemy(typeof(EnemyComponentManager), typeof(SniperStateMachine), typeof(EnemyMovement),
             typeof(SniperAttack), new Vector3(8f, 0f, 0f), 500f, 10f);
         SniperAttack rifle = sniperObject.GetComponentInChildren<SniperAttack>(true);
-        CombatFixtures.Set(rifle, "startPoint", LevelFixtures.Child(rifle.gameObject, "Muzzle", new Vector3(0f, 0.5f, 0f)));
-        CombatFixtures.Set(rifle, "targetBone", LevelFixtures.Child(rifle.gameObject, "Scope", Vector3.zero));
+        CombatFixtures.Set(rifle, "startPoint", Child(rifle.gameObject, "Muzzle", new Vector3(0f, 0.5f, 0f)));
+        CombatFixtures.Set(rifle, "targetBone", Child(rifle.gameObject, "Scope", Vector3.zero));
         CombatFixtures.Set(rifle, "whatIsBlock", (LayerMask)((1 << CombatFixtures.GroundLayer) | (1 << CombatFixtures.HeroLayer)));
         CombatFixtures.Set(rifle, "horizontalRange", 10f);
         CombatFixtures.Set(rifle, "cooldown", 2f);
-        SkillAction shot = new SkillAction();
-        CombatFixtures.Set(shot, "timeFrame", 0.2f);
-        CombatFixtures.Set(rifle, "skillActions", new[] { shot });
+        CombatFixtures.Set(rifle, "skillActions", Actions(0.2f));
         GameObject bullet = new GameObject("Bullet");
         bullet.SetActive(false);
         bullet.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -344,7 +341,7 @@ public class EnemyJobTests : EngineTest
         Assert.Equal(0f, fired.GetComponent<Rigidbody2D>().velocity.y, 2);
 
         // The bullet hits the hero for the sniper's attack; the next shot waits the full cooldown.
-        fired.gameObject.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(scene.Hero));
+        fired.gameObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
         Assert.Equal(0.99f, scene.Hero.StatManager.HealthRate, 4);
         Assert.Empty(Bullets());
         Host.Run(1.5f);
@@ -356,7 +353,7 @@ public class EnemyJobTests : EngineTest
         scene.Hero.Transform.position = new Vector3(-5f, 0f, 0f);
         Host.Run(0.1f);
         Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(sniper));
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
 
         Projectile[] Bullets() => UnityEngine.Object.FindObjectsOfType<Projectile>();
     }
@@ -372,7 +369,7 @@ public class EnemyJobTests : EngineTest
         CombatFixtures.Set(mosquitoObject.GetComponent<MosquitoMovement>(), "transMoveDest",
             new[] { LevelFixtures.Point(6f, 3f), LevelFixtures.Point(12f, 3f) });
         MosquitoAttack sting = mosquitoObject.GetComponentInChildren<MosquitoAttack>(true);
-        GameObject stinger = LevelFixtures.Child(sting.gameObject, "Impacter", Vector3.zero).gameObject;
+        GameObject stinger = Child(sting.gameObject, "Impacter", Vector3.zero).gameObject;
         stinger.SetActive(false);
         CombatFixtures.Set(sting, "skillImpacter", stinger.AddComponent<SkillImpacter>());
         mosquitoObject.SetActive(true);
@@ -411,7 +408,7 @@ public class EnemyJobTests : EngineTest
         Assert.Equal(StateMachine.chase, CombatFixtures.CurrentState(skull));
         Assert.True(skull.Transform.position.x > scene.Hero.Transform.position.x - 4f);
         Assert.Equal(scene.Hero.Transform.position.y + 3f, skull.Transform.position.y, 3);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     #endregion
@@ -429,7 +426,7 @@ public class EnemyJobTests : EngineTest
         padObject.SetActive(false);
         padObject.transform.position = new Vector3(3f, 0f, 0f);
         Trampolines pad = padObject.AddComponent<Trampolines>();
-        SpineEffectAnimationEventTrigger spring = LevelFixtures.Child(padObject, "Visual", Vector3.zero).gameObject
+        SpineEffectAnimationEventTrigger spring = Child(padObject, "Visual", Vector3.zero).gameObject
             .AddComponent<SpineEffectAnimationEventTrigger>();
         Spine.Unity.SkeletonAnimation springSkeleton = spring.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
         CombatFixtures.Set(spring, "skeletonAnimation", springSkeleton);
@@ -440,7 +437,7 @@ public class EnemyJobTests : EngineTest
         // The hero drops onto the pad: it is set on the pad, faces the push and is thrown up.
         Host.Run(0.3f);
         Assert.Equal(StateMachine.jumpFall, CombatFixtures.CurrentState(hero));
-        padObject.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(hero));
+        padObject.SendMessage("OnTriggerEnter2D", SoftBody(hero));
         Assert.Equal(StateMachine.forceJump, CombatFixtures.CurrentState(hero));
         Assert.Equal(new Vector2(4f, 20f), hero.Rigid2D.velocity);
         Assert.Equal(new Vector3(3f, 0f, 0f), hero.Transform.position);
@@ -454,7 +451,7 @@ public class EnemyJobTests : EngineTest
         Host.Run(3f);
         Assert.Equal(0f, hero.Transform.position.y, 3);
         Assert.True(hero.Transform.position.x > 4f);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     #endregion
@@ -466,7 +463,7 @@ public class EnemyJobTests : EngineTest
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
         GameplayFixtures.Begin(scene);
-        Collider2D hero = LevelFixtures.SoftBody(scene.Hero);
+        Collider2D hero = SoftBody(scene.Hero);
         // A 10 unit arena around the hero whose wave is two enemies, 0.5 s and 1 s apart.
         GameObject areaObject = new GameObject("ClampAmbushArea");
         areaObject.SetActive(false);
@@ -475,11 +472,11 @@ public class EnemyJobTests : EngineTest
         CombatFixtures.Set(area, "ambushWave", LevelFixtures.Wave(0.5f, 1f));
         CombatFixtures.Set(area, "areaSize", 10f);
         CombatFixtures.Set(area, "spawnShakePreset", ScriptableObject.CreateInstance<ShakePreset>());
-        Transform leftWall = LevelFixtures.Child(areaObject, "LeftWall", Vector3.zero);
-        Transform rightWall = LevelFixtures.Child(areaObject, "RightWall", Vector3.zero);
-        Spine.Unity.SkeletonAnimation leftVisual = LevelFixtures.Child(areaObject, "LeftWallVisual", Vector3.zero).gameObject
+        Transform leftWall = Child(areaObject, "LeftWall", Vector3.zero);
+        Transform rightWall = Child(areaObject, "RightWall", Vector3.zero);
+        Spine.Unity.SkeletonAnimation leftVisual = Child(areaObject, "LeftWallVisual", Vector3.zero).gameObject
             .AddComponent<Spine.Unity.SkeletonAnimation>();
-        Spine.Unity.SkeletonAnimation rightVisual = LevelFixtures.Child(areaObject, "RightWallVisual", Vector3.zero).gameObject
+        Spine.Unity.SkeletonAnimation rightVisual = Child(areaObject, "RightWallVisual", Vector3.zero).gameObject
             .AddComponent<Spine.Unity.SkeletonAnimation>();
         CombatFixtures.Set(area, "leftWall", leftWall);
         CombatFixtures.Set(area, "rightWall", rightWall);
@@ -531,7 +528,7 @@ public class EnemyJobTests : EngineTest
         Assert.Equal("Close", leftVisual.AnimationState.GetCurrent(0).Animation.Name);
         Host.Run(2.2f);
         Assert.False(areaObject.activeSelf);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     [Fact]
@@ -539,7 +536,7 @@ public class EnemyJobTests : EngineTest
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
         GameplayFixtures.Begin(scene);
-        Collider2D hero = LevelFixtures.SoftBody(scene.Hero);
+        Collider2D hero = SoftBody(scene.Hero);
         GameObject pointObject = new GameObject("AmbushPoint");
         pointObject.SetActive(false);
         pointObject.transform.position = new Vector3(3f, 0f, 0f);
@@ -565,7 +562,7 @@ public class EnemyJobTests : EngineTest
 
         LevelFixtures.KillAll();
         Assert.Equal(1, cleared);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        AssertNoException();
     }
 
     #endregion
@@ -603,7 +600,7 @@ public static class LevelFixtures
         CombatFixtures.Set(skills, "rayPointOpponentCheck", go.transform.Find("Center"));
         CombatFixtures.Set(skills, "sightRadius", sightRadius);
         CombatFixtures.Set(skills, "whatIsOpponent", (LayerMask)(1 << CombatFixtures.HeroLayer));
-        AddStats(go, hp);
+        AddStats(go, hp, 10f);
         go.AddComponent<CharacterEffectController>();
         AddParts(go, manager);
         return go;
@@ -630,30 +627,13 @@ public static class LevelFixtures
             Child(go, "Attack1", Vector3.zero).gameObject.AddComponent<HeroDefaultMeleeAttack>()
         });
         CombatFixtures.Set(skills, "dartsSkill", Child(go, "Darts", Vector3.zero).gameObject.AddComponent<CharacterSkill>());
-        AddStats(go, 1000f);
+        AddStats(go, 1000f, 10f);
         CombatFixtures.Set(go.AddComponent<HeroEffectController>(), "skeletonGhost", Child(go, "SkeletonGhost", Vector3.zero).gameObject);
         HeroComponentManager hero = (HeroComponentManager)AddParts(go, typeof(HeroComponentManager));
         CombatFixtures.SetStatic(typeof(GameplayController), "hero", hero);
         hero.InitAwake(scene.Input);
         hero.Intro();
         return hero;
-    }
-
-    /// <summary>
-    /// The boss bar of the gameplay canvas, a UI object (with its RectTransform) hidden until a
-    /// boss is met, handed to the scene's GameplayController.
-    /// </summary>
-    public static BossHealthBar MakeBossHealthBar(GameplayScene scene)
-    {
-        GameObject go = new GameObject("BossHealthBar", typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(scene.Canvas.transform);
-        BossHealthBar bar = go.AddComponent<BossHealthBar>();
-        CombatFixtures.Set(bar, "progress", Child(go, "Progress", Vector3.zero).gameObject.AddComponent<Image>());
-        CombatFixtures.Set(bar, "txtBossName", Child(go, "Name", Vector3.zero).gameObject.AddComponent<Text>());
-        CombatFixtures.Set(bar, "imgBossAvatar", Child(go, "Avatar", Vector3.zero).gameObject.AddComponent<Image>());
-        CombatFixtures.Set(scene.Controller, "bossHealthBar", bar);
-        return bar;
     }
 
     /// <summary>
@@ -689,11 +669,6 @@ public static class LevelFixtures
         }
     }
 
-    public static Collider2D SoftBody(CharacterComponenManager character)
-    {
-        return character.transform.Find("SoftBody").GetComponent<Collider2D>();
-    }
-
     /// <summary>
     /// A point of the level, such as a flyer's waypoint.
     /// </summary>
@@ -702,67 +677,5 @@ public static class LevelFixtures
         Transform point = new GameObject("Point").transform;
         point.position = new Vector3(x, y, 0f);
         return point;
-    }
-
-    public static Transform Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        Transform child = new GameObject(name).transform;
-        child.SetParent(parent.transform);
-        child.localPosition = localPosition;
-        return child;
-    }
-
-    /// <summary>
-    /// Inactive root with the hard body (a 0.5 x 1 box standing on the position), Center (0.5 up),
-    /// the soft body (a trigger box on the given layer), Head and Visual, as CombatFixtures makes
-    /// its fighters.
-    /// </summary>
-    private static GameObject MakeBody(string name, Vector3 position, int softBodyLayer, float gravityScale)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.position = position;
-        go.AddComponent<Rigidbody2D>().gravityScale = gravityScale;
-        BoxCollider2D hardBody = go.AddComponent<BoxCollider2D>();
-        hardBody.offset = new Vector2(0f, 0.5f);
-        hardBody.size = new Vector2(0.5f, 1f);
-        Child(go, "Center", new Vector3(0f, 0.5f, 0f));
-        GameObject softBody = Child(go, "SoftBody", Vector3.zero).gameObject;
-        softBody.layer = softBodyLayer;
-        BoxCollider2D softBox = softBody.AddComponent<BoxCollider2D>();
-        softBox.isTrigger = true;
-        softBox.offset = hardBody.offset;
-        softBox.size = hardBody.size;
-        Child(go, "Head", new Vector3(0f, 1f, 0f));
-        Child(go, "Visual", Vector3.zero);
-        return go;
-    }
-
-    private static void SetLayers(Component movement)
-    {
-        CombatFixtures.Set(movement, "whatIsGround", (LayerMask)(1 << CombatFixtures.GroundLayer));
-        CombatFixtures.Set(movement, "whatIsHardWall", (LayerMask)(1 << CombatFixtures.GroundLayer));
-    }
-
-    private static void AddStats(GameObject go, float hp)
-    {
-        CharacterStatConfig config = ScriptableObject.CreateInstance<CharacterStatConfig>();
-        CombatFixtures.Set(config, "baseStats", new Stats { hp = hp, atk = 10f });
-        CombatFixtures.Set(go.AddComponent<CharacterStatManager>(), "statConfig", config);
-    }
-
-    /// <summary>
-    /// CharacterBody over the body's parts, then the manager, which gathers the components.
-    /// </summary>
-    private static Component AddParts(GameObject go, Type manager)
-    {
-        CharacterBody body = go.AddComponent<CharacterBody>();
-        CombatFixtures.Set(body, "softBody", go.transform.Find("SoftBody").GetComponent<BoxCollider2D>());
-        CombatFixtures.Set(body, "hardBody", go.GetComponent<BoxCollider2D>());
-        CombatFixtures.Set(body, "headAnchor", go.transform.Find("Head"));
-        CombatFixtures.Set(body, "bodyVisual", go.transform.Find("Visual").gameObject);
-        Component managerComponent = go.AddComponent(manager);
-        CombatFixtures.Set(managerComponent, "centerTrans", go.transform.Find("Center"));
-        return managerComponent;
     }
 }

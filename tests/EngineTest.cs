@@ -61,6 +61,15 @@ public abstract class EngineTest : IDisposable
         Host.PersistentDataPath = saveFolder;
     }
 
+    /// <summary>
+    /// The game is closed and started again on the same save folder.
+    /// </summary>
+    protected void Restart()
+    {
+        Host.Reset();
+        Host.PersistentDataPath = saveFolder;
+    }
+
     public void Dispose()
     {
         Host.Reset();

@@ -4,18 +4,16 @@ using System.Collections.Generic;
 using System.Reflection;
 using SYTENEX.Combat;
 using SYTENEX.Common.Pooling;
-using SYTENEX.Data;
 using SYTENEX.Gameplay;
 using SYTENEX.Gameplay.Loot;
 using SYTENEX.Gameplay.View;
-using SYTENEX.UI;
 using TMPro;
-using UI.ScreenCover;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static CombatFixtures;
+using static MenuUi;
 
 /// <summary>
 /// The Gameplay scene and a level, built from the project's own classes on the stand-in engine:
@@ -41,6 +39,7 @@ public static class GameplayFixtures
         public LoseView LoseView;
         public MoreTryView MoreTryView;
         public DartsChargerView DartsChargerView;
+        public BossHealthBar BossHealthBar;
         public TowerEnemySpawner TowerSpawner;
         public Canvas Canvas;
         public SpawnPositionManager SpawnPoints;
@@ -118,7 +117,7 @@ public static class GameplayFixtures
         root.AddComponent<CombatEffectManager>();
         root.AddComponent<LootController>();
         scene.Input = MakeInputManager(root, scene);
-        Child<GameplayAudioListener>(root, "AudioListener").enabled = false;
+        Child(root, "AudioListener").gameObject.AddComponent<GameplayAudioListener>().enabled = false;
         MakeViews(root, scene);
         scene.TowerSpawner = MakeTowerSpawner(root);
         Set(scene.Controller, "towerEnemySpawner", scene.TowerSpawner);
@@ -129,15 +128,7 @@ public static class GameplayFixtures
         MakeGround();
         for (int i = 0; i < checkPoints; i++)
         {
-            GameObject cp = new GameObject("CheckPoint" + i);
-            cp.SetActive(false);
-            cp.transform.position = new Vector3(i * CheckPointSpacing, 0f, 0f);
-            cp.AddComponent<BoxCollider2D>().isTrigger = true;
-            CheckPoint checkPoint = cp.AddComponent<CheckPoint>();
-            Set(checkPoint, "index", i);
-            Set(checkPoint, "fxActive", cp.AddComponent<ParticleSystem>());
-            cp.SetActive(true);
-            scene.CheckPoints.Add(checkPoint);
+            scene.CheckPoints.Add(MakeCheckPoint(i, new Vector3(i * CheckPointSpacing, 0f, 0f)));
         }
         if (mode == GameMode.Tower || mode == GameMode.TryWeapon)
         {
@@ -146,15 +137,31 @@ public static class GameplayFixtures
             scene.SpawnPoints = spawnPoints.AddComponent<SpawnPositionManager>();
             foreach (string point in new[] { "ground1Pos", "ground2Pos", "ground3Pos", "above1Pos", "above2Pos", "above3Pos" })
             {
-                Transform at = new GameObject(point).transform;
-                at.SetParent(spawnPoints.transform);
-                Set(scene.SpawnPoints, point, at);
+                Set(scene.SpawnPoints, point, Child(spawnPoints, point));
             }
             // Far from the hero: the waves' enemies sleep there unless a test moves the points
             // before Begin.
             spawnPoints.transform.position = new Vector3(100f, 0f, 0f);
         }
         return scene;
+    }
+
+    /// <summary>
+    /// A checkpoint of the level: a trigger with its fx, registered by its Awake; a win through it
+    /// walks the hero the given direction.
+    /// </summary>
+    public static CheckPoint MakeCheckPoint(int index, Vector3 position, int direction = 1)
+    {
+        GameObject cp = new GameObject("CheckPoint" + index);
+        cp.SetActive(false);
+        cp.transform.position = position;
+        cp.AddComponent<BoxCollider2D>().isTrigger = true;
+        CheckPoint checkPoint = cp.AddComponent<CheckPoint>();
+        Set(checkPoint, "index", index);
+        Set(checkPoint, "direction", direction);
+        Set(checkPoint, "fxActive", cp.AddComponent<ParticleSystem>());
+        cp.SetActive(true);
+        return checkPoint;
     }
 
     /// <summary>
@@ -199,63 +206,6 @@ public static class GameplayFixtures
     }
 
     /// <summary>
-    /// The persistent ScreenCover that "Prefab/ScreenCover" would give: its loading, toast,
-    /// process, confirm, notify and claim-rewards covers, registered by its own Awake. As at an
-    /// app start, its static show handlers hold no cover of an earlier test.
-    /// </summary>
-    public static ScreenCover MakeScreenCover()
-    {
-        foreach (FieldInfo field in typeof(ScreenCover).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-        {
-            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-            {
-                field.SetValue(null, null);
-            }
-        }
-        GameObject root = new GameObject("ScreenCover");
-        root.SetActive(false);
-        root.AddComponent<Canvas>();
-        ScreenCover cover = root.AddComponent<ScreenCover>();
-
-        LoadingCover loading = Child<LoadingCover>(root, "LoadingCover");
-        Set(loading, "canvasGroup", loading.gameObject.AddComponent<CanvasGroup>());
-        Set(loading, "imageLoading", Child<Image>(loading.gameObject, "Image"));
-        Set(loading, "textTip", Child<Text>(loading.gameObject, "Tip"));
-        Set(cover, "loadingCover", loading);
-
-        ToastMessage toast = Child<ToastMessage>(root, "Toast");
-        toast.textMessage = Child<Text>(toast.gameObject, "Text");
-        Set(toast, "groupMessage", toast.gameObject.AddComponent<CanvasGroup>());
-        Set(cover, "toastMessage", toast);
-
-        ProcessCover process = Child<ProcessCover>(root, "ProcessCover");
-        Set(process, "messageText", Child<Text>(process.gameObject, "Text"));
-        Set(cover, "processCover", process);
-
-        ConfirmCover confirm = Child<ConfirmCover>(root, "ConfirmCover");
-        Set(confirm, "txtTittle", Child<Text>(confirm.gameObject, "Title"));
-        Set(confirm, "txtContent", Child<Text>(confirm.gameObject, "Content"));
-        Set(cover, "confirmCover", confirm);
-
-        NotifyCover notify = Child<NotifyCover>(root, "NotifyCover");
-        Set(notify, "txtTittle", Child<Text>(notify.gameObject, "Title"));
-        Set(notify, "txtContent", Child<Text>(notify.gameObject, "Content"));
-        Set(cover, "notifyCover", notify);
-
-        ClaimRewardsCover claim = Child<ClaimRewardsCover>(root, "ClaimRewardsCover");
-        Set(claim, "root", Child<RectTransform>(claim.gameObject, "Root"));
-        Set(claim, "fxClaim", claim.gameObject.AddComponent<ParticleSystem>());
-        Set(cover, "claimRewardsCover", claim);
-
-        foreach (Transform child in root.transform)
-        {
-            child.gameObject.SetActive(false);
-        }
-        root.SetActive(true);
-        return cover;
-    }
-
-    /// <summary>
     /// The prefabs the config assets point at, which the level preloads: status bars, damage and
     /// loot texts and loot items (GameplayPrefabs), and the asset slots of DontDestroyObjectItem.
     /// </summary>
@@ -280,12 +230,7 @@ public static class GameplayFixtures
         Set(lootItem, "impactFxItem", new ObjectPoolItem());
         Set(prefabs, "lootObjectItem", new ObjectPoolItem { poolItem = loot });
 
-        GameObject slot = Prefab("AssetSlot");
-        AssetSlotView slotView = slot.AddComponent<AssetSlotView>();
-        Set(slotView, "assetIcon", Child<Image>(slot, "Icon"));
-        Set(slotView, "assetValue", Child<Text>(slot, "Value"));
-        Set(slotView, "rectTrans", Child<RectTransform>(slot, "Rect"));
-        Set(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem", new ObjectPoolItem { poolItem = slot });
+        GiveAssetSlotPrefab();
 
         // The tower's waves: every enemy id is a samurai (CombatFixtures.MakeEnemy), spawned with
         // a ground or an air effect.
@@ -308,13 +253,11 @@ public static class GameplayFixtures
 
     private static InputManager MakeInputManager(GameObject root, GameplayScene scene)
     {
-        GameObject inputObject = new GameObject("InputManager");
-        inputObject.transform.SetParent(root.transform);
+        GameObject inputObject = Child(root, "InputManager").gameObject;
         InputManager input = inputObject.AddComponent<InputManager>();
-        GameObject inputView = new GameObject("InputView");
-        inputView.transform.SetParent(inputObject.transform);
-        scene.Keyboard = Child<KeyboardInput>(inputObject, "KeyboardInput");
-        scene.Touch = Child<TouchInput>(inputView, "TouchInput");
+        GameObject inputView = Child(inputObject, "InputView").gameObject;
+        scene.Keyboard = Child(inputObject, "KeyboardInput").gameObject.AddComponent<KeyboardInput>();
+        scene.Touch = Ui<TouchInput>(inputView, "TouchInput");
         Set(input, "inputView", inputView);
         Set(input, "keyboardInput", scene.Keyboard);
         Set(input, "touchInput", scene.Touch);
@@ -325,92 +268,87 @@ public static class GameplayFixtures
 
     private static ControlButton MakeControlButton(GameObject parent, string name)
     {
-        ControlButton button = Child<ControlButton>(parent, name);
-        Set(button, "imgCooldown", Child<Image>(button.gameObject, "Cooldown"));
-        Set(button, "txtCooldown", Child<Text>(button.gameObject, "CooldownText"));
-        Set(button, "skillIcon", Child<Image>(button.gameObject, "Icon"));
+        ControlButton button = Ui<ControlButton>(parent, name);
+        Set(button, "imgCooldown", Ui<Image>(button.gameObject, "Cooldown"));
+        Set(button, "txtCooldown", Ui<Text>(button.gameObject, "CooldownText"));
+        Set(button, "skillIcon", Ui<Image>(button.gameObject, "Icon"));
         return button;
     }
 
     private static void MakeViews(GameObject root, GameplayScene scene)
     {
         GameplayController controller = scene.Controller;
-        GameObject canvas = new GameObject("GameplayCanvas", typeof(RectTransform));
-        canvas.transform.SetParent(root.transform);
-        scene.Canvas = canvas.AddComponent<Canvas>();
+        scene.Canvas = Ui<Canvas>(root, "GameplayCanvas");
+        GameObject canvas = scene.Canvas.gameObject;
         // Off until the loading cover has gone (GameplayController.EnableGameplayCanvas).
         scene.Canvas.enabled = false;
         Set(controller, "gameplayCanvas", scene.Canvas);
 
-        scene.PauseView = Child<PauseView>(canvas, "PauseView", false);
+        scene.PauseView = Ui<PauseView>(canvas, "PauseView", false);
         Set(controller, "pauseView", scene.PauseView);
 
-        GameplayDataView data = Child<GameplayDataView>(canvas, "DataView");
-        TimeView time = Child<TimeView>(data.gameObject, "TimeView");
-        Set(time, "txtGameTimer", Child<Text>(time.gameObject, "Timer"));
-        Set(time, "txtTimeTarget", Child<Text>(time.gameObject, "Target"));
+        GameplayDataView data = Ui<GameplayDataView>(canvas, "DataView");
+        TimeView time = Ui<TimeView>(data.gameObject, "TimeView");
+        Set(time, "txtGameTimer", Ui<Text>(time.gameObject, "Timer"));
+        Set(time, "txtTimeTarget", Ui<Text>(time.gameObject, "Target"));
         Set(data, "timeView", time);
-        LifeView life = Child<LifeView>(data.gameObject, "LifeView");
-        Set(life, "txtLife", Child<Text>(life.gameObject, "Life"));
+        LifeView life = Ui<LifeView>(data.gameObject, "LifeView");
+        Set(life, "txtLife", Ui<Text>(life.gameObject, "Life"));
         Set(data, "lifeView", life);
-        HealthBar health = Child<HealthBar>(data.gameObject, "HealthBar");
-        Set(health, "progress", Child<Image>(health.gameObject, "Progress"));
+        HealthBar health = Ui<HealthBar>(data.gameObject, "HealthBar");
+        Set(health, "progress", Ui<Image>(health.gameObject, "Progress"));
         Set(data, "healthView", health);
         foreach (Type type in new[] { typeof(SoulView), typeof(TokenView), typeof(KillView) })
         {
-            Component view = Child(data.gameObject, type.Name, false).gameObject.AddComponent(type);
-            Set(view, "txtTarget", Child<Text>(view.gameObject, "Target"));
-            Set(view, "txtProgress", Child<Text>(view.gameObject, "Progress"));
+            Component view = Ui<RectTransform>(data.gameObject, type.Name, false).gameObject.AddComponent(type);
+            Set(view, "txtTarget", Ui<Text>(view.gameObject, "Target"));
+            Set(view, "txtProgress", Ui<Text>(view.gameObject, "Progress"));
             Set(data, char.ToLowerInvariant(type.Name[0]) + type.Name.Substring(1), view);
         }
-        CollectedGoldView loot = Child<CollectedGoldView>(data.gameObject, "LootView");
-        Set(loot, "txtCollectedGold", Child<Text>(loot.gameObject, "Count"));
+        CollectedGoldView loot = Ui<CollectedGoldView>(data.gameObject, "LootView");
+        Set(loot, "txtCollectedGold", Ui<Text>(loot.gameObject, "Count"));
         Set(data, "lootItemsView", loot);
         scene.DataView = data;
         Set(controller, "dataView", data);
 
-        scene.VictoryView = Child<VictoryView>(canvas, "VictoryView", false);
+        scene.VictoryView = Ui<VictoryView>(canvas, "VictoryView", false);
         GameObject[] stars = new GameObject[GameConfig.MAX_STAR_PER_STAGE];
         for (int i = 0; i < stars.Length; i++)
         {
-            stars[i] = Child(scene.VictoryView.gameObject, "Star" + i, false).gameObject;
+            stars[i] = Ui<RectTransform>(scene.VictoryView.gameObject, "Star" + i, false).gameObject;
         }
         Set(scene.VictoryView, "stars", stars);
-        Set(scene.VictoryView, "towerRewardAnchor", Child<RectTransform>(scene.VictoryView.gameObject, "Rewards"));
+        Set(scene.VictoryView, "towerRewardAnchor", Ui<RectTransform>(scene.VictoryView.gameObject, "Rewards"));
         Set(controller, "victoryView", scene.VictoryView);
 
-        scene.LoseView = Child<LoseView>(canvas, "LoseView", false);
+        scene.LoseView = Ui<LoseView>(canvas, "LoseView", false);
         Set(controller, "loseView", scene.LoseView);
 
-        scene.MoreTryView = Child<MoreTryView>(canvas, "MoreTryView", false);
-        AssetSlotView price = Child<AssetSlotView>(scene.MoreTryView.gameObject, "Price");
-        Set(price, "assetIcon", Child<Image>(price.gameObject, "Icon"));
-        Set(price, "assetValue", Child<Text>(price.gameObject, "Value"));
-        Set(price, "rectTrans", Child<RectTransform>(price.gameObject, "Rect"));
-        Set(scene.MoreTryView, "revivalPrice", price);
-        Set(scene.MoreTryView, "btnVideoRevival", Child(scene.MoreTryView.gameObject, "BtnVideo", false).gameObject);
+        scene.MoreTryView = Ui<MoreTryView>(canvas, "MoreTryView", false);
+        Set(scene.MoreTryView, "revivalPrice", AssetSlot(scene.MoreTryView.gameObject, "Price"));
+        Set(scene.MoreTryView, "btnVideoRevival", Ui<RectTransform>(scene.MoreTryView.gameObject, "BtnVideo", false).gameObject);
         Set(controller, "moreTryView", scene.MoreTryView);
 
-        scene.DartsChargerView = Child<DartsChargerView>(canvas, "DartsCharger");
-        Set(scene.DartsChargerView, "txtDartCount", Child<Text>(scene.DartsChargerView.gameObject, "Count"));
-        Set(scene.DartsChargerView, "filledImage", Child<Image>(scene.DartsChargerView.gameObject, "Fill"));
+        scene.DartsChargerView = Ui<DartsChargerView>(canvas, "DartsCharger");
+        Set(scene.DartsChargerView, "txtDartCount", Ui<Text>(scene.DartsChargerView.gameObject, "Count"));
+        Set(scene.DartsChargerView, "filledImage", Ui<Image>(scene.DartsChargerView.gameObject, "Fill"));
         Set(controller, "dartsChargerView", scene.DartsChargerView);
 
-        ScreenBloodView blood = Child<ScreenBloodView>(canvas, "ScreenBlood");
+        ScreenBloodView blood = Ui<ScreenBloodView>(canvas, "ScreenBlood");
         Set(blood, "imgBlood", blood.gameObject.AddComponent<Image>());
         Set(controller, "screenBloodView", blood);
 
-        BossHealthBar boss = Child<BossHealthBar>(canvas, "BossHealthBar", false);
-        Set(boss, "progress", Child<Image>(boss.gameObject, "Progress"));
-        Set(boss, "txtBossName", Child<Text>(boss.gameObject, "Name"));
-        Set(boss, "imgBossAvatar", Child<Image>(boss.gameObject, "Avatar"));
-        Set(controller, "bossHealthBar", boss);
+        scene.BossHealthBar = Ui<BossHealthBar>(canvas, "BossHealthBar", false);
+        Set(scene.BossHealthBar, "progress", Ui<Image>(scene.BossHealthBar.gameObject, "Progress"));
+        Set(scene.BossHealthBar, "txtBossName", Ui<Text>(scene.BossHealthBar.gameObject, "Name"));
+        Set(scene.BossHealthBar, "imgBossAvatar", Ui<Image>(scene.BossHealthBar.gameObject, "Avatar"));
+        Set(controller, "bossHealthBar", scene.BossHealthBar);
     }
 
     private static TowerEnemySpawner MakeTowerSpawner(GameObject root)
     {
-        TowerEnemySpawner spawner = Child<TowerEnemySpawner>(root, "TowerEnemySpawner");
-        Set(spawner, "txtWaveNoti", Child<Text>(spawner.gameObject, "WaveNoti", false));
+        TowerEnemySpawner spawner = Child(root, "TowerEnemySpawner").gameObject.AddComponent<TowerEnemySpawner>();
+        Set(spawner, "txtWaveNoti", Ui<Text>(spawner.gameObject, "WaveNoti", false));
         Set(spawner, "fxStoneFall", spawner.gameObject.AddComponent<ParticleSystem>());
         Set(spawner, "stonePoolItem", new ObjectPoolItem());
         Set(spawner, "spawnShakePreset", ScriptableObject.CreateInstance<Com.LuisPedroFonseca.ProCamera2D.ShakePreset>());
@@ -421,24 +359,11 @@ public static class GameplayFixtures
     /// <summary>
     /// An inactive object standing for a prefab asset: kept across scene loads.
     /// </summary>
-    private static GameObject Prefab(string name)
+    public static GameObject Prefab(string name)
     {
         GameObject prefab = new GameObject(name);
         prefab.SetActive(false);
         UnityEngine.Object.DontDestroyOnLoad(prefab);
         return prefab;
-    }
-
-    private static T Child<T>(GameObject parent, string name, bool active = true) where T : Component
-    {
-        GameObject child = typeof(T) == typeof(RectTransform) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        child.SetActive(active);
-        return child.GetComponent<T>() ?? child.AddComponent<T>();
-    }
-
-    private static Transform Child(GameObject parent, string name, bool active)
-    {
-        return Child<Transform>(parent, name, active);
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using SYTENEX.Combat;
 using SYTENEX.Data;
 using SYTENEX.Data.Quest;
@@ -12,6 +9,7 @@ using SYTENEX.Entry.Character;
 using SYTENEX.Entry.Tower;
 using SYTENEX.Gameplay;
 using SYTENEX.Gameplay.Loot;
+using SYTENEX.UI;
 using UI.ScreenCover;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -64,7 +62,7 @@ public class GameplayJobTests : EngineTest
         Assert.Equal("10", Text(scene, "KillView/Target"));
         Assert.True(scene.DataView.transform.Find("KillView").gameObject.activeSelf);
         Assert.True(scene.Canvas.enabled);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -111,7 +109,7 @@ public class GameplayJobTests : EngineTest
         Assert.True(scene.LoseView.gameObject.activeSelf);
         Assert.False(scene.MoreTryView.gameObject.activeSelf);
         Assert.False(DataManager.Instance.StoryDataManager.IsStagePassed(1, 1));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -124,7 +122,7 @@ public class GameplayJobTests : EngineTest
         DieAndWait(scene, 4);
         SetStatic(typeof(AdsManager), "rewardBasedVideo", null);
         scene.MoreTryView.RevivalByVideo();
-        Assert.Equal("Video is not ready!", ScreenCover.Instance.GetComponentInChildren<ToastMessage>(true).textMessage.text);
+        Assert.Equal("Video is not ready!", MenuUi.Toast());
         Assert.True(scene.MoreTryView.gameObject.activeSelf);
 
         // The Main scene's AdsManager has started: the video plays to its end, then revives.
@@ -139,7 +137,7 @@ public class GameplayJobTests : EngineTest
         Assert.True(scene.Hero.gameObject.activeSelf);
         Assert.Equal(gold, DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, Gold));
         Assert.Contains("FirebaseAnalytics.LogEvent VideoRevival", Host.Log);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -188,7 +186,7 @@ public class GameplayJobTests : EngineTest
         PlayerResourceManager saved = new PlayerResourceManager();
         saved.LoadData();
         Assert.All(gains, gain => Assert.Equal(before[gain.Key] + gain.Value, saved.GetAsset(gain.Key.Item1, gain.Key.Item2)));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -207,7 +205,7 @@ public class GameplayJobTests : EngineTest
         Assert.All(drops, drop => Assert.Contains(table.LootItems,
             row => SameAsset(row.AssetStruct, drop.GetLootItem()) && row.BaseValue == drop.GetLootItem().Value));
         Assert.Contains(drops, drop => drop.GetLootItem().AssetId == Gold && drop.GetLootItem().Value == 100);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -240,7 +238,7 @@ public class GameplayJobTests : EngineTest
         Assert.Equal(2, ScriptableObjectData.GameplayConfig.MissionId);
         Assert.Equal("Gameplay", loadedScenes.Last());
         Assert.True(scene.Manager == null);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -261,7 +259,9 @@ public class GameplayJobTests : EngineTest
         Assert.Equal(2, DataManager.Instance.TowerDataManager.FirstClearHighestLevel);
         Assert.Contains("FirebaseAnalytics.LogEvent FirstClearTower tower=2", Host.Log);
         Assert.Equal(1, DataManager.Instance.DailyQuestManager.GetQuestProcess(QuestId.ClearTower));
-        Assert.Equal(rewards.Count, scene.VictoryView.transform.Find("Rewards").childCount);
+        Transform listed = scene.VictoryView.transform.Find("Rewards");
+        Assert.Equal(rewards.Count, listed.childCount);
+        Assert.Equal(rewards[0].Value.ToString("N0"), MenuUi.Amount(listed.GetChild(0).GetComponent<AssetSlotView>()));
         Host.Run(3.1f);
         Assert.True(scene.VictoryView.gameObject.activeSelf);
 
@@ -273,7 +273,7 @@ public class GameplayJobTests : EngineTest
         scene.Controller.ClearTower();
         Assert.Equal(before.Select((held, i) => held + rewards[i].Value), rewards.Select(Held));
         Assert.Equal(rewards.Count, scene.VictoryView.transform.Find("Rewards").childCount);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -281,7 +281,7 @@ public class GameplayJobTests : EngineTest
     {
         FreshConfigs();
         ScriptableObjectData.GameplayConfig.GameMode = GameMode.Story;
-        MakeScreenCover();
+        MenuUi.MakeScreenCover();
         // The menu: the character panel shows the locked spear (its selection set as WeaponUpgrade's
         // Awake leaves it; the rest of the panel is the character panel's job) and its Try button
         // asks to confirm.
@@ -289,9 +289,8 @@ public class GameplayJobTests : EngineTest
         entry.AddComponent<Canvas>();
         entry.AddComponent<EntryController>();
         GameObject panel = new GameObject("CharacterPanel");
-        GameObject upgradeObject = new GameObject("WeaponUpgrade");
+        GameObject upgradeObject = Child(panel, "WeaponUpgrade").gameObject;
         upgradeObject.SetActive(false);
-        upgradeObject.transform.SetParent(panel.transform);
         WeaponUpgrade upgrade = upgradeObject.AddComponent<WeaponUpgrade>();
         Set(upgrade, "selectedWeaponType", WeaponType.Spear);
         Set(upgrade, "btnTryWeapon", new GameObject("BtnTry"));
@@ -299,7 +298,7 @@ public class GameplayJobTests : EngineTest
         int gold = DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, Gold);
 
         upgrade.TrySelectedWeapon();
-        ScreenCover.Instance.GetComponentInChildren<ConfirmCover>(true).OnAccept();
+        MenuUi.Cover<ConfirmCover>().OnAccept();
         GameplayConfig config = ScriptableObjectData.GameplayConfig;
         Assert.Equal(GameMode.TryWeapon, config.GameMode);
         Assert.Equal(WeaponType.Spear, config.WeaponType);
@@ -329,7 +328,7 @@ public class GameplayJobTests : EngineTest
         Assert.Equal(0, DataManager.Instance.TowerDataManager.FirstClearHighestLevel);
         Assert.Equal(gold, DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, Gold));
         Assert.False(DataManager.Instance.WeaponDataManager.IsWeaponAvailable(WeaponType.Spear, 0));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -357,7 +356,7 @@ public class GameplayJobTests : EngineTest
         Begin(Build());
         Host.Run(2f);
         Assert.False(AdsManager.IsInterstitialAdAvailable());
-        NoException();
+        AssertNoException();
     }
 
     [Theory]
@@ -387,7 +386,7 @@ public class GameplayJobTests : EngineTest
         }
         Host.Run(4.5f);
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("InterstitialAd shown"));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -411,7 +410,7 @@ public class GameplayJobTests : EngineTest
         Assert.Equal(0, DataManager.Instance.StoryDataManager.GetStagePoint(1, 1));
         Assert.Equal(0, DataManager.Instance.DailyQuestManager.GetQuestProcess(QuestId.ClearStory));
         Assert.Equal(1, DataManager.Instance.DailyQuestManager.GetQuestProcess(QuestId.KillEnemy));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -426,7 +425,7 @@ public class GameplayJobTests : EngineTest
         Host.Run(3.1f);
         Assert.Equal(new[] { false, false, false }, Stars(scene));
         Assert.Equal(3, DataManager.Instance.StoryDataManager.GetStagePoint(1, 1));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -447,7 +446,7 @@ public class GameplayJobTests : EngineTest
         Assert.Equal(0, scene.Model.PurchaseRevivalUsed);
         Assert.Equal(100, DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, Gold));
         Assert.False(scene.LoseView.gameObject.activeSelf);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -468,7 +467,7 @@ public class GameplayJobTests : EngineTest
         DieAndWait(scene, 4);
         Assert.False(scene.MoreTryView.gameObject.activeSelf);
         Assert.True(scene.LoseView.gameObject.activeSelf);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -507,7 +506,7 @@ public class GameplayJobTests : EngineTest
         Host.Step(0.1f);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.Equal(ModePanel.Story, MainMenuController.ModePanel);
-        NoException();
+        AssertNoException();
     }
 
     private static void Reach(GameplayScene scene, int index)
@@ -564,22 +563,6 @@ public class GameplayJobTests : EngineTest
     }
 
     /// <summary>
-    /// The Main scene's GameAnalytics starts Firebase 0.5 s after its Start; the dependency check
-    /// completes on the thread pool.
-    /// </summary>
-    private static void StartAnalytics()
-    {
-        new GameObject("GameAnalytics").AddComponent<GameAnalytics>();
-        Host.Run(0.6f);
-        Stopwatch watch = Stopwatch.StartNew();
-        FieldInfo ready = typeof(GameAnalytics).GetField("isFirebaseReady", BindingFlags.Static | BindingFlags.NonPublic);
-        while (!(bool)ready.GetValue(null) && watch.ElapsedMilliseconds < 2000)
-        {
-            Thread.Sleep(5);
-        }
-    }
-
-    /// <summary>
     /// The Main scene's AdsManager starts the ad service and loads the first video.
     /// </summary>
     private static void StartAds()
@@ -597,10 +580,5 @@ public class GameplayJobTests : EngineTest
     {
         SetStatic(typeof(AdsManager), "nextRefreshInterAd", DateTime.MinValue);
         SetStatic(typeof(AdsManager), "interstitial", null);
-    }
-
-    private void NoException()
-    {
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception:"));
     }
 }

@@ -34,9 +34,7 @@ public class HeroMovementTests : EngineTest
         Assert.InRange(walked, 2f, 3.5f);
 
         // J jumps; D released in the air keeps the run going until the landing.
-        Host.SetKey(KeyCode.J, true);
-        Host.Step(1f / 60f);
-        Host.SetKey(KeyCode.J, false);
+        CombatFixtures.Press(KeyCode.J);
         Host.SetKey(KeyCode.D, false);
         Host.Run(0.2f);
         Assert.Equal(StateMachine.jump, CombatFixtures.CurrentState(hero));
@@ -52,7 +50,7 @@ public class HeroMovementTests : EngineTest
         Assert.Equal(0f, hero.Transform.position.y, 2);
         Assert.Equal(0f, hero.CharacterMovement.HorizontalVelocity);
         Assert.True(hero.Transform.position.x > walked);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        CombatFixtures.AssertNoException();
     }
 
     [Fact]

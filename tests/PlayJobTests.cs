@@ -11,6 +11,7 @@ using SYTENEX.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CombatFixtures;
 
 /// <summary>
 /// J5 (hero side): keyboard and touch input drive the hero's state machine through every move,
@@ -21,8 +22,6 @@ using Xunit;
 /// </summary>
 public class PlayJobTests : EngineTest
 {
-    private const float Frame = 1f / 60f;
-
     private GameplayFixtures.GameplayScene scene;
     private HeroComponentManager hero;
 
@@ -84,7 +83,7 @@ public class PlayJobTests : EngineTest
         scene.Input.OnPauseClicked();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(scene.PauseView.gameObject.activeSelf);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -114,7 +113,7 @@ public class PlayJobTests : EngineTest
 
         StepUntil(() => State() == StateMachine.idle);
         Assert.Equal(0f, hero.Transform.position.y, 2);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -148,7 +147,7 @@ public class PlayJobTests : EngineTest
         Assert.False(hero.CharacterMovement.LockGravity);
         Host.Run(0.2f);
         Assert.True(hero.Transform.position.x < 1f);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -197,7 +196,7 @@ public class PlayJobTests : EngineTest
         Host.Run(0.5f);
         Assert.Equal(StateMachine.idle, State());
         Assert.Equal(2f, hero.Transform.position.y, 2);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -236,7 +235,7 @@ public class PlayJobTests : EngineTest
         Assert.True(hero.Transform.position.x > dashed + 5f);
         StepUntil(() => State() == StateMachine.dashFall);
         StepUntil(() => State() == StateMachine.idle);
-        NoException();
+        AssertNoException();
     }
 
     [Theory]
@@ -285,7 +284,7 @@ public class PlayJobTests : EngineTest
         StepUntil(() => State() == StateMachine.airAttackFall);
         Assert.False(hero.CharacterMovement.LockGravity);
         StepUntil(() => State() == StateMachine.idle);
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -295,7 +294,7 @@ public class PlayJobTests : EngineTest
         HeroSwordSkill skill = hero.GetComponentInChildren<HeroSwordSkill>();
         GameObject hitbox = skill.GetComponentInChildren<SkillImpacter>(true).gameObject;
         GameObject model = hero.transform.Find("Model").gameObject;
-        Collider2D softBody = hero.transform.Find("SoftBody").GetComponent<Collider2D>();
+        Collider2D softBody = SoftBody(hero);
 
         // In the air the skill key does nothing.
         Press(KeyCode.J);
@@ -322,7 +321,7 @@ public class PlayJobTests : EngineTest
         // Within its 5 s cooldown the skill key does nothing.
         Press(KeyCode.I);
         Assert.Equal(StateMachine.idle, State());
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -352,7 +351,7 @@ public class PlayJobTests : EngineTest
         hero.StatManager.GetDamaged(new Damage { value = 50f });
         Assert.True(hero.StatManager.HealthRate < 1f);
         Assert.Equal(0, CountStrikes(hitbox, () => false, 0.5f));
-        NoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -394,10 +393,10 @@ public class PlayJobTests : EngineTest
         UnityEngine.Random.InitState(1);
         Press(KeyCode.L);
         dart = Assert.Single(UnityEngine.Object.FindObjectsOfType<Projectile>());
-        dart.SendMessage("OnTriggerEnter2D", enemy.transform.Find("SoftBody").GetComponent<Collider2D>());
+        dart.SendMessage("OnTriggerEnter2D", SoftBody(enemy));
         Assert.Equal(1f - 0.85f * hero.StatManager.CurrentStats.atk / 10000f, enemy.StatManager.HealthRate, 4);
         Assert.False(dart.gameObject.activeSelf);
-        NoException();
+        AssertNoException();
     }
 
     #endregion
@@ -432,21 +431,21 @@ public class PlayJobTests : EngineTest
         Host.Run(0.6f);
         GameObject master = CombatFixtures.Get<GameObject>(tutorial, "masterNPC");
         Assert.True(master.activeSelf);
-        Assert.Equal("You are here, Raiden!", CombatFixtures.Get<Text>(tutorial, "npcContent").text);
+        Assert.Equal("You are here, Raiden!", TextOf(tutorial, "npcContent"));
         Host.Run(20f);
         Assert.False(master.activeSelf);
 
         // A control's trigger shows its button once, then is gone.
         ShowControlButtonTrigger jumpTrigger = MakeTrigger(ButtonControl.Jump);
         ShowControlButtonTrigger dashTrigger = MakeTrigger(ButtonControl.Dash);
-        Collider2D heroBody = hero.transform.Find("SoftBody").GetComponent<Collider2D>();
+        Collider2D heroBody = SoftBody(hero);
         jumpTrigger.SendMessage("OnTriggerEnter2D", heroBody);
-        Assert.True(CombatFixtures.Get<GameObject>(tutorial, "buttonJump").activeSelf);
-        Assert.False(CombatFixtures.Get<GameObject>(tutorial, "buttonDash").activeSelf);
+        Assert.True(CombatFixtures.Shown(tutorial, "buttonJump"));
+        Assert.False(CombatFixtures.Shown(tutorial, "buttonDash"));
         Assert.False(jumpTrigger.gameObject.activeSelf);
         dashTrigger.SendMessage("OnTriggerEnter2D", heroBody);
-        Assert.True(CombatFixtures.Get<GameObject>(tutorial, "buttonDash").activeSelf);
-        NoException();
+        Assert.True(CombatFixtures.Shown(tutorial, "buttonDash"));
+        AssertNoException();
     }
 
     [Fact]
@@ -465,7 +464,7 @@ public class PlayJobTests : EngineTest
         // Passed 1-1 plays with every control and no walk-in.
         TutorialManager replay = TutorialFor(config, 1, 1);
         Assert.Equal(new[] { true, true, true, true, true }, Shown(replay));
-        Assert.True(CombatFixtures.Get<GameObject>(replay, "inputViewObject").activeSelf);
+        Assert.True(CombatFixtures.Shown(replay, "inputViewObject"));
 
         // Only chapter 1's first three missions listen to the triggers.
         TutorialManager mission2 = TutorialFor(config, 1, 2);
@@ -473,9 +472,9 @@ public class PlayJobTests : EngineTest
         CombatFixtures.Get<GameObject>(mission2, "buttonSkill").SetActive(false);
         CombatFixtures.Get<GameObject>(chapter2, "buttonSkill").SetActive(false);
         EventDispatcher.Instance.Dispatch(new ShowControlButtonEvent(ButtonControl.Skill));
-        Assert.True(CombatFixtures.Get<GameObject>(mission2, "buttonSkill").activeSelf);
-        Assert.False(CombatFixtures.Get<GameObject>(chapter2, "buttonSkill").activeSelf);
-        NoException();
+        Assert.True(CombatFixtures.Shown(mission2, "buttonSkill"));
+        Assert.False(CombatFixtures.Shown(chapter2, "buttonSkill"));
+        AssertNoException();
     }
 
     #endregion
@@ -561,31 +560,7 @@ public class PlayJobTests : EngineTest
     private string TimerText()
     {
         TimeView timeView = CombatFixtures.Get<TimeView>(scene.DataView, "timeView");
-        return CombatFixtures.Get<Text>(timeView, "txtGameTimer").text;
-    }
-
-    private static void Press(KeyCode key)
-    {
-        Host.SetKey(key, true);
-        Host.Step(Frame);
-        Host.SetKey(key, false);
-    }
-
-    private static void NoException()
-    {
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
-    }
-
-    /// <summary>
-    /// Steps frame by frame until the condition holds, for at most 10 seconds.
-    /// </summary>
-    private static void StepUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++)
-        {
-            Host.Step(Frame);
-        }
-        Assert.True(condition());
+        return TextOf(timeView, "txtGameTimer");
     }
 
     /// <summary>
@@ -621,26 +596,13 @@ public class PlayJobTests : EngineTest
     /// </summary>
     private HeroComponentManager MakeHero()
     {
-        GameObject go = new GameObject("Hero");
-        go.SetActive(false);
+        GameObject go = MakeBody("Hero", Vector3.zero, HeroLayer);
         go.tag = "Player";
-        go.AddComponent<Rigidbody2D>().gravityScale = 3f;
-        BoxCollider2D hardBody = go.AddComponent<BoxCollider2D>();
-        hardBody.offset = new Vector2(0f, 0.5f);
-        hardBody.size = new Vector2(0.5f, 1f);
-        Child(go, "Center").localPosition = new Vector3(0f, 0.5f, 0f);
-        GameObject softBody = Child(go, "SoftBody").gameObject;
-        softBody.layer = CombatFixtures.HeroLayer;
-        BoxCollider2D softBox = softBody.AddComponent<BoxCollider2D>();
-        softBox.isTrigger = true;
-        softBox.offset = hardBody.offset;
-        softBox.size = hardBody.size;
         Child(go, "Model").gameObject.AddComponent<Animator>();
 
         go.AddComponent<HeroGearManager>();
         HeroMovement movement = go.AddComponent<HeroMovement>();
-        CombatFixtures.Set(movement, "whatIsGround", (LayerMask)(1 << CombatFixtures.GroundLayer));
-        CombatFixtures.Set(movement, "whatIsHardWall", (LayerMask)(1 << CombatFixtures.GroundLayer));
+        SetLayers(movement);
         Fill(movement);
         go.AddComponent<SkinnedMeshGhostShadow>();
         go.AddComponent<HeroAnimator>();
@@ -655,12 +617,7 @@ public class PlayJobTests : EngineTest
 
         go.AddComponent<HeroStatManager>();
         Fill(go.AddComponent<HeroEffectController>());
-        CharacterBody body = go.AddComponent<CharacterBody>();
-        CombatFixtures.Set(body, "softBody", softBox);
-        CombatFixtures.Set(body, "hardBody", hardBody);
-        Fill(body);
-        HeroComponentManager manager = go.AddComponent<HeroComponentManager>();
-        CombatFixtures.Set(manager, "centerTrans", go.transform.Find("Center"));
+        HeroComponentManager manager = (HeroComponentManager)AddParts(go, typeof(HeroComponentManager));
         CombatFixtures.SetStatic(typeof(GameplayController), "hero", manager);
 
         manager.InitAwake(scene.Input);
@@ -716,17 +673,6 @@ public class PlayJobTests : EngineTest
         return darts;
     }
 
-    private static SkillAction[] Actions(params float[] timeFrames)
-    {
-        SkillAction[] actions = new SkillAction[timeFrames.Length];
-        for (int i = 0; i < actions.Length; i++)
-        {
-            actions[i] = new SkillAction();
-            CombatFixtures.Set(actions[i], "timeFrame", timeFrames[i]);
-        }
-        return actions;
-    }
-
     /// <summary>
     /// What a prefab or scene would link: each serialized object reference the component leaves
     /// unset gets a child holding it (a game object, a component, a shake preset), and the
@@ -768,14 +714,6 @@ public class PlayJobTests : EngineTest
                 }
             }
         }
-    }
-
-    private static Transform Child(GameObject parent, string name)
-    {
-        Transform child = new GameObject(name).transform;
-        child.SetParent(parent.transform);
-        child.localPosition = Vector3.zero;
-        return child;
     }
 
     #endregion

@@ -15,12 +15,10 @@ using static CombatFixtures;
 
 public class RewardJobTests : EngineTest
 {
-    private readonly ScreenCover cover;
-
     public RewardJobTests()
     {
         MenuUi.GiveAssetSlotPrefab();
-        cover = MenuUi.MakeScreenCover();
+        MenuUi.MakeScreenCover();
     }
 
     private static DailyQuestManager Quests => DataManager.Instance.DailyQuestManager;
@@ -44,7 +42,7 @@ public class RewardJobTests : EngineTest
 
     private static bool Claimed(DayRewardSlotView day)
     {
-        return Get<GameObject>(day, "claimedCover").activeSelf;
+        return Shown(day, "claimedCover");
     }
 
     /// <summary>
@@ -94,16 +92,6 @@ public class RewardJobTests : EngineTest
         panel.gameObject.SetActive(true);
     }
 
-    private static string Label(Component owner, string field)
-    {
-        return Get<Text>(owner, field).text;
-    }
-
-    private static bool Shown(Component owner, string field)
-    {
-        return Get<GameObject>(owner, field).activeSelf;
-    }
-
     private static GameObject MakeDot(NotifyType type)
     {
         var notification = MenuUi.Inactive<Notification>("Notification" + type);
@@ -120,7 +108,7 @@ public class RewardJobTests : EngineTest
         GameObject dot = MakeDot(NotifyType.DailyReward);
         DailyLoginPanel panel = MakeLoginPanel(out DayRewardSlotView[] days);
         Assert.True(dot.activeSelf);
-        Assert.Equal("Day 3", Label(days[2], "textDay"));
+        Assert.Equal("Day 3", TextOf(days[2], "textDay"));
         Assert.Equal("5", MenuUi.Amount(Get<AssetSlotView>(days[2], "assetSlotView")));
         Assert.Same(days[0].transform, Get<RectTransform>(panel, "highlight").parent);
         Assert.DoesNotContain(days, Claimed);
@@ -128,7 +116,7 @@ public class RewardJobTests : EngineTest
 
         days[0].ClaimLoginReward();
         Assert.Equal(gold + 100, MenuUi.Gold);
-        Assert.Equal(new[] { "100" }, MenuUi.ClaimedAmounts(cover));
+        Assert.Equal(new[] { "100" }, MenuUi.ClaimedAmounts());
         Assert.False(panel.gameObject.activeSelf);
         Assert.True(Claimed(days[0]));
         Assert.False(dot.activeSelf);
@@ -136,8 +124,8 @@ public class RewardJobTests : EngineTest
 
         days[1].ClaimLoginReward();
         Assert.Equal(gold + 100, MenuUi.Gold);
-        Assert.Equal("Daily reward is not available at the moment!", MenuUi.Toast(cover));
-        MenuUi.AssertNoException();
+        Assert.Equal("Daily reward is not available at the moment!", MenuUi.Toast());
+        AssertNoException();
     }
 
     [Fact]
@@ -165,7 +153,7 @@ public class RewardJobTests : EngineTest
         days[0].ClaimLoginReward();
         Assert.Equal(gold + 100, MenuUi.Gold);
         Assert.Equal(1, rewards.LastDailyRewardDay);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -176,7 +164,7 @@ public class RewardJobTests : EngineTest
         QuestSlotView tower = Slot(panel, QuestId.ClearTower);
         Assert.Same(Get<RectTransform>(panel, "scrollQuestContent"), tower.transform.parent);
         Assert.Same(Get<RectTransform>(panel, "specialQuestAnchor"), Slot(panel, QuestId.FinishDailyChallenge).transform.parent);
-        Assert.Equal("0/1", Label(tower, "txtProcess"));
+        Assert.Equal("0/1", TextOf(tower, "txtProcess"));
         Assert.False(Shown(tower, "btnClaim"));
         Assert.False(dot.activeSelf);
 
@@ -184,23 +172,23 @@ public class RewardJobTests : EngineTest
         DataManager.Instance.GainQuestProcess(QuestId.ClearTower, 1);
         Assert.True(dot.activeSelf);
         Reopen(panel);
-        Assert.Equal("1/1", Label(tower, "txtProcess"));
+        Assert.Equal("1/1", TextOf(tower, "txtProcess"));
         Assert.True(Shown(tower, "btnClaim"));
 
         int gold = MenuUi.Gold;
         tower.ClaimQuestReward();
         Assert.Equal(gold + 200, MenuUi.Gold);
-        Assert.Equal(new[] { "200" }, MenuUi.ClaimedAmounts(cover));
+        Assert.Equal(new[] { "200" }, MenuUi.ClaimedAmounts());
         Assert.True(Shown(tower, "claimedMark"));
         Assert.False(Shown(tower, "btnClaim"));
         Assert.False(dot.activeSelf);
         Assert.Equal(1, Quests.GetQuestProcess(QuestId.FinishDailyChallenge));
-        Assert.Equal("(1/36)", Label(panel, "txtWeekProgress"));
+        Assert.Equal("(1/36)", TextOf(panel, "txtWeekProgress"));
 
         tower.ClaimQuestReward();
         Assert.Equal(gold + 200, MenuUi.Gold);
         Assert.Equal(1, Quests.GetWeeklyProcess().Process);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -226,7 +214,7 @@ public class RewardJobTests : EngineTest
         Assert.Equal(gold + 600, MenuUi.Gold);
         Assert.True(Shown(story, "claimedMark"));
         Assert.False(dot.activeSelf);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -247,18 +235,16 @@ public class RewardJobTests : EngineTest
         panel.ClaimWeekReward();
         Assert.Equal(gold + 500, MenuUi.Gold);
 
-        // The game is closed and started again.
-        Host.Reset();
-        Host.PersistentDataPath = saveFolder;
+        Restart();
         Assert.Equal(1, Quests.GetWeeklyProcess().AchievedLevel);
 
         // The last check-in was yesterday.
         Quests.CheckIn(DateTime.Now.AddDays(-1));
         panel = MakeQuestPanel();
-        Assert.Equal("0/50", Label(Slot(panel, QuestId.KillEnemy), "txtProcess"));
+        Assert.Equal("0/50", TextOf(Slot(panel, QuestId.KillEnemy), "txtProcess"));
         Assert.Equal(0, Quests.GetQuestProcess(QuestId.KillEnemy));
         Assert.Equal(7, Quests.GetWeeklyProcess().Process);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -305,7 +291,7 @@ public class RewardJobTests : EngineTest
         // Hiding the unit gives its reward slots back to the pool.
         unit.gameObject.SetActive(false);
         Assert.Same(ObjectPooler.Instance.transform, reward.transform.parent);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -331,6 +317,6 @@ public class RewardJobTests : EngineTest
         Assert.Equal(1, layout.childCount);
         Assert.Equal("3", MenuUi.Amount(layout.GetChild(0).GetComponent<AssetSlotView>()));
         Assert.Equal(1, ObjectPooler.Instance.transform.childCount);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 }

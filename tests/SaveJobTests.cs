@@ -3,20 +3,10 @@ using System.IO;
 using System.Linq;
 using SYTENEX.Data;
 using SYTENEX.Data.Quest;
-using UnityEngine;
 using Xunit;
 
 public class SaveJobTests : EngineTest
 {
-    /// <summary>
-    /// The game is closed and started again on the same save folder.
-    /// </summary>
-    private void Restart()
-    {
-        Host.Reset();
-        Host.PersistentDataPath = saveFolder;
-    }
-
     private string[] SavedFiles()
     {
         return Directory.GetFiles(saveFolder).Select(Path.GetFileName).OrderBy(name => name, StringComparer.Ordinal).ToArray();
@@ -64,7 +54,7 @@ public class SaveJobTests : EngineTest
         Assert.True(data.SkinCharDataManager.IsCostumeUnlocked(0, 1));
         Assert.Equal(hpLevel, data.HeroDataManager.GetPropertyLevel(BaseStatProperty.HP, 0));
         Assert.Equal(swordLevel, data.WeaponDataManager.GetWeapon(WeaponType.Sword).Level);
-        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+        CombatFixtures.AssertNoException();
     }
 
     [Fact]
@@ -87,6 +77,6 @@ public class SaveJobTests : EngineTest
         Restart();
         Assert.Equal(1005, DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GOLD_ID));
         Assert.Equal(50, DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GEM_ID));
-        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+        CombatFixtures.AssertNoException();
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameEvent;
 using Purchasing;
-using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
 using SYTENEX.Data.Shop;
 using SYTENEX.Entry;
@@ -15,143 +14,12 @@ using UnityEngine.UI;
 using Xunit;
 using static CombatFixtures;
 
-/// <summary>
-/// The menu objects a scene or prefab would give, built from the project's own classes (the
-/// host's part), shared by the shop, reward and save tests.
-/// </summary>
-internal static class MenuUi
-{
-    /// <summary>
-    /// A UI object (with a RectTransform) holding T, or the RectTransform itself.
-    /// </summary>
-    public static T Ui<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        RectTransform rect = go.AddComponent<RectTransform>();
-        if (parent != null)
-        {
-            rect.SetParent(parent.transform, false);
-        }
-        return rect as T ?? go.AddComponent<T>();
-    }
-
-    /// <summary>
-    /// An inactive UI object holding T, so that T wakes only once its references are set.
-    /// </summary>
-    public static T Inactive<T>(string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
-
-    public static AssetSlotView AssetSlot(GameObject parent, string name)
-    {
-        var slot = Ui<AssetSlotView>(parent, name);
-        Set(slot, "assetIcon", Ui<Image>(slot.gameObject, "Icon"));
-        Set(slot, "assetValue", Ui<Text>(slot.gameObject, "Value"));
-        Set(slot, "rectTrans", slot.transform);
-        Set(slot, "tick", Ui<RectTransform>(slot.gameObject, "Tick").gameObject);
-        Set(slot, "highlight", Ui<RectTransform>(slot.gameObject, "Highlight").gameObject);
-        return slot;
-    }
-
-    public static string Amount(AssetSlotView slot)
-    {
-        return Get<Text>(slot, "assetValue").text;
-    }
-
-    /// <summary>
-    /// The asset slot prefab that the DontDestroyObjectItem asset names.
-    /// </summary>
-    public static void GiveAssetSlotPrefab()
-    {
-        AssetSlotView prefab = AssetSlot(null, "AssetSlot");
-        prefab.gameObject.SetActive(false);
-        Object.DontDestroyOnLoad(prefab.gameObject);
-        Get<ObjectPoolItem>(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem").poolItem = prefab.gameObject;
-    }
-
-    /// <summary>
-    /// The ScreenCover prefab with the covers the menu jobs show: confirm, notify, toast and
-    /// claim rewards.
-    /// </summary>
-    public static ScreenCover MakeScreenCover()
-    {
-        var go = new GameObject("ScreenCover");
-        go.SetActive(false);
-        go.AddComponent<Canvas>();
-        ScreenCover cover = go.AddComponent<ScreenCover>();
-        var confirm = Ui<ConfirmCover>(go, "ConfirmCover");
-        var notify = Ui<NotifyCover>(go, "NotifyCover");
-        foreach (Component dialog in new Component[] { confirm, notify })
-        {
-            Set(dialog, "txtTittle", Ui<Text>(dialog.gameObject, "Title"));
-            Set(dialog, "txtContent", Ui<Text>(dialog.gameObject, "Content"));
-            dialog.gameObject.SetActive(false);
-        }
-        var toast = Ui<ToastMessage>(go, "Toast");
-        toast.textMessage = Ui<Text>(toast.gameObject, "Message");
-        Set(toast, "groupMessage", toast.gameObject.AddComponent<CanvasGroup>());
-        var claim = Ui<ClaimRewardsCover>(go, "ClaimRewardsCover");
-        Set(claim, "root", Ui<RectTransform>(claim.gameObject, "Root"));
-        Set(claim, "fxClaim", claim.gameObject.AddComponent<ParticleSystem>());
-        claim.gameObject.SetActive(false);
-        Set(cover, "confirmCover", confirm);
-        Set(cover, "notifyCover", notify);
-        Set(cover, "toastMessage", toast);
-        Set(cover, "claimRewardsCover", claim);
-        go.SetActive(true);
-        return cover;
-    }
-
-    public static T Cover<T>(ScreenCover cover) where T : Component
-    {
-        return cover.GetComponentInChildren<T>(true);
-    }
-
-    public static string Toast(ScreenCover cover)
-    {
-        return Cover<ToastMessage>(cover).textMessage.text;
-    }
-
-    public static string Content<T>(ScreenCover cover) where T : Component
-    {
-        return Get<Text>(Cover<T>(cover), "txtContent").text;
-    }
-
-    /// <summary>
-    /// The amounts the claim-rewards cover shows.
-    /// </summary>
-    public static List<string> ClaimedAmounts(ScreenCover cover)
-    {
-        var amounts = new List<string>();
-        foreach (AssetSlotView slot in Get<List<AssetSlotView>>(Cover<ClaimRewardsCover>(cover), "slotViews"))
-        {
-            amounts.Add(Amount(slot));
-        }
-        return amounts;
-    }
-
-    public static int Gold => DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GOLD_ID);
-
-    public static int Gems => DataManager.Instance.PlayerResourceManager.GetAsset(AssetType.Asset, ResourceConfig.GEM_ID);
-
-    public static void AssertNoException()
-    {
-        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
-    }
-}
-
 public class ShopJobTests : EngineTest
 {
-    private readonly ScreenCover cover;
-
     public ShopJobTests()
     {
         MenuUi.GiveAssetSlotPrefab();
-        cover = MenuUi.MakeScreenCover();
+        MenuUi.MakeScreenCover();
     }
 
     /// <summary>
@@ -231,16 +99,6 @@ public class ShopJobTests : EngineTest
         return panel;
     }
 
-    private static string Label(Component owner, string field)
-    {
-        return Get<Text>(owner, field).text;
-    }
-
-    private static bool Shown(Component owner, string field)
-    {
-        return Get<GameObject>(owner, field).activeSelf;
-    }
-
     [Fact]
     public void CurrencyButtonOpensTheShopWhereOnlyAPaidPackGrantsGemsAndBackRestoresTheMode()
     {
@@ -261,26 +119,26 @@ public class ShopJobTests : EngineTest
         Assert.Same(Get<RectTransform>(shop, "btnGemTab"), Get<RectTransform>(shop, "hightLight").parent);
 
         ShopSlotItem pack = MakeSlotItem(PurchaseType.Cash, new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID), 100, 20);
-        Assert.Equal("100 + 20 Gems", Label(pack, "txtValueContent"));
+        Assert.Equal("100 + 20 Gems", TextOf(pack, "txtValueContent"));
         // The store stand-in knows no localized price.
-        Assert.Equal("Buy $0.99", Label(pack, "txtPriceContent"));
+        Assert.Equal("Buy $0.99", TextOf(pack, "txtPriceContent"));
         Assert.False(Get<AssetSlotView>(pack, "exchangeAssetView").gameObject.activeSelf);
         int gems = MenuUi.Gems;
 
         pack.BuyItem();
         Assert.Equal(gems, MenuUi.Gems);
-        Assert.Equal("Failed to purchase package!", MenuUi.Toast(cover));
+        Assert.Equal("Failed to purchase package!", MenuUi.Toast());
 
         AppStore.PayNextPurchase();
         pack.BuyItem();
         Assert.Equal(gems + 120, MenuUi.Gems);
-        Assert.Equal("Purchase succecced!", MenuUi.Toast(cover));
+        Assert.Equal("Purchase succecced!", MenuUi.Toast());
 
         ApplicationHandler.InvokeBack();
         Assert.False(shop.gameObject.activeSelf);
         Assert.True(inventory.gameObject.activeSelf);
         Host.Run(1f);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -290,10 +148,10 @@ public class ShopJobTests : EngineTest
         ShopSlotItem pack = MakeSlotItem(PurchaseType.AssetExchange, new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID), 1000, 0, cost);
         var warnings = new List<AssetInvaidWarning>();
         EventDispatcher.Instance.AddListener<AssetInvaidWarning>(warnings.Add);
-        ConfirmCover confirm = MenuUi.Cover<ConfirmCover>(cover);
+        ConfirmCover confirm = MenuUi.Cover<ConfirmCover>();
         AssetSlotView costView = Get<AssetSlotView>(pack, "exchangeAssetView");
-        Assert.Equal("1000 Gold", Label(pack, "txtValueContent"));
-        Assert.Equal(string.Empty, Label(pack, "txtPriceContent"));
+        Assert.Equal("1000 Gold", TextOf(pack, "txtValueContent"));
+        Assert.Equal(string.Empty, TextOf(pack, "txtPriceContent"));
         Assert.True(costView.gameObject.activeSelf);
         Assert.Equal("30", MenuUi.Amount(costView));
         int gold = MenuUi.Gold;
@@ -308,16 +166,16 @@ public class ShopJobTests : EngineTest
         pack.BuyItem();
         confirm.OnAccept();
         Assert.Equal((gold + 1000, gems - 30), (MenuUi.Gold, MenuUi.Gems));
-        Assert.Equal("Purchase succeceed!", MenuUi.Toast(cover));
+        Assert.Equal("Purchase succeceed!", MenuUi.Toast());
         Assert.Empty(warnings);
 
         // Fewer gems than the price now: nothing is traded.
         pack.BuyItem();
         confirm.OnAccept();
         Assert.Equal((gold + 1000, gems - 30), (MenuUi.Gold, MenuUi.Gems));
-        Assert.Equal("Not enough resource!", MenuUi.Toast(cover));
+        Assert.Equal("Not enough resource!", MenuUi.Toast());
         Assert.Single(warnings);
-        MenuUi.AssertNoException();
+        AssertNoException();
     }
 
     [Fact]
@@ -331,10 +189,10 @@ public class ShopJobTests : EngineTest
         Set(banner, "pack2Rect", MenuUi.Ui<RectTransform>(banner.gameObject, "Pack2"));
         banner.gameObject.SetActive(true);
         Host.Step(0.02f);
-        Assert.Equal("BRAVE SANTA", Label(banner, "txtPackName"));
+        Assert.Equal("BRAVE SANTA", TextOf(banner, "txtPackName"));
 
         banner.ShowNextPack();
-        Assert.Equal("STONE PACKAGE", Label(banner, "txtPackName"));
+        Assert.Equal("STONE PACKAGE", TextOf(banner, "txtPackName"));
         // A tap during the slide is ignored.
         banner.OpenCurrentPackIndex();
         Assert.False(panel.gameObject.activeSelf);
@@ -343,20 +201,20 @@ public class ShopJobTests : EngineTest
 
         banner.OpenCurrentPackIndex();
         Assert.True(panel.gameObject.activeSelf);
-        Assert.Equal("Daily Stones", Label(panel, "txtSubscribeItemName"));
+        Assert.Equal("Daily Stones", TextOf(panel, "txtSubscribeItemName"));
         Assert.True(Shown(panel, "btnClaim"));
         Assert.False(Shown(panel, "btnPurchase"));
         int gems = MenuUi.Gems;
         panel.ClaimDayItems();
         Assert.Equal(gems + 5, MenuUi.Gems);
-        Assert.Equal(new[] { "5" }, MenuUi.ClaimedAmounts(cover));
+        Assert.Equal(new[] { "5" }, MenuUi.ClaimedAmounts());
         Assert.False(panel.gameObject.activeSelf);
 
         banner.OpenCurrentPackIndex();
         Assert.True(Shown(panel, "btnPurchase"));
         Assert.False(Shown(panel, "btnClaim"));
         panel.Purchase();
-        Assert.Equal("Purchase failed!", MenuUi.Toast(cover));
+        Assert.Equal("Purchase failed!", MenuUi.Toast());
         Assert.Equal(gems + 5, MenuUi.Gems);
         Assert.False(DataManager.Instance.SubscribeIAPDataManager.GetSubscribeIapItem("dailystones7").IsPurchased);
 
@@ -368,10 +226,10 @@ public class ShopJobTests : EngineTest
 
         banner.OpenCurrentPackIndex();
         Assert.False(Shown(panel, "btnClaim"));
-        Assert.Equal("Day 1/7", Label(panel, "txtDayProgress"));
+        Assert.Equal("Day 1/7", TextOf(panel, "txtDayProgress"));
         Host.Step(0.02f);
-        Assert.Contains("until the next day", Label(panel, "txtTimerNextDay"));
-        MenuUi.AssertNoException();
+        Assert.Contains("until the next day", TextOf(panel, "txtTimerNextDay"));
+        AssertNoException();
     }
 
     [Fact]
@@ -383,7 +241,7 @@ public class ShopJobTests : EngineTest
 
         panel.OpenSubscribePackage("newyear2019");
         Assert.False(panel.gameObject.activeSelf);
-        Assert.Equal("Subscribe package is not available", MenuUi.Content<NotifyCover>(cover));
+        Assert.Equal("Subscribe package is not available", MenuUi.Content<NotifyCover>());
 
         // A bought package that was claimed on six days, the last one yesterday.
         packs.UnlockSubscribeItem(pack);
@@ -394,8 +252,8 @@ public class ShopJobTests : EngineTest
         }
         panel.OpenSubscribePackage(pack);
         Assert.True(Shown(panel, "btnClaim"));
-        Assert.Equal("Day 6/7", Label(panel, "txtDayProgress"));
-        Assert.Equal("Available to accquire", Label(panel, "txtTimerNextDay"));
+        Assert.Equal("Day 6/7", TextOf(panel, "txtDayProgress"));
+        Assert.Equal("Available to accquire", TextOf(panel, "txtTimerNextDay"));
 
         int gold = MenuUi.Gold;
         panel.ClaimDayItems();
@@ -410,7 +268,7 @@ public class ShopJobTests : EngineTest
         Assert.False(Shown(panel, "btnClaim"));
         panel.ClaimDayItems();
         Assert.Equal(gold + 500, MenuUi.Gold);
-        Assert.Equal("You need to purchase to unlock this package!", MenuUi.Content<NotifyCover>(cover));
-        MenuUi.AssertNoException();
+        Assert.Equal("You need to purchase to unlock this package!", MenuUi.Content<NotifyCover>());
+        AssertNoException();
     }
 }

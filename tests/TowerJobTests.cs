@@ -59,7 +59,7 @@ public class TowerJobTests : EngineTest
         Assert.Equal(1, DataManager.Instance.TowerDataManager.FirstClearHighestLevel);
         Host.Run(1.6f);
         Assert.Equal(1f, Time.timeScale);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        CombatFixtures.AssertNoException();
     }
 
     [Fact]
@@ -90,7 +90,7 @@ public class TowerJobTests : EngineTest
         Assert.InRange(Stones().Length, 2, 4);
 
         // A stone hurts the hero it falls on and breaks on anything else.
-        stone.gameObject.SendMessage("OnTriggerEnter2D", LevelFixtures.SoftBody(scene.Hero));
+        stone.gameObject.SendMessage("OnTriggerEnter2D", CombatFixtures.SoftBody(scene.Hero));
         Assert.Equal(0.9f, scene.Hero.StatManager.HealthRate, 3);
         Vector3 where = stone.transform.position;
         stone.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Floor").AddComponent<BoxCollider2D>());
@@ -112,7 +112,7 @@ public class TowerJobTests : EngineTest
         int falling = Stones().Length;
         Host.Run(3f);
         Assert.Equal(falling, Stones().Length);
-        Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        CombatFixtures.AssertNoException();
     }
 
     [Fact]
@@ -165,18 +165,13 @@ public class TowerJobTests : EngineTest
     /// </summary>
     private static void GiveSpawnerParts(TowerEnemySpawner spawner)
     {
-        GameObject stone = new GameObject("Stone");
-        stone.SetActive(false);
-        Object.DontDestroyOnLoad(stone);
+        GameObject stone = Prefab("Stone");
         stone.AddComponent<BoxCollider2D>().isTrigger = true;
         FallenStone fallenStone = stone.AddComponent<FallenStone>();
         CombatFixtures.Set(fallenStone, "rigid2D", stone.AddComponent<Rigidbody2D>());
         CombatFixtures.Set(fallenStone, "damage", new Damage { value = 100f });
         CombatFixtures.Set(fallenStone, "shakeOnBroke", ScriptableObject.CreateInstance<ShakePreset>());
-        GameObject brokeFx = new GameObject("StoneBrokeFx");
-        brokeFx.SetActive(false);
-        Object.DontDestroyOnLoad(brokeFx);
-        CombatFixtures.Set(fallenStone, "fxBroke", new ObjectPoolItem { poolItem = brokeFx });
+        CombatFixtures.Set(fallenStone, "fxBroke", new ObjectPoolItem { poolItem = Prefab("StoneBrokeFx") });
         CombatFixtures.Set(spawner, "stonePoolItem", new ObjectPoolItem { poolItem = stone });
     }
 

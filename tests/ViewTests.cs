@@ -1,16 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
-using SYTENEX.Common.Pooling;
-using SYTENEX.Data;
-using SYTENEX.Data.Quest;
 using SYTENEX.Entry;
 using SYTENEX.Entry.Character;
 using SYTENEX.Entry.Quest;
-using SYTENEX.Entry.Story;
-using SYTENEX.Entry.Tower;
 using SYTENEX.Entry.View;
-using SYTENEX.Entry.View.Tower;
 using SYTENEX.Gameplay;
 using SYTENEX.Gameplay.View;
 using SYTENEX.Mission;
@@ -18,109 +10,15 @@ using SYTENEX.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CombatFixtures;
+using static MenuFixtures;
+using static MenuUi;
 
 /// <summary>
-/// Builds the views as the gameplay scene and the menu prefabs would: each view on its own object,
-/// with its serialized texts and child objects made from the stand-in UI classes.
+/// A mission target as the StoryMission asset holds it.
 /// </summary>
 internal static class ViewFixtures
 {
-    /// <summary>
-    /// A UI object with its RectTransform, as every UI prefab has.
-    /// </summary>
-    public static RectTransform Rect(GameObject go)
-    {
-        go.AddComponent<RectTransform>();
-        return go.GetComponent<RectTransform>();
-    }
-
-    /// <summary>
-    /// An asset slot as the AssetSlotItem prefab holds it: icon, amount and tick.
-    /// </summary>
-    public static AssetSlotView AssetSlot(string name)
-    {
-        AssetSlotView slot = Make<AssetSlotView>(name);
-        Set(slot, "rectTrans", Rect(slot.gameObject));
-        Set(slot, "assetIcon", Child(slot, "icon").AddComponent<Image>());
-        Text(slot, "assetValue");
-        ChildField(slot, "tick");
-        return slot;
-    }
-
-    /// <summary>
-    /// The prefab that DontDestroyObjectItem hands out for reward and price lists.
-    /// </summary>
-    public static void GiveAssetSlotPrefab()
-    {
-        Set(ScriptableObjectData.DontDestroyObjectItem, "assetSlotItem", new ObjectPoolItem { poolItem = AssetSlot("AssetSlotItem").gameObject });
-    }
-
-    public static T Make<T>(string name) where T : Component
-    {
-        return new GameObject(name).AddComponent<T>();
-    }
-
-    /// <summary>
-    /// A view whose object is still inactive, so a test can give it its references before Awake.
-    /// </summary>
-    public static T MakeInactive<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
-    public static Text Text(Component owner, string field)
-    {
-        Text text = Child(owner, field).AddComponent<Text>();
-        Set(owner, field, text);
-        return text;
-    }
-
-    public static GameObject Child(Component owner, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(owner.transform);
-        return child;
-    }
-
-    public static GameObject ChildField(Component owner, string field)
-    {
-        GameObject child = Child(owner, field);
-        Set(owner, field, child);
-        return child;
-    }
-
-    public static string TextOf(Component view, string field)
-    {
-        for (Type type = view.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                return ((Text)info.GetValue(view)).text;
-            }
-        }
-        throw new MissingFieldException(view.GetType().Name, field);
-    }
-
-    public static void Set(object target, string field, object value)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>
-    /// A mission target as the StoryMission asset holds it.
-    /// </summary>
     public static MissionTarget Target(TargetType type, int target)
     {
         object boxed = new MissionTarget();
@@ -145,32 +43,32 @@ public class GameplayHudTests : EngineTest
     /// </summary>
     public GameplayHudTests()
     {
-        dataView = ViewFixtures.Make<GameplayDataView>("HUD");
-        timeView = ViewFixtures.Make<TimeView>("TimeView");
-        ViewFixtures.Text(timeView, "txtGameTimer");
-        ViewFixtures.Text(timeView, "txtTimeTarget");
-        lifeView = ViewFixtures.Make<LifeView>("LifeView");
-        ViewFixtures.Text(lifeView, "txtLife");
-        HealthBar healthBar = ViewFixtures.Make<HealthBar>("HealthBar");
-        ViewFixtures.Set(healthBar, "progress", ViewFixtures.Child(healthBar, "progress").AddComponent<Image>());
-        killView = ViewFixtures.Make<KillView>("KillView");
-        soulView = ViewFixtures.Make<SoulView>("SoulView");
-        tokenView = ViewFixtures.Make<TokenView>("TokenView");
+        dataView = Ui<GameplayDataView>(null, "HUD");
+        timeView = Ui<TimeView>(null, "TimeView");
+        Add<Text>(timeView, "txtGameTimer");
+        Add<Text>(timeView, "txtTimeTarget");
+        lifeView = Ui<LifeView>(null, "LifeView");
+        Add<Text>(lifeView, "txtLife");
+        HealthBar healthBar = Ui<HealthBar>(null, "HealthBar");
+        Add<Image>(healthBar, "progress");
+        killView = Ui<KillView>(null, "KillView");
+        soulView = Ui<SoulView>(null, "SoulView");
+        tokenView = Ui<TokenView>(null, "TokenView");
         foreach (Component counter in new Component[] { killView, soulView, tokenView })
         {
-            ViewFixtures.Text(counter, "txtTarget");
-            ViewFixtures.Text(counter, "txtProgress");
+            Add<Text>(counter, "txtTarget");
+            Add<Text>(counter, "txtProgress");
         }
-        CollectedGoldView goldView = ViewFixtures.Make<CollectedGoldView>("CollectedGoldView");
-        ViewFixtures.Text(goldView, "txtCollectedGold");
+        CollectedGoldView goldView = Ui<CollectedGoldView>(null, "CollectedGoldView");
+        Add<Text>(goldView, "txtCollectedGold");
 
-        ViewFixtures.Set(dataView, "timeView", timeView);
-        ViewFixtures.Set(dataView, "lifeView", lifeView);
-        ViewFixtures.Set(dataView, "healthView", healthBar);
-        ViewFixtures.Set(dataView, "killView", killView);
-        ViewFixtures.Set(dataView, "soulView", soulView);
-        ViewFixtures.Set(dataView, "tokenView", tokenView);
-        ViewFixtures.Set(dataView, "lootItemsView", goldView);
+        Set(dataView, "timeView", timeView);
+        Set(dataView, "lifeView", lifeView);
+        Set(dataView, "healthView", healthBar);
+        Set(dataView, "killView", killView);
+        Set(dataView, "soulView", soulView);
+        Set(dataView, "tokenView", tokenView);
+        Set(dataView, "lootItemsView", goldView);
         timeView.EnableView(false);
         killView.EnableView(false);
         soulView.EnableView(false);
@@ -194,11 +92,11 @@ public class GameplayHudTests : EngineTest
 
         // Time as minutes:seconds; the life view is drawn for a LifeUsed target.
         Assert.True(timeView.gameObject.activeSelf);
-        Assert.Equal("01:15", ViewFixtures.TextOf(timeView, "txtGameTimer"));
-        Assert.Equal("02:00", ViewFixtures.TextOf(timeView, "txtTimeTarget"));
+        Assert.Equal("01:15", TextOf(timeView, "txtGameTimer"));
+        Assert.Equal("02:00", TextOf(timeView, "txtTimeTarget"));
         Assert.True(killView.gameObject.activeSelf);
-        Assert.Equal("10", ViewFixtures.TextOf(killView, "txtTarget"));
-        Assert.Equal("3", ViewFixtures.TextOf(lifeView, "txtLife"));
+        Assert.Equal("10", TextOf(killView, "txtTarget"));
+        Assert.Equal("3", TextOf(lifeView, "txtLife"));
         Assert.False(soulView.gameObject.activeSelf);
 
         // The controller forwards each change of the model.
@@ -208,9 +106,9 @@ public class GameplayHudTests : EngineTest
         dataView.UpdateGameTimer(model.TimePassInsec);
         dataView.UpdatePlayerLifeView(model.RegistedPlayerLife - 1);
 
-        Assert.Equal("4/10", ViewFixtures.TextOf(killView, "txtProgress"));
-        Assert.Equal("01:16", ViewFixtures.TextOf(timeView, "txtGameTimer"));
-        Assert.Equal("2", ViewFixtures.TextOf(lifeView, "txtLife"));
+        Assert.Equal("4/10", TextOf(killView, "txtProgress"));
+        Assert.Equal("01:16", TextOf(timeView, "txtGameTimer"));
+        Assert.Equal("2", TextOf(lifeView, "txtLife"));
     }
 
     [Fact]
@@ -228,25 +126,25 @@ public class GameplayHudTests : EngineTest
         dataView.UpdateViewOnStart(model);
 
         Assert.True(soulView.gameObject.activeSelf);
-        Assert.Equal("2/5", ViewFixtures.TextOf(soulView, "txtProgress"));
+        Assert.Equal("2/5", TextOf(soulView, "txtProgress"));
         Assert.True(tokenView.gameObject.activeSelf);
-        Assert.Equal("3", ViewFixtures.TextOf(tokenView, "txtTarget"));
-        Assert.Equal("1/3", ViewFixtures.TextOf(tokenView, "txtProgress"));
+        Assert.Equal("3", TextOf(tokenView, "txtTarget"));
+        Assert.Equal("1/3", TextOf(tokenView, "txtProgress"));
         Assert.False(killView.gameObject.activeSelf);
 
         model.AddCollectedSoul(1);
         dataView.UpdateMissionSoulView(model.CollectedSoul, model.TargetSoul);
-        Assert.Equal("3/5", ViewFixtures.TextOf(soulView, "txtProgress"));
+        Assert.Equal("3/5", TextOf(soulView, "txtProgress"));
     }
 
     [Fact]
     public void MissionInfoShowsOnlyTheTargetsOfTheMission()
     {
-        MissionInfoView info = ViewFixtures.Make<MissionInfoView>("MissionInfoView");
-        ViewFixtures.Set(info, "timeView", timeView);
-        ViewFixtures.Set(info, "soulView", soulView);
-        ViewFixtures.Set(info, "tokenView", tokenView);
-        ViewFixtures.Set(info, "killView", killView);
+        MissionInfoView info = Ui<MissionInfoView>(null, "MissionInfoView");
+        Set(info, "timeView", timeView);
+        Set(info, "soulView", soulView);
+        Set(info, "tokenView", tokenView);
+        Set(info, "killView", killView);
         killView.EnableView(true);
         tokenView.EnableView(true);
 
@@ -257,9 +155,9 @@ public class GameplayHudTests : EngineTest
         });
 
         Assert.True(timeView.gameObject.activeSelf);
-        Assert.Equal("01:30", ViewFixtures.TextOf(timeView, "txtTimeTarget"));
+        Assert.Equal("01:30", TextOf(timeView, "txtTimeTarget"));
         Assert.True(soulView.gameObject.activeSelf);
-        Assert.Equal("4", ViewFixtures.TextOf(soulView, "txtTarget"));
+        Assert.Equal("4", TextOf(soulView, "txtTarget"));
         Assert.False(killView.gameObject.activeSelf);
         Assert.False(tokenView.gameObject.activeSelf);
     }
@@ -270,13 +168,13 @@ public class GameOverViewTests : EngineTest
     [Fact]
     public void VictoryViewLightsOneStarPerMetTarget()
     {
-        VictoryView victory = ViewFixtures.Make<VictoryView>("VictoryView");
+        VictoryView victory = Ui<VictoryView>(null, "VictoryView");
         var stars = new GameObject[3];
         for (int i = 0; i < stars.Length; i++)
         {
-            stars[i] = ViewFixtures.Child(victory, "star" + i);
+            stars[i] = Obj(victory, "star" + i);
         }
-        ViewFixtures.Set(victory, "stars", stars);
+        Set(victory, "stars", stars);
         victory.EnableView(false);
 
         // Time and souls are met, kills are not: 2 of 3 stars.
@@ -299,76 +197,26 @@ public class GameOverViewTests : EngineTest
         Assert.True(stars[1].activeSelf);
         Assert.False(stars[2].activeSelf);
     }
-
-    [Fact]
-    public void VictoryViewListsTheTowerRewards()
-    {
-        ViewFixtures.GiveAssetSlotPrefab();
-        VictoryView victory = ViewFixtures.Make<VictoryView>("VictoryView");
-        RectTransform anchor = ViewFixtures.Rect(ViewFixtures.Child(victory, "rewards"));
-        ViewFixtures.Set(victory, "towerRewardAnchor", anchor);
-        List<AssetStruct> rewards = TowerRewardConfig.GetClearReward(3);
-
-        victory.SetTowerRewards(rewards);
-
-        AssetSlotView[] slots = anchor.GetComponentsInChildren<AssetSlotView>();
-        Assert.Equal(rewards.Count, slots.Length);
-        Assert.Equal(rewards[0].Value.ToString("N0"), ViewFixtures.TextOf(slots[0], "assetValue"));
-    }
-
-    [Fact]
-    public void MoreTryViewShowsThePriceAndReportsEachAnswer()
-    {
-        MoreTryView moreTry = ViewFixtures.Make<MoreTryView>("MoreTryView");
-        AssetSlotView price = ViewFixtures.AssetSlot("revivalPrice");
-        ViewFixtures.Set(moreTry, "revivalPrice", price);
-        GameObject btnVideo = ViewFixtures.ChildField(moreTry, "btnVideoRevival");
-        moreTry.EnableView(false);
-        var answers = new List<RevivalResponse>();
-        moreTry.responseOnRevival += answers.Add;
-
-        // Out of video revivals: only the paid one is offered.
-        moreTry.ShowRevival(new AssetStruct(AssetType.Asset, 1, 200), false);
-        Assert.True(moreTry.gameObject.activeSelf);
-        Assert.Equal((200).ToString("N0"), ViewFixtures.TextOf(price, "assetValue"));
-        Assert.False(btnVideo.activeSelf);
-
-        moreTry.RevivalByVideo();
-        moreTry.RevivalByPurchase();
-        moreTry.DeclineRevival();
-        Assert.Equal(new[] { RevivalResponse.Video, RevivalResponse.Purchase, RevivalResponse.Decline }, answers);
-    }
 }
 
 public class CheckPointTests : EngineTest
 {
-    private static CheckPoint MakeCheckPoint(int index, Vector3 position, int direction = 1)
-    {
-        CheckPoint checkPoint = ViewFixtures.MakeInactive<CheckPoint>("CheckPoint" + index);
-        checkPoint.transform.position = position;
-        ViewFixtures.Set(checkPoint, "index", index);
-        ViewFixtures.Set(checkPoint, "direction", direction);
-        ViewFixtures.Set(checkPoint, "fxActive", ViewFixtures.Child(checkPoint, "fx").AddComponent<ParticleSystem>());
-        checkPoint.gameObject.SetActive(true);
-        return checkPoint;
-    }
-
     [Fact]
     public void ReachingCheckPointsMovesTheRevivalPointForwardAndTheLastOneWins()
     {
         // A new gameplay scene: OnAwake clears the checkpoints of the last one. The controller is
         // then dropped so that only this test listens to the game-over event.
-        GameplayController controller = ViewFixtures.Make<GameplayController>("Gameplay");
-        ViewFixtures.Set(controller, "moreTryView", ViewFixtures.Make<MoreTryView>("MoreTryView"));
+        GameplayController controller = new GameObject("Gameplay").AddComponent<GameplayController>();
+        Set(controller, "moreTryView", new GameObject("MoreTryView").AddComponent<MoreTryView>());
         controller.OnAwake();
         UnityEngine.Object.Destroy(controller.gameObject);
         Host.Step(0.02f);
         var gameOvers = new List<(bool, int)>();
         GameplayController.onGameOver += (isWin, direction) => gameOvers.Add((isWin, direction));
 
-        CheckPoint start = MakeCheckPoint(0, new Vector3(0f, 0f, 0f));
-        CheckPoint middle = MakeCheckPoint(1, new Vector3(10f, 2f, 0f));
-        CheckPoint last = MakeCheckPoint(2, new Vector3(20f, 0f, 0f), -1);
+        CheckPoint start = GameplayFixtures.MakeCheckPoint(0, new Vector3(0f, 0f, 0f));
+        CheckPoint middle = GameplayFixtures.MakeCheckPoint(1, new Vector3(10f, 2f, 0f));
+        CheckPoint last = GameplayFixtures.MakeCheckPoint(2, new Vector3(20f, 0f, 0f), -1);
         GameObject hero = new GameObject("Hero");
         BoxCollider2D heroBody = hero.AddComponent<BoxCollider2D>();
 
@@ -392,12 +240,12 @@ public class MenuViewTests : EngineTest
     [Fact]
     public void QuestSlotShowsProgressAndOffersTheClaimOnlyWhenTheTargetIsReached()
     {
-        QuestSlotView slot = ViewFixtures.Make<QuestSlotView>("QuestSlotView");
-        Text content = ViewFixtures.Text(slot, "txtQuestContent");
-        Text process = ViewFixtures.Text(slot, "txtProcess");
-        ViewFixtures.Set(slot, "imgProcess", ViewFixtures.Child(slot, "imgProcess").AddComponent<Image>());
-        GameObject btnClaim = ViewFixtures.ChildField(slot, "btnClaim");
-        GameObject claimedMark = ViewFixtures.ChildField(slot, "claimedMark");
+        QuestSlotView slot = Ui<QuestSlotView>(null, "QuestSlotView");
+        Text content = Add<Text>(slot, "txtQuestContent");
+        Text process = Add<Text>(slot, "txtProcess");
+        Add<Image>(slot, "imgProcess");
+        GameObject btnClaim = Obj(slot, "btnClaim");
+        GameObject claimedMark = Obj(slot, "claimedMark");
         var claimed = new List<QuestSlotView>();
         slot.onClaimQuestReward += claimed.Add;
 
@@ -422,10 +270,9 @@ public class MenuViewTests : EngineTest
     [Fact]
     public void UpgradeButtonReportsClicksAndShowsItsLabel()
     {
-        BtnUpgradeStat button = ViewFixtures.Make<BtnUpgradeStat>("BtnUpgradeStat");
-        Text label = ViewFixtures.Text(button, "txtContent");
-        AssetSlotView cost = ViewFixtures.Child(button, "assetRequire").AddComponent<AssetSlotView>();
-        ViewFixtures.Set(button, "assetRequire", cost);
+        BtnUpgradeStat button = Ui<BtnUpgradeStat>(null, "BtnUpgradeStat");
+        Text label = Add<Text>(button, "txtContent");
+        AssetSlotView cost = Add<AssetSlotView>(button, "assetRequire");
         int clicks = 0;
         button.AddOnUpgradeListener(() => clicks++);
 
@@ -444,23 +291,17 @@ public class MenuViewTests : EngineTest
     {
         // The three panel prefabs, as CharacterPanelController would instantiate them under itself;
         // only the stats panel is showing yet.
-        CharacterPanelController panel = ViewFixtures.MakeInactive<CharacterPanelController>("CharacterPanel");
-        panel.gameObject.AddComponent<RectTransform>();
-        BaseStatUpgrade stats = ViewFixtures.Child(panel, "BaseStatUpgrade").AddComponent<BaseStatUpgrade>();
-        SkinCharacterUI costume = ViewFixtures.Child(panel, "CostumeCharacterUI").AddComponent<SkinCharacterUI>();
+        CharacterPanelController panel = Inactive<CharacterPanelController>("CharacterPanel");
+        BaseStatUpgrade stats = Add<BaseStatUpgrade>(panel, "baseStatUpgrade");
+        SkinCharacterUI costume = Add<SkinCharacterUI>(panel, "costumeCharacter");
         costume.SetActive(false);
-        GameObject weaponObject = ViewFixtures.Child(panel, "WeaponUpgrade");
-        weaponObject.SetActive(false);
-        WeaponUpgrade weapon = weaponObject.AddComponent<WeaponUpgrade>();
-        ViewFixtures.Set(panel, "baseStatUpgrade", stats);
-        ViewFixtures.Set(panel, "costumeCharacter", costume);
-        ViewFixtures.Set(panel, "weaponUpgrade", weapon);
+        WeaponUpgrade weapon = Add<WeaponUpgrade>(panel, "weaponUpgrade", false);
         var toggles = new Toggle[3];
         for (int i = 0; i < toggles.Length; i++)
         {
-            toggles[i] = ViewFixtures.Child(panel, "toggle" + i).AddComponent<Toggle>();
+            toggles[i] = Ui<Toggle>(panel.gameObject, "toggle" + i);
         }
-        ViewFixtures.Set(panel, "allToggle", toggles);
+        Set(panel, "allToggle", toggles);
 
         panel.gameObject.SetActive(true);
 
@@ -472,90 +313,5 @@ public class MenuViewTests : EngineTest
         Assert.False(stats.gameObject.activeSelf);
         Assert.True(costume.isActiveAndEnabled);
         Assert.False(weapon.gameObject.activeSelf);
-    }
-}
-
-public class MainMenuTests : EngineTest
-{
-    [Fact]
-    public void MainMenuSwitchesModePanelsAndReopensTheSelectedOne()
-    {
-        EntryController entry = ViewFixtures.MakeInactive<EntryController>("EntryController");
-        entry.gameObject.AddComponent<Canvas>();
-        EntryTopBarController topBar = ViewFixtures.Child(entry, "TopBar").AddComponent<EntryTopBarController>();
-        ViewFixtures.Set(entry, "entryTopBar", topBar);
-        entry.gameObject.SetActive(true);
-
-        // The story panel opens on its chapter list.
-        StoryModeController story = ViewFixtures.MakeInactive<StoryModeController>("StoryMode");
-        story.chapterSelectionPanel = ViewFixtures.Child(story, "chapters");
-        story.chapterSelectionPanel.SetActive(false);
-        story.missionSelectionPanel = ViewFixtures.Child(story, "missions");
-        story.chapterScrollContent = ViewFixtures.Rect(ViewFixtures.Child(story, "chapterScroll"));
-        StoryModeController.currentPanel = StoryPanel.Chapter;
-        TowerModeController tower = TowerMenuFixtures.MakeTowerPanel(out FloorInfo floorInfo, out RectTransform floorAnchor);
-        MainMenuController mainMenu = ViewFixtures.Make<MainMenuController>("MainMenu");
-        ViewFixtures.Set(mainMenu, "storyModeController", story);
-        ViewFixtures.Set(mainMenu, "towerModeController", tower);
-
-        mainMenu.SelectModePanel((int)ModePanel.Story);
-        Assert.True(story.gameObject.activeSelf);
-        Assert.True(story.chapterSelectionPanel.activeSelf);
-        Assert.Equal(GameMode.Story, ScriptableObjectData.GameplayConfig.GameMode);
-
-        mainMenu.SelectModePanel((int)ModePanel.Tower);
-        Assert.False(story.gameObject.activeSelf);
-        Assert.True(tower.gameObject.activeSelf);
-        Assert.Equal(GameMode.Tower, ScriptableObjectData.GameplayConfig.GameMode);
-
-        // The shop hides the mode panel; back from it (or back from a level) opens it again.
-        mainMenu.DisableCurrentModePanel();
-        Assert.False(tower.gameObject.activeSelf);
-        mainMenu.OpenSelectedMode();
-        Assert.True(tower.gameObject.activeSelf);
-        Assert.Equal(ModePanel.Tower, MainMenuController.ModePanel);
-
-        mainMenu.SelectModePanel((int)ModePanel.None);
-        Assert.False(tower.gameObject.activeSelf);
-    }
-}
-
-internal static class TowerMenuFixtures
-{
-    /// <summary>
-    /// The tower panel of the main menu, still hidden: the floor prefab, the scroll view and the
-    /// floor info with its play button group.
-    /// </summary>
-    public static TowerModeController MakeTowerPanel(out FloorInfo floorInfo, out RectTransform floorAnchor)
-    {
-        ViewFixtures.GiveAssetSlotPrefab();
-        TowerModeController tower = ViewFixtures.MakeInactive<TowerModeController>("TowerMode");
-
-        FloorTower floorPrefab = ViewFixtures.Make<FloorTower>("FloorTower");
-        ViewFixtures.Set(floorPrefab, "rect", ViewFixtures.Rect(floorPrefab.gameObject));
-        ViewFixtures.Text(floorPrefab, "floorName");
-        ViewFixtures.ChildField(floorPrefab, "tickClear");
-        ViewFixtures.ChildField(floorPrefab, "specialMark");
-
-        ScrollTower scroll = ViewFixtures.Child(tower, "ScrollTower").AddComponent<ScrollTower>();
-        ViewFixtures.Set(scroll, "towerController", tower);
-        ViewFixtures.Set(scroll, "scrollRect", ViewFixtures.Child(scroll, "scrollRect").AddComponent<ScrollRect>());
-        ViewFixtures.Set(scroll, "scrollBar", ViewFixtures.Child(scroll, "scrollBar").AddComponent<Scrollbar>());
-        ViewFixtures.ChildField(scroll, "btnGotoFloor");
-        ViewFixtures.Set(scroll, "arrow", ViewFixtures.Rect(ViewFixtures.Child(scroll, "arrow")));
-        ViewFixtures.Text(scroll, "txtAvailableFloor");
-
-        floorInfo = ViewFixtures.Child(tower, "FloorInfo").AddComponent<FloorInfo>();
-        ViewFixtures.Text(floorInfo, "floorName");
-        ViewFixtures.Set(floorInfo, "clearRewardAnchor", ViewFixtures.Rect(ViewFixtures.Child(floorInfo, "clearRewards")));
-        ViewFixtures.Set(floorInfo, "obtainableItemsAnchor", ViewFixtures.Rect(ViewFixtures.Child(floorInfo, "obtainableItems")));
-        ViewFixtures.Set(floorInfo, "groupBtnPlay", ViewFixtures.Child(floorInfo, "groupBtnPlay").AddComponent<CanvasGroup>());
-
-        floorAnchor = ViewFixtures.Rect(ViewFixtures.Child(tower, "floors"));
-        ViewFixtures.Set(tower, "floorTowerPrefab", floorPrefab);
-        ViewFixtures.Set(tower, "floorAnchor", floorAnchor);
-        ViewFixtures.Set(tower, "scrollTower", scroll);
-        ViewFixtures.Set(tower, "floorInfo", floorInfo);
-        return tower;
     }
 }
