@@ -5,9 +5,9 @@ using UnityEngine;
 /// <summary>
 /// The back-button stack. Each owner (the panel a listener belongs to) holds one listener at most,
 /// and registering again moves it to the top. A back press, from the device back key (Escape) or
-/// from InvokeBack, runs the newest listener whose owner is active and removes it, so a panel that
-/// wants the next press too registers again. Listeners of inactive owners wait underneath;
-/// listeners of destroyed owners are dropped. Created on first use and kept across scene loads.
+/// from InvokeBack, runs the newest listener whose owner is active; it stays in place while its owner
+/// lives, so the next press runs it again. Listeners of inactive owners (panels and covers that hid
+/// themselves) wait underneath; listeners of destroyed owners are dropped. Created on first use and kept across scene loads.
 /// </summary>
 public class ApplicationHandler : MonoBehaviour
 {
@@ -58,9 +58,6 @@ public class ApplicationHandler : MonoBehaviour
         stack.Add(new BackPressListener { onBack = onBack, owner = owner });
     }
 
-    /// <summary>
-    /// The listener leaves the stack before it runs, so it may register itself or others again.
-    /// </summary>
     public static void InvokeBack()
     {
         if (!IsAllowBack)
@@ -78,7 +75,6 @@ public class ApplicationHandler : MonoBehaviour
             }
             else if (listener.owner.activeInHierarchy)
             {
-                stack.RemoveAt(i);
                 listener.onBack();
                 return;
             }

@@ -311,12 +311,14 @@ public class SoundManager : MonoBehaviour
         onToggleMusic.Invoke(isMuteMusic);
     }
     /// <summary>
-    /// Raises no event. Sounds already playing finish; only new sounds are blocked.
+    /// Writes the new flag to the player settings, then tells listeners (an AudioPlayer stops its
+    /// loop on mute). New sounds are blocked.
     /// </summary>
     public static void ToggleSoundSetting()
     {
         isMuteSound = !isMuteSound;
         DataManager.Instance.PlayerSettingManager.IsMuteSound = isMuteSound;
+        onToggleSound.Invoke(isMuteSound);
     }
 
     public void PlaySfxUI(SfxUI sfxUi)

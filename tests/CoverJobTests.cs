@@ -140,12 +140,22 @@ public class CoverJobTests : EngineTest
         AudioSource music = Get<AudioSource>(SoundManager.Instance, "sceneMusic");
         Assert.True(music.isPlaying);
 
+        // A looping sound of the scene.
+        AudioSource loop = new GameObject("Loop").AddComponent<AudioSource>();
+        Set(loop.gameObject.AddComponent<AudioPlayer>(), "audioSource", loop);
+        loop.clip = new AudioClip();
+        loop.loop = true;
+        loop.Play();
+
         Get<EntryTopBarController>(entry, "entryTopBar").OnSetting();
         GameObject settings = Get<GameObject>(entry.MainMenuController, "settingPanel");
         Assert.True(settings.activeSelf);
-        SoundManager.ToggleMusicSetting();
-        SoundManager.ToggleSoundSetting();
+        Toggle[] toggles = settings.GetComponentsInChildren<Toggle>();
+        Assert.True(toggles[0].isOn && toggles[1].isOn);
+        toggles[0].isOn = false;
+        toggles[1].isOn = false;
         Assert.False(music.isPlaying);
+        Assert.False(loop.isPlaying);
         SoundManager.Instance.PlaySfxUI(SfxUI.Click);
         Assert.Null(PlayingSfx());
         var saved = new PlayerSettingManager();
@@ -163,7 +173,12 @@ public class CoverJobTests : EngineTest
         MenuFixtures.FreshRun();
         music = Get<AudioSource>(SoundManager.Instance, "sceneMusic");
         Assert.False(music.isPlaying);
-        SoundManager.ToggleMusicSetting();
+        entry = MenuFixtures.MakeEntry();
+        entry.OpenSettingPanel();
+        toggles = Get<GameObject>(entry.MainMenuController, "settingPanel").GetComponentsInChildren<Toggle>();
+        Assert.False(toggles[0].isOn || toggles[1].isOn);
+        Assert.True(SoundManager.IsMuteMusic && SoundManager.IsMuteSound);
+        toggles[0].isOn = true;
         Assert.True(music.isPlaying);
         Assert.False(DataManager.Instance.PlayerSettingManager.IsMuteMusic);
         AssertNoException();

@@ -69,7 +69,7 @@ public class PlayJobTests : EngineTest
         Assert.Equal(seconds + 2, scene.Model.TimePassInsec);
 
         // Resume (the pause panel's button) plays on; the back button and the HUD's pause button
-        // pause again.
+        // pause again, and back on the pause panel plays on.
         scene.Controller.KeepPlay();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(scene.PauseView.gameObject.activeSelf);
@@ -79,7 +79,8 @@ public class PlayJobTests : EngineTest
         Assert.Equal(seconds + 3, scene.Model.TimePassInsec);
         Press(KeyCode.Escape);
         Assert.Equal(0f, Time.timeScale);
-        scene.Controller.KeepPlay();
+        Press(KeyCode.Escape);
+        Assert.Equal(1f, Time.timeScale);
         scene.Input.OnPauseClicked();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(scene.PauseView.gameObject.activeSelf);

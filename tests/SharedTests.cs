@@ -49,14 +49,15 @@ public class EventDispatcherTests : EngineTest
 public class ApplicationHandlerTests : EngineTest
 {
     [Fact]
-    public void BackRunsNewestListenerOfAnActiveOwnerOnce()
+    public void BackRunsNewestListenerOfAnActiveOwnerWhileItIsActive()
     {
         var calls = new List<string>();
         var menu = new GameObject("menu");
         var shop = new GameObject("shop");
         var dialog = new GameObject("dialog");
         ApplicationHandler.AddBackPressListenner(() => calls.Add("menu"), menu);
-        ApplicationHandler.AddBackPressListenner(() => calls.Add("shop"), shop);
+        // The shop hides itself on back, as panels do.
+        ApplicationHandler.AddBackPressListenner(() => { calls.Add("shop"); shop.SetActive(false); }, shop);
         ApplicationHandler.AddBackPressListenner(() => calls.Add("dialog"), dialog);
         dialog.SetActive(false);
 
@@ -67,7 +68,7 @@ public class ApplicationHandlerTests : EngineTest
 
         ApplicationHandler.InvokeBack();
         ApplicationHandler.InvokeBack();
-        Assert.Equal(new[] { "shop", "menu" }, calls);
+        Assert.Equal(new[] { "shop", "menu", "menu" }, calls);
     }
 
     [Fact]
@@ -84,7 +85,7 @@ public class ApplicationHandlerTests : EngineTest
         ApplicationHandler.InvokeBack();
         ApplicationHandler.IsAllowBack = true;
         ApplicationHandler.InvokeBack();
-        ApplicationHandler.InvokeBack();
+        menu.SetActive(false);
         ApplicationHandler.InvokeBack();
 
         Assert.Equal(new[] { "menu", "shop" }, calls);

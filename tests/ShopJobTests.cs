@@ -4,7 +4,10 @@ using Purchasing;
 using SYTENEX.Data;
 using SYTENEX.Data.Shop;
 using SYTENEX.Entry;
+using SYTENEX.Entry.Character;
 using SYTENEX.Entry.Inventory;
+using SYTENEX.Entry.Story;
+using SYTENEX.Entry.Tower;
 using SYTENEX.Entry.View;
 using SYTENEX.UI;
 using SYTENEX.UI.Shop;
@@ -35,7 +38,11 @@ public class ShopJobTests : EngineTest
         var entry = root.AddComponent<EntryController>();
         var main = MenuUi.Ui<MainMenuController>(root, "MainMenu");
         Set(main, "subscribeIapPanel", subscribe);
-        Set(main, "inventoryPanelController", inventory);
+        // The mode panels, hidden.
+        Set(main, "inventoryPanelController", inventory ?? MenuUi.Inactive<InventoryPanelController>("Inventory"));
+        Set(main, "storyModeController", MenuUi.Inactive<StoryModeController>("Story"));
+        Set(main, "towerModeController", MenuUi.Inactive<TowerModeController>("Tower"));
+        Set(main, "characterPanelController", MenuUi.Inactive<CharacterPanelController>("Character"));
         Set(entry, "mainController", main);
         Set(entry, "shopPanel", shop);
         Set(entry, "entryTopBar", MenuUi.Ui<EntryTopBarController>(root, "TopBar"));
@@ -109,7 +116,7 @@ public class ShopJobTests : EngineTest
         menu.SelectModePanel((int)ModePanel.Inventory);
 
         // The gem counter's buy button.
-        EventDispatcher.Instance.Dispatch(new AssetBuyClickedEvent(ResourceConfig.GEM_ID));
+        Get<EntryTopBarController>(EntryController.Instance, "entryTopBar").OnBuyAsset(ResourceConfig.GEM_ID);
 
         Assert.True(shop.gameObject.activeSelf);
         Assert.False(inventory.gameObject.activeSelf);

@@ -1,3 +1,4 @@
+using GameEvent;
 using SYTENEX.Data;
 using UnityEngine;
 
@@ -27,6 +28,14 @@ namespace SYTENEX.Entry
       public void OnSetting()
       {
          EntryController.Instance.OpenSettingPanel();
+      }
+
+      /// <summary>
+      /// The gold and gem buttons (asset id 1 and 2) open the shop on that asset's tab.
+      /// </summary>
+      public void OnBuyAsset(int assetId)
+      {
+         EventDispatcher.Instance.Dispatch(new AssetBuyClickedEvent(assetId));
       }
    }
 }

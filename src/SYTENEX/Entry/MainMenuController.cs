@@ -39,13 +39,18 @@ namespace SYTENEX.Entry
         }
 
         /// <summary>
-        /// Opening the story or tower panel also sets the game mode a level is started in.
+        /// Opening the story or tower panel also sets the game mode a level is started in; None
+        /// hides the mode panels.
         /// </summary>
         public void OpenSelectedMode()
         {
             switch (ModePanel)
             {
                 case ModePanel.None:
+                    storyModeController.SetActive(false);
+                    towerModeController.SetActive(false);
+                    characterPanelController.SetActive(false);
+                    inventoryPanelController.SetActive(false);
                     break;
                 case ModePanel.Story:
                     ScriptableObjectData.GameplayConfig.GameMode = GameMode.Story;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Selectable, Button, Toggle and Scrollbar (engine not available here): they hold their values; clicking is onClick.Invoke(), and setting Toggle.isOn raises onValueChanged.
+// Stand-in for UnityEngine.UI's Selectable, Button, Toggle and Scrollbar (engine not available here): they hold their values; clicking is onClick.Invoke(), and setting Toggle.isOn raises onValueChanged (SetIsOnWithoutNotify does not).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -47,6 +47,11 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 onValueChanged.Invoke(value);
             }
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            m_IsOn = value;
         }
     }
 

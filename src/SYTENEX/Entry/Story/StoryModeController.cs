@@ -259,6 +259,7 @@ namespace SYTENEX.Entry.Story
             SoundManager.Instance.StopSceneMusic();
             missionSelectionPanel.SetActive(false);
             EntryController.Instance.SetActive(false);
+            EntryController.Instance.SetUpHeroGameplayConfig();
         }
 
         public void SetActive(bool isActive)

@@ -60,6 +60,7 @@ namespace SYTENEX.Entry.View
 
         private void OnEnable()
         {
+            DisplayButton(EntryController.Instance.StoryModeController.IsChapterAvaileble(chapterId));
             ShowChapterPoint();
         }
 
