@@ -117,17 +117,18 @@ public class GameplayConfig : ScriptableObject
 	}
 
 	/// <summary>
-	/// missionId is capped at 12 to match the Range on the field. At the cap the call reports
-	/// availability of the same stage again and does not move forward.
+	/// missionId is capped at 12 to match the Range on the field. At the cap there is no next
+	/// stage: the call reports false and does not move forward.
 	/// </summary>
 	public bool NextLevelInChapter()
 	{
 		if (missionId < 12)
 		{
 			missionId++;
+			return DataManager.Instance.StoryDataManager.IsStageAvailable(chapterId, missionId);
 		}
 
-		return DataManager.Instance.StoryDataManager.IsStageAvailable(chapterId, missionId);
+		return false;
 	}
 	
 	/// <summary>

@@ -497,6 +497,13 @@ public class GameplayJobTests : EngineTest
         scene.Controller.NextMission();
         Host.Run(0.3f);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        // So does next on the chapter's last stage, open or not.
+        DataManager.Instance.StoryDataManager.RecordStagePoint(1, 11, 1);
+        scene = Load(GameMode.Story, 1, 12);
+        Begin(scene);
+        scene.Controller.NextMission();
+        Host.Run(0.3f);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
 
         // Back to menu (pause, victory or lose view) keeps the menu's mode panel.
         scene = Load(GameMode.Story, 1, 1);

@@ -206,6 +206,8 @@ public class RewardJobTests : EngineTest
         Assert.Equal(gold + 200, MenuUi.Gold);
         Assert.False(Shown(story, "btnClaim"));
         Assert.False(dot.activeSelf);
+        // The slot shows the next target's reward.
+        Assert.Equal("400", MenuUi.Amount(Get<AssetSlotView>(story, "rewardSlot")));
 
         DataManager.Instance.GainQuestProcess(QuestId.ClearStory, 2);
         Assert.True(dot.activeSelf);

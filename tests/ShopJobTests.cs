@@ -273,6 +273,9 @@ public class ShopJobTests : EngineTest
         panel.OpenSubscribePackage(pack);
         Assert.True(Shown(panel, "btnPurchase"));
         Assert.False(Shown(panel, "btnClaim"));
+        // The purchase button charges this package's product.
+        panel.Purchase();
+        Assert.Contains("AppStore purchase christmas2018: unpaid", Host.Log);
         panel.ClaimDayItems();
         Assert.Equal(gold + 500, MenuUi.Gold);
         Assert.Equal("You need to purchase to unlock this package!", MenuUi.Content<NotifyCover>());

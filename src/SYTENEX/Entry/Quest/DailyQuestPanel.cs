@@ -116,6 +116,7 @@ namespace SYTENEX.Entry.Quest
             var target = config.GetQuestTargetByIndex(achievedLevel).Target;
             // True once every target of the quest has been claimed.
             var maxAchieved = (item.AchievedLevel == config.Targets.Length);
+            questSlotDictionary[config.QuestId].ShowQuestInfo(config, achievedLevel);
             questSlotDictionary[config.QuestId].UpdateProcessContent(config.QuestContent, process, target, maxAchieved);
          }
       }

@@ -194,7 +194,7 @@ namespace SYTENEX.Entry.View
         //PURCHASE HANDLE
         public void Purchase()
         {
-            string productId = "dailystones7";
+            string productId = subscribeIapItemConfig.SubscribeItemId;
 
             IAPManager.Instance.BuyProduct(productId, this);
         }

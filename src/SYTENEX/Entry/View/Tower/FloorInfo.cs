@@ -68,7 +68,7 @@ namespace SYTENEX.Entry.View.Tower
             {
                 AssetStruct asset = loot.LootItems[i].AssetStruct;
                 AssetSlotView slotView = GetAssetSlotIndex(i, obtainableAssetSlotViews);
-                slotView.ShowAssetIcon(asset.AssetType, asset.AssetId, asset.Value);
+                slotView.ShowAssetIcon(asset.AssetType, asset.AssetId, loot.LootItems[i].BaseValue);
                 slotView.Init(obtainableItemsAnchor);
                 index = i;
             }
