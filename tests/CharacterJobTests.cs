@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Purchasing;
 using SYTENEX.Combat;
 using SYTENEX.Data;
 using SYTENEX.Data.Character;
+using SYTENEX.Data.Quest;
 using SYTENEX.Entry.Character;
 using SYTENEX.Gameplay;
 using SYTENEX.UI;
@@ -182,10 +184,13 @@ public class CharacterJobTests : EngineTest
         Assert.Equal("RAISE UP", TextOf(button, "txtContent"));
         Assert.Equal("+1", TextOf(panel, "txtWeaponLevelAfter"));
 
-        // At level 20 the click raises the star with the star materials and starts over at level 1.
+        // At level 20 the click raises the star with the star materials and starts over at level 1,
+        // with more attack than before.
+        float attack = Data.WeaponDataManager.GetPropStat(BaseStatProperty.Attack, WeaponType.Sword);
         costs.GetUpStarMatterial(0).ForEach(asset => Hold(asset, asset.Value));
         button.OnUpgradeClicked();
         Assert.Equal("Raise Success!!", Toast);
+        Assert.True(Data.WeaponDataManager.GetPropStat(BaseStatProperty.Attack, WeaponType.Sword) > attack);
         Weapon weapon = Data.WeaponDataManager.GetWeapon(WeaponType.Sword);
         Assert.Equal((1, 1), (weapon.Star, weapon.Level));
         costs.GetUpStarMatterial(0).ForEach(asset => Assert.Equal(0, Held(asset)));
@@ -240,13 +245,7 @@ public class CharacterJobTests : EngineTest
         stats.OnToggleClicked();
         stats.OnToggleClicked();
         Assert.Equal(((int)config.GetPropertyStatLevel(BaseStatProperty.Attack, 5, 5)).ToString(), TextOf(rows[0], "txtStatValue"));
-        foreach (BaseStatProperty property in Enum.GetValues(typeof(BaseStatProperty)))
-        {
-            while (hero.GetPropertyLevel(property, 0) < 5)
-            {
-                hero.LevelUpProperty(property, 0);
-            }
-        }
+        LevelEveryPropertyTo(5);
         hero.RaiseMaxLevelProperty(0);
         HeroDataManager saved = new HeroDataManager();
         saved.LoadData();
@@ -286,29 +285,114 @@ public class CharacterJobTests : EngineTest
         }
         Hold(needs[2], needs[2].Value);
         Assert.True(hero.IsAvailableToUpgrade());
+
+        // Cap 10, Attack at 5: the gold the dot asks for is the cap's (220), not the next level's.
+        LevelEveryPropertyTo(5);
+        hero.RaiseMaxLevelProperty(0);
+        Hold(needs[0], 150);
+        Hold(needs[1], 100);
+        Hold(needs[2], 100);
+        Assert.False(hero.IsAvailableToUpgrade());
     }
 
     [Fact]
-    public void Costumes_DefaultSkinUnlockedAndEquippedSkinBonusAppliedToHero()
+    public void StatsTab_UpgradeThePropertyThenRaiseTheCap()
     {
-        SkinCharacterConfig defaultSkin = ScriptableObjectData.SkinCharacterCollection.GetDefaultSkinByHeroId(0);
-        SkinCharacterConfig other = ScriptableObjectData.SkinCharacterCollection.GetHeroCostumeCollection(0)
-            .Find(skin => !skin.IsDefaultSkin && skin.ListBonusStatByRatio.Count > 0);
-        Assert.NotNull(other);
+        MenuUi.MakeScreenCover();
+        StartAnalytics();
+        BaseStatUpgrade panel = MakeCharacterScreen(out _).BaseStatUpgrade;
+        BtnUpgradeStat button = Get<BtnUpgradeStat>(panel, "btnUpgradeStat");
+        StatWeaponDisplayComponent hpRow = Get<StatWeaponDisplayComponent[]>(panel, "listPropertyDisplay")[2];
+        HeroPropertyConfig stats = ScriptableObjectData.GetHeroConfig(0).PropertyConfig;
+        PropertyUpgradeConfig config = ScriptableObjectData.PropertyUpgradeConfig;
+        List<AssetStruct> cost = new List<AssetStruct> { config.GetAssetUpgradeRequire(BaseStatProperty.HP, 0, 5),
+            config.GetChaosMaterialNeed(0, 5), config.GetMaterialNeed(BaseStatProperty.HP, 0, 5) };
 
-        Assert.True(Data.SkinCharDataManager.IsCostumeUnlocked(0, defaultSkin.SkinId));
-        Assert.False(Data.SkinCharDataManager.IsCostumeUnlocked(0, other.SkinId));
-        Data.SkinCharDataManager.UnlockCostume(0, other.SkinId);
-        Data.HeroDataManager.EquipCostume(0, other.SkinId);
+        // HP selected, one unit of its material short: nothing is spent; then it is bought.
+        panel.SelectProperty(2);
+        Assert.Equal(cost[0].Value.ToString("N0"), MenuUi.Amount(Get<AssetSlotView>(button, "assetRequire")));
+        cost.ForEach(asset => Hold(asset, asset.Value));
+        Hold(cost[2], cost[2].Value - 1);
+        button.OnUpgradeClicked();
+        Assert.Equal("Upgrade failed. Not enough resources!", Toast);
+        Assert.Equal(cost[0].Value, Held(cost[0]));
+        Hold(cost[2], cost[2].Value);
+        button.OnUpgradeClicked();
+        Assert.Equal("Upgrade Success!!", Toast);
+        cost.ForEach(asset => Assert.Equal(0, Held(asset)));
+        Assert.Equal(1, Data.DailyQuestManager.GetQuestProcess(QuestId.UpgradeProperty));
+        int now = (int)stats.GetPropertyStatLevel(BaseStatProperty.HP, 1, 5);
+        int next = (int)stats.GetPropertyStatLevel(BaseStatProperty.HP, 2, 5);
+        Assert.Equal(("HP 1/5", now.ToString()), (TextOf(hpRow, "statTitleTxt"), TextOf(hpRow, "statBeforeTxt")));
+        Assert.Equal($"<color=orange>{next}</color> <color=green>(+{next - now})</color>", TextOf(hpRow, "statAfterTxt"));
+
+        // Every property at the cap: the click raises the cap with the gems, once they are held.
+        LevelEveryPropertyTo(5);
+        panel.SelectProperty(0);
+        Assert.Equal("RAISE UP", TextOf(button, "txtContent"));
+        AssetStruct gems = config.GetAssetRaiseMaxLevelRequire(5);
+        Hold(gems, gems.Value - 1);
+        button.OnUpgradeClicked();
+        Assert.Equal(5, Data.HeroDataManager.GetMaxPropertyLevel(0));
+        Hold(gems, gems.Value);
+        button.OnUpgradeClicked();
+        Assert.Equal("Raise Success!!", Toast);
+        Assert.Equal(0, Held(gems));
+        Assert.Equal("HP 5/10", TextOf(hpRow, "statTitleTxt"));
+        Assert.Contains("FirebaseAnalytics.LogEvent RaiseUpMaxProperty level=10", Host.Log);
+        AssertNoException();
+    }
+
+    [Fact]
+    public void CostumeTab_BuyAndEquipACostume()
+    {
+        MenuUi.MakeScreenCover();
+        CharacterPanelController screen = MakeCharacterScreen(out _);
+        Toggle[] tabs = Get<Toggle[]>(screen, "allToggle");
+        tabs[0].isOn = false;
+        tabs[2].isOn = true;
+        screen.OnSelectPanel();
+        SkinCharacterUI panel = screen.CostumeCharacter;
+        BtnSelectWeaponType[] buttons = Get<BtnSelectWeaponType[]>(panel, "listBtnSelectCostume");
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("Raiden", TextOf(panel, "txtCostumeName"));
+        Assert.True(Shown(panel, "equipedMark"));
+        Assert.True(Shown(buttons[1], "locker"));
+
+        // Bought for its gems once confirmed; one gem short, nothing is spent.
+        SkinCharacterConfig shadow = ScriptableObjectData.SkinCharacterCollection.GetSkinConfigById(0, 1);
+        buttons[1].SelectWeaponIndex();
+        Assert.Equal(("Shadow", "Attack +10%"), (TextOf(panel, "txtCostumeName"), TextOf(panel, "txtBonus")));
+        Assert.Equal("200", MenuUi.Amount(Get<AssetSlotView>(panel, "exchangeAssetView")));
+        Hold(shadow.AssetExchange, 199);
+        panel.BuyCostume();
+        Confirm.OnAccept();
+        Assert.Equal(("Not enough resource!", 199), (Toast, Held(shadow.AssetExchange)));
+        Hold(shadow.AssetExchange, 200);
+        panel.BuyCostume();
+        Confirm.OnAccept();
+        Assert.Equal(0, Held(shadow.AssetExchange));
+        Assert.False(Shown(buttons[1], "locker"));
         SkinCharacterDataManager saved = new SkinCharacterDataManager();
         saved.LoadData();
-        Assert.True(saved.IsCostumeUnlocked(0, other.SkinId));
+        Assert.True(saved.IsCostumeUnlocked(0, 1));
 
+        // A cash costume unlocks only when the store is paid.
+        buttons[2].SelectWeaponIndex();
+        Assert.Equal("$0.99", TextOf(panel, "txtPriceContent"));
+        panel.BuyCostume();
+        Assert.Equal("Failed to purchase package!", Toast);
+        Assert.True(Shown(buttons[2], "locker"));
+        AppStore.PayNextPurchase();
+        panel.BuyCostume();
+        Assert.False(Shown(buttons[2], "locker"));
+
+        // Equipped, the next run's hero stats carry its bonus.
+        buttons[1].SelectWeaponIndex();
+        panel.EquipCostume();
+        Assert.True(Shown(panel, "equipedMark"));
         Stats expected = Data.HeroDataManager.GetHeroStats(0);
-        foreach (BonusStatByRatio bonus in other.ListBonusStatByRatio)
-        {
-            expected.GetBonusByRatio(bonus);
-        }
+        shadow.ListBonusStatByRatio.ForEach(bonus => expected.GetBonusByRatio(bonus));
         // A story level: GameplayManager takes the mode from GameplayConfig as the level starts.
         SetStatic(typeof(GameplayManager), "gameMode", GameMode.Story);
         HeroStatManager heroStats = new GameObject("Hero").AddComponent<HeroStatManager>();
@@ -329,11 +413,15 @@ public class CharacterJobTests : EngineTest
         CharacterPanelController screen = Make<CharacterPanelController>(null, "CharacterPanel");
         Transform tabs = MenuUi.Ui<RectTransform>(screen.gameObject, "Tabs");
         Set(screen, "allToggle", new[] { Make<Toggle>(tabs, "Stats"), Make<Toggle>(tabs, "Weapon"), Make<Toggle>(tabs, "Costume") });
-        Set(screen, "baseStatUpgrade", Make<BaseStatUpgrade>(screen.transform, "BaseStatUpgrade"));
+        BaseStatUpgrade baseStat = Make<BaseStatUpgrade>(screen.transform, "BaseStatUpgrade");
+        Set(baseStat, "listPropertyDisplay", Array.ConvertAll(new int[6], i => Make<StatWeaponDisplayComponent>(baseStat.transform, "Property")));
+        Set(screen, "baseStatUpgrade", baseStat);
         weaponPanel = MakeWeaponPanel(screen.transform);
         weaponPanel.gameObject.SetActive(false);
         Set(screen, "weaponUpgrade", weaponPanel);
         SkinCharacterUI costumes = Make<SkinCharacterUI>(screen.transform, "CostumeCharacterUI");
+        Transform costumeButtons = MenuUi.Ui<RectTransform>(costumes.gameObject, "Costumes");
+        Set(costumes, "listBtnSelectCostume", Array.ConvertAll(new int[3], i => Make<BtnSelectWeaponType>(costumeButtons, "Costume")));
         costumes.gameObject.SetActive(false);
         Set(screen, "costumeCharacter", costumes);
         screen.gameObject.SetActive(true);
@@ -420,6 +508,17 @@ public class CharacterJobTests : EngineTest
         if (amount > 0)
         {
             Data.PlayerResourceManager.GainAsset(new AssetStruct(asset.AssetType, asset.AssetId, amount));
+        }
+    }
+
+    private static void LevelEveryPropertyTo(int level)
+    {
+        foreach (BaseStatProperty property in Enum.GetValues(typeof(BaseStatProperty)))
+        {
+            while (Data.HeroDataManager.GetPropertyLevel(property, 0) < level)
+            {
+                Data.HeroDataManager.LevelUpProperty(property, 0);
+            }
         }
     }
 

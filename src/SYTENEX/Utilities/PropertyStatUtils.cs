@@ -26,16 +26,17 @@ namespace SYTENEX.Utilities
         }
 
         /// <summary>
-        /// Levels add the raise value linearly and each star multiplies the result by raiseMul;
-        /// level and star count only up to maxLevelCap. With start 100, raise 5, multiplier 1.8,
-        /// level 4 and star 1: (100 + 5 * 4) * 1.8 = 216.
+        /// Levels add the raise value linearly, each passed star counting its maxLevelCap levels (a
+        /// star raise starts the level again at 1, so it never lowers the stat), and each star
+        /// multiplies the result by raiseMul; level and star count only up to maxLevelCap. With
+        /// start 100, raise 5, multiplier 1.8, cap 20, level 4 and star 1: (100 + 5 * 24) * 1.8 = 396.
         /// </summary>
         public static float CalculatePropertyStatWeapon(float startValue, float raiseValue, float raiseMul, int level, int star, int maxLevelCap)
         {
             int cappedLevel = Mathf.Min(level, maxLevelCap);
             int cappedStar = Mathf.Min(star, maxLevelCap);
 
-            return (startValue + raiseValue * cappedLevel) * (float)System.Math.Pow(raiseMul, cappedStar);
+            return (startValue + raiseValue * (cappedLevel + cappedStar * maxLevelCap)) * (float)System.Math.Pow(raiseMul, cappedStar);
         }
     }
 }

@@ -160,7 +160,7 @@ namespace SYTENEX.Data.Character
             {
                 var currLevel = GetPropertyLevel(stat, heroId);
                 if (currLevel >= maxPropLevel) continue;
-                var requireGold = upgradeConfig.GetAssetUpgradeRequire(stat, currLevel, currLevel + 1);
+                var requireGold = upgradeConfig.GetAssetUpgradeRequire(stat, currLevel, maxPropLevel);
                 var chaosNeed = upgradeConfig.GetChaosMaterialNeed(currLevel, maxPropLevel);
                 var materialNeed = upgradeConfig.GetMaterialNeed(stat, currLevel, maxPropLevel);
                 var canUpgrade = DataManager.Instance.PlayerResourceManager.IsAssetAvailable(requireGold, false)

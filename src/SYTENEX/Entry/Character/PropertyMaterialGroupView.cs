@@ -33,6 +33,19 @@ namespace SYTENEX.Entry.Character {
         }
 
         /// <summary>
+        /// Shows each needed asset as "owned/needed" with the owned count in red when short. For
+        /// example, 3 of 5 gives a red 3 and "/5".
+        /// </summary>
+        public void ShowMaterialNeed(List<AssetStruct> materialNeed) {
+            SetActive(true);
+            for (int i = 0; i < materialNeed.Count; i++) {
+                int materialOwned = DataManager.Instance.PlayerResourceManager.GetAsset(materialNeed[i].AssetType, materialNeed[i].AssetId);
+                var textColor = materialOwned >= materialNeed[i].Value ? "white" : "red";
+                ShowMaterial(materialNeed[i], string.Format("<color={2}>{0}</color>/{1}", materialOwned, materialNeed[i].Value, textColor), i);
+            }
+        }
+
+        /// <summary>
         /// Any index outside the list, including a negative one, gets a new slot appended at the
         /// end. A later lookup finds that slot by the same index only if the index equaled the
         /// count when it was made.

@@ -437,15 +437,7 @@ namespace SYTENEX.Entry.Character
 
         private void DisplayMatterialNeed(List<Data.AssetStruct> upgradeCost)
         {
-            materialGroupView.SetActive(true);
-            for (int i = 0; i < upgradeCost.Count; i++)
-            {
-                int materialOwned = DataManager.Instance.PlayerResourceManager.GetAsset(upgradeCost[i].AssetType, upgradeCost[i].AssetId);
-                // Shown as "owned/needed" with the owned count in red when short. For example, 3
-                // of 5 gives a red 3 and "/5".
-                var textColor = materialOwned >= upgradeCost[i].Value ? "white" : "red";
-                materialGroupView.ShowMaterial(upgradeCost[i], string.Format("<color={2}>{0}</color>/{1}", materialOwned, upgradeCost[i].Value, textColor), i);
-            }
+            materialGroupView.ShowMaterialNeed(upgradeCost);
         }
 
         public void UpgradeWeaponBtnClick()
