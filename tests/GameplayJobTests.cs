@@ -570,17 +570,6 @@ public class GameplayJobTests : EngineTest
     }
 
     /// <summary>
-    /// The Main scene's AdsManager starts the ad service and loads the first video.
-    /// </summary>
-    private static void StartAds()
-    {
-        GameObject ads = new GameObject("AdsManager");
-        ads.AddComponent<AdsManager>();
-        UnityEngine.Object.DontDestroyOnLoad(ads);
-        Host.Step(0.02f);
-    }
-
-    /// <summary>
     /// More than 300 s (real time) have passed since the last interstitial, and none is loaded.
     /// </summary>
     private static void AllowInterstitial()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GoogleMobileAds.Api;
 using SYTENEX.Common.Pooling;
 using SYTENEX.Data;
 using SYTENEX.Data.Quest;
@@ -250,49 +251,50 @@ public class RewardJobTests : EngineTest
     }
 
     [Fact]
-    public void MenuVideoRewardPaysTheRewardOfThatWatchAndCountsIt()
+    public void VideoRewardPanelPaysTwoWatchesThenHoldsTheNextUntilItsMoment()
     {
-        // The menu controller that joins the unit to the ads and the reward data is not in the
-        // project; the test plays its part: a watch click shows the video, and the finished video
-        // records the watch and pays the reward of that watch count.
-        // A fresh app: no ad service yet.
-        SetStatic(typeof(AdsManager), "rewardBasedVideo", null);
-        GameObject dot = MakeDot(NotifyType.VideoReward);
-        Assert.False(dot.activeSelf);
-        new GameObject("AdsManager").AddComponent<AdsManager>();
-        Host.Step(0.02f);
-        Assert.True(dot.activeSelf);
-
-        RewardDataManager rewards = DataManager.Instance.RewardDataManager;
-        VideoRewardConfig config = ScriptableObjectData.VideoRewardConfig;
-        var unit = MenuUi.Inactive<VideoRewardUnit>("VideoRewardUnit");
-        RectTransform items = MenuUi.Ui<RectTransform>(unit.gameObject, "Items");
-        Set(unit, "watchButton", unit.gameObject.AddComponent<CanvasGroup>());
-        unit.gameObject.SetActive(true);
-        int watch = rewards.DailyWatchVideoReward + 1;
-        unit.SetUpRewardView(config.GetVideoRewardByWatchCount(watch));
-        unit.Init(watch, count => AdsManager.ShowVideoRewardedAds(AdsManager.VIDEO_REWARD_ADS, () =>
+        StartAds();
+        var panel = MenuUi.Inactive<VideoRewardPanel>("VideoRewardPanel");
+        var units = new VideoRewardUnit[VideoRewardConfig.MAX_VIDEO_WATCH_PER_DAY];
+        for (int i = 0; i < units.Length; i++)
         {
-            rewards.WatchVideoReward(TimeHelper.Now);
-            DataManager.Instance.PlayerResourceManager.GainAssets(config.GetVideoRewardByWatchCount(count).AssetStructs);
-            unit.SetRewardStatus(true);
-        }));
-        AssetSlotView reward = items.GetChild(0).GetComponent<AssetSlotView>();
-        Assert.Equal("100", MenuUi.Amount(reward));
+            units[i] = MenuUi.Ui<VideoRewardUnit>(panel.gameObject, "Unit" + (i + 1));
+            MenuUi.Ui<RectTransform>(units[i].gameObject, "Items");
+            Set(units[i], "watchButton", units[i].gameObject.AddComponent<CanvasGroup>());
+        }
+        Set(panel, "videoRewardUnits", units);
+        panel.gameObject.SetActive(true);
+        Func<bool[]> watchable = () => Array.ConvertAll(units, u => Get<CanvasGroup>(u, "watchButton").interactable);
+        AssetSlotView second = units[1].transform.GetChild(0).GetChild(0).GetComponent<AssetSlotView>();
+        Assert.Equal("200", MenuUi.Amount(second));
+        Assert.Equal(new[] { true, false, false, false, false }, watchable());
         int gold = MenuUi.Gold;
 
-        unit.OnClickWatchVideo();
-        Host.Run(0.1f);
-        Assert.Equal(gold + 100, MenuUi.Gold);
-        Assert.Equal(1, rewards.DailyWatchVideoReward);
-        Assert.False(rewards.IsPassedVideoRewardDay(TimeHelper.Now));
-        Assert.True(Shown(reward, "tick"));
-        Assert.True(dot.activeSelf);
-        Assert.Equal(200, config.GetVideoRewardByWatchCount(rewards.DailyWatchVideoReward + 1).AssetStructs[0].Value);
+        // The loaded video has expired: nothing is granted, and the miss loads a new one.
+        Set(RewardBasedVideoAd.Instance, "loaded", false);
+        units[0].OnClickWatchVideo();
+        Assert.Equal("Failed to show ads!", MenuUi.Toast());
+        Assert.Equal(gold, MenuUi.Gold);
 
-        // Hiding the unit gives its reward slots back to the pool.
-        unit.gameObject.SetActive(false);
-        Assert.Same(ObjectPooler.Instance.transform, reward.transform.parent);
+        units[0].OnClickWatchVideo();
+        Host.Run(0.1f);
+        units[1].OnClickWatchVideo();
+        Host.Run(0.1f);
+        Assert.Equal(gold + 300, MenuUi.Gold);
+        Assert.Equal(new[] { "200" }, MenuUi.ClaimedAmounts());
+        Assert.True(Shown(second, "tick"));
+        Assert.Equal(2, Quests.GetQuestProcess(QuestId.ClaimVideoReward));
+        Assert.DoesNotContain(true, watchable());
+        var saved = new RewardDataManager();
+        saved.LoadData();
+        Assert.Equal(2, saved.DailyWatchVideoReward);
+        Assert.True(saved.NextFreeVideoRewardMoment > DateTime.Now.AddHours(7));
+
+        DataManager.Instance.RewardDataManager.NextFreeVideoRewardMoment = DateTime.Now;
+        Reopen(panel);
+        Assert.Equal(new[] { false, false, true, false, false }, watchable());
+        ApplicationHandler.InvokeBack();
+        Assert.False(panel.gameObject.activeSelf);
         AssertNoException();
     }
 
