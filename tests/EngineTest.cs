@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: the stand-in engine is static, so each test starts from a reset engine
-/// with its own save folder.
+/// with its own save folder and a fixed random seed.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
@@ -28,6 +28,8 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         Host.Reset();
+        // Dodges, crits and drops roll UnityEngine.Random: each test rolls the same numbers.
+        UnityEngine.Random.InitState(0);
         foreach (Type type in staticStateHolders)
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
