@@ -7,7 +7,8 @@ using UnityEngine;
 /// and registering again moves it to the top. A back press, from the device back key (Escape) or
 /// from InvokeBack, runs the newest listener whose owner is active; it stays in place while its owner
 /// lives, so the next press runs it again. Listeners of inactive owners (panels and covers that hid
-/// themselves) wait underneath; listeners of destroyed owners are dropped. Created on first use and kept across scene loads.
+/// themselves) wait underneath; listeners of destroyed owners are dropped. Created on first use and
+/// kept across scene loads.
 /// </summary>
 public class ApplicationHandler : MonoBehaviour
 {
