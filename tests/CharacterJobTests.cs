@@ -326,10 +326,13 @@ public class CharacterJobTests : EngineTest
         Assert.Equal(("HP 1/5", now.ToString()), (TextOf(hpRow, "statTitleTxt"), TextOf(hpRow, "statBeforeTxt")));
         Assert.Equal($"<color=orange>{next}</color> <color=green>(+{next - now})</color>", TextOf(hpRow, "statAfterTxt"));
 
-        // Every property at the cap: the click raises the cap with the gems, once they are held.
+        // Every property at the cap: the click raises the cap with the gems, once they are held;
+        // only the gem slot shows until then, and the three upgrade slots after.
+        List<AssetSlotView> slots = Get<List<AssetSlotView>>(Get<PropertyMaterialGroupView>(panel, "materialGroupView"), "assetSlots");
         LevelEveryPropertyTo(5);
         panel.SelectProperty(0);
         Assert.Equal("RAISE UP", TextOf(button, "txtContent"));
+        Assert.Equal(new[] { true, false, false }, slots.ConvertAll(slot => slot.gameObject.activeSelf));
         AssetStruct gems = config.GetAssetRaiseMaxLevelRequire(5);
         Hold(gems, gems.Value - 1);
         button.OnUpgradeClicked();
@@ -339,6 +342,7 @@ public class CharacterJobTests : EngineTest
         Assert.Equal("Raise Success!!", Toast);
         Assert.Equal(0, Held(gems));
         Assert.Equal("HP 5/10", TextOf(hpRow, "statTitleTxt"));
+        Assert.Equal(new[] { true, true, true }, slots.ConvertAll(slot => slot.gameObject.activeSelf));
         Assert.Contains("FirebaseAnalytics.LogEvent RaiseUpMaxProperty level=10", Host.Log);
         AssertNoException();
     }

@@ -34,7 +34,7 @@ namespace SYTENEX.Entry.Character {
 
         /// <summary>
         /// Shows each needed asset as "owned/needed" with the owned count in red when short. For
-        /// example, 3 of 5 gives a red 3 and "/5".
+        /// example, 3 of 5 gives a red 3 and "/5". Slots past the list are hidden.
         /// </summary>
         public void ShowMaterialNeed(List<AssetStruct> materialNeed) {
             SetActive(true);
@@ -42,6 +42,9 @@ namespace SYTENEX.Entry.Character {
                 int materialOwned = DataManager.Instance.PlayerResourceManager.GetAsset(materialNeed[i].AssetType, materialNeed[i].AssetId);
                 var textColor = materialOwned >= materialNeed[i].Value ? "white" : "red";
                 ShowMaterial(materialNeed[i], string.Format("<color={2}>{0}</color>/{1}", materialOwned, materialNeed[i].Value, textColor), i);
+            }
+            for (int i = materialNeed.Count; i < assetSlots.Count; i++) {
+                assetSlots[i].SetActive(false);
             }
         }
 
