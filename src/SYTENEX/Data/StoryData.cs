@@ -87,8 +87,8 @@ namespace SYTENEX.Data.Story
         Dictionary<int, int> missionPoint = new Dictionary<int, int>();
 
         /// <summary>
-        /// Older files without this field deserialize it as null, so stage lookups on them would
-        /// throw.
+        /// Older files without this field deserialize it as null; RestoreStageData then sets it
+        /// empty.
         /// </summary>
         [OptionalField]
         Dictionary<int, StageData> stageDataDictionary = new Dictionary<int, StageData>();
@@ -96,6 +96,15 @@ namespace SYTENEX.Data.Story
         public StoryChapterData()
         {
             stageDataDictionary = new Dictionary<int, StageData>();
+        }
+
+        [OnDeserialized]
+        void RestoreStageData(StreamingContext context)
+        {
+            if (stageDataDictionary == null)
+            {
+                stageDataDictionary = new Dictionary<int, StageData>();
+            }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace SYTENEX.Data {
                 private Dictionary<WeaponType, List<Weapon>> weaponDictionary = new Dictionary<WeaponType, List<Weapon>>();
                 /// <summary>
                 /// OptionalField allows older saves that lack this field to still deserialize;
-                /// weaponDict is then null.
+                /// weaponDict is then null until RestoreWeaponDict sets it empty.
                 /// </summary>
                 [System.Runtime.Serialization.OptionalField] 
                 private Dictionary<WeaponType, Weapon> weaponDict = new Dictionary<WeaponType, Weapon>();
@@ -29,6 +29,13 @@ namespace SYTENEX.Data {
 
                 public WeaponData () {
                         
+                }
+
+                [System.Runtime.Serialization.OnDeserialized]
+                private void RestoreWeaponDict (System.Runtime.Serialization.StreamingContext context) {
+                        if (weaponDict == null) {
+                                weaponDict = new Dictionary<WeaponType, Weapon>();
+                        }
                 }
                 
                 #endregion

@@ -8,7 +8,7 @@ namespace SYTENEX.Data {
 
         /// <summary>
         /// Owns the weapon save file; LoadData repairs the data against the weapon configs and
-        /// saves the result.
+        /// saves the result, unless the file could not be read.
         /// </summary>
         public class WeaponDataManager {
                 
@@ -45,7 +45,11 @@ namespace SYTENEX.Data {
                                 weaponData = DataManager.LoadData<WeaponData>(WEAPON_DATA_FILE_NEW);
                         }
                         catch {
+                                // An unreadable file is left as it is: the defaults are used, not
+                                // saved over it.
                                 weaponData = new WeaponData();
+                                ValidateWeaponData();
+                                return;
                         }
                         
                         if (weaponData == null) {
@@ -55,8 +59,8 @@ namespace SYTENEX.Data {
                         // for existing saves.
                         ValidateWeaponData();
                         
-                        // The save runs even when nothing changed, so the file always matches the
-                        // validated state.
+                        // The save runs even when nothing changed, so a file that was read always
+                        // matches the validated state.
                         SaveData();
                 }
 

@@ -30,9 +30,9 @@ namespace SYTENEX.Data.Character
             }
             catch
             {
+                // An unreadable file is left as it is: the defaults are used, not saved over it.
                 characterData = new CharacterData();
                 characterData.InitHeroDataById(DEFAULT_HERO_ID, CreateHeroDataInstance(DEFAULT_HERO_ID));
-                SaveData();
                 return;
             }
 
