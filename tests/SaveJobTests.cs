@@ -25,6 +25,7 @@ public class SaveJobTests : EngineTest
         data.PlayerSettingManager.IsMuteMusic = true;
         data.UserManager.IsRated = true;
         data.StoryDataManager.RecordStagePoint(1, 1, 3);
+        data.StoryDataManager.RecordStagePoint(2, 1, 2);
         data.TowerDataManager.AchieveTowerLevel(4);
         data.RewardDataManager.ClaimDailyReward(1, now);
         data.SubscribeIAPDataManager.UnlockSubscribeItem("christmas2018");
@@ -50,12 +51,17 @@ public class SaveJobTests : EngineTest
         Assert.False(data.PlayerSettingManager.IsMuteSound);
         Assert.True(data.UserManager.IsRated);
         Assert.Equal(3, data.StoryDataManager.GetStagePoint(1, 1));
+        // Stars of both playable chapters count in the total.
+        Assert.Equal(3 + 2, data.StoryDataManager.GetTotalChapterPoint());
         Assert.Equal(4, data.TowerDataManager.FirstClearHighestLevel);
         Assert.Equal(1, data.RewardDataManager.LastDailyRewardDay);
         Assert.False(data.RewardDataManager.IsPassedTheDailyRewardDay(now));
         Assert.True(data.SubscribeIAPDataManager.GetSubscribeIapItem("christmas2018").IsUnlocked);
         Assert.Equal(7, data.DailyQuestManager.GetQuestProcess(QuestId.KillEnemy));
         Assert.True(data.SkinCharDataManager.IsCostumeUnlocked(0, 1));
+        Assert.Equal(2, data.SkinCharDataManager.GetUnlockedHeroCostume(0).Count);
+        // A hero with no skin unlocked yet has none.
+        Assert.Empty(data.SkinCharDataManager.GetUnlockedHeroCostume(1));
         Assert.Equal(hpLevel, data.HeroDataManager.GetPropertyLevel(BaseStatProperty.HP, 0));
         Assert.Equal(swordLevel, data.WeaponDataManager.GetWeapon(WeaponType.Sword).Level);
         CombatFixtures.AssertNoException();

@@ -57,8 +57,7 @@ namespace SYTENEX.Data
         }
 
         /// <summary>
-        /// Throws for a hero with nothing unlocked, because the lookup below does not check the
-        /// key.
+        /// Empty for a hero with nothing unlocked.
         /// </summary>
         public List<SkinCharacter> GetUnlockedHeroCostume(int heroId)
         {

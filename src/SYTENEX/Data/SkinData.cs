@@ -26,7 +26,12 @@ namespace SYTENEX.Data
 
         public Dictionary<int, SkinCharacter> GetUnlockedCostumeByHeroId(int heroId)
         {
-            return costumeHeroDict[heroId];
+            if (costumeHeroDict.ContainsKey(heroId))
+            {
+                return costumeHeroDict[heroId];
+            }
+
+            return new Dictionary<int, SkinCharacter>();
         }
 
         /// <summary>

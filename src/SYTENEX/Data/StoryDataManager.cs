@@ -67,13 +67,13 @@ namespace SYTENEX.Data
         }
 
         /// <summary>
-        /// The loop runs only for chapter 1, so the total is chapter 1's stars alone.
+        /// The stars of every playable chapter, 1 to MAX_AVAILABLE_CHAPTER.
         /// </summary>
         public int GetTotalChapterPoint()
         {
             int totalStar = 0;
 
-            for (var i = 1; i <= 1; i++)
+            for (var i = 1; i <= MAX_AVAILABLE_CHAPTER; i++)
             {
                 totalStar += GetChapterPoint(i);
             }
