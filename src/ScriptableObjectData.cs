@@ -262,10 +262,8 @@ public class ScriptableObjectData : MonoBehaviour
     public static HeroConfig HeroConfig {
         get {
             if (heroConfig == null) {
-                // HERO_CONFIG_PATH is passed here without string.Format, so the "{0}" placeholder
-                // stays in the path and is looked up as it stands; this cache is separate from
-                // heroConfigDictionary.
-                heroConfig = Load<HeroConfig>(HERO_CONFIG_PATH);
+                // The default hero's config; this cache is separate from heroConfigDictionary.
+                heroConfig = Load<HeroConfig>(string.Format(HERO_CONFIG_PATH, HeroDataManager.DEFAULT_HERO_ID));
             }
             return heroConfig;
         }

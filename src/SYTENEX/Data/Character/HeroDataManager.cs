@@ -58,33 +58,39 @@ namespace SYTENEX.Data.Character
 
         public void LevelUpProperty(BaseStatProperty property, int heroId)
         {
+            ValidateHeroData(heroId);
             characterData.LevelUpProperty(property, heroId);
             SaveData();
         }
 
         public void PowerUpProperties(int heroId = DEFAULT_HERO_ID)
         {
+            ValidateHeroData(heroId);
             characterData.PowerUpProperties(heroId);
             SaveData();
         }
 
         public int GetPropertyLevel(BaseStatProperty property, int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.GetPropertyLevel(property, heroId);
         }
 
         public int GetMaxPropertyLevel(int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.GetMaxPropertyLevel(heroId);
         }
 
         public bool IsAvailableToRaiseMaxLevelProperty(int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.IsAvailableToRaiseMaxLevelProperty(heroId);
         }
 
         public void RaiseMaxLevelProperty(int heroId)
         {
+            ValidateHeroData(heroId);
             characterData.RaiseMaxLevelProperty(heroId);
             SaveData();
         }
@@ -109,6 +115,7 @@ namespace SYTENEX.Data.Character
         Stats GetHeroStatsByProperties(int heroId)
         {
             HeroPropertyConfig propertyConfig = ScriptableObjectData.GetHeroConfig(heroId).PropertyConfig;
+            ValidateHeroData(heroId);
             int maxPropLevel = characterData.GetMaxPropertyLevel(heroId);
             int atkPropLevel = characterData.GetPropertyLevel(BaseStatProperty.Attack, heroId);
             int defPropLevel = characterData.GetPropertyLevel(BaseStatProperty.Defense, heroId);
@@ -192,28 +199,33 @@ namespace SYTENEX.Data.Character
 
         public void SelectWeaponToUse(int heroId, WeaponType weaponType, int weaponId)
         {
+            ValidateHeroData(heroId);
             characterData.SelectWeaponToUse(heroId, weaponType, weaponId);
             SaveData();
         }
 
         public void EquipCostume(int heroId, int costumeId)
         {
+            ValidateHeroData(heroId);
             characterData.EquipCostume(heroId, costumeId);
             SaveData();
         }
 
         public WeaponType GetSelectedWeaponType(int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.GetSelectedWeaponType(heroId);
         }
 
         public int GetSelectedWeaponId(int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.GetSelectedWeaponId(heroId);
         }
 
         public int GetSelectedCostumeId(int heroId)
         {
+            ValidateHeroData(heroId);
             return characterData.GetSelectedCostume(heroId);
         }
 

@@ -48,6 +48,11 @@ namespace SYTENEX.Data.Character
                 weaponId = value.WeaponId;
                 isAvailable = value.IsAvailable;
                 level = value.Level;
+                star = value.Star;
+                if (value.WeaponIdStatus != null)
+                {
+                    weaponIdStatus = new List<int>(value.WeaponIdStatus);
+                }
                 if (value.SkillLevel != null)
                 {
                     skillLevel = new Dictionary<int, int>();
