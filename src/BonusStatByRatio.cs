@@ -12,7 +12,7 @@ public class BonusStatByRatio
     /// <summary>
     /// Formats as a percentage; 0.25 shows as "25%".
     /// </summary>
-    public string ToString()
+    public override string ToString()
     {
         return ratio * 100 + "%";
     }

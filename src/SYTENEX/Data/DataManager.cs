@@ -200,7 +200,7 @@ namespace SYTENEX.Data
 
         void Awake()
         {
-            if (Instance != null && instance.GetInstanceID() != Instance.GetInstanceID())
+            if (Instance != null && GetInstanceID() != Instance.GetInstanceID())
             {
                 Destroy(this.gameObject);
                 return;
@@ -231,9 +231,10 @@ namespace SYTENEX.Data
             {
                 BinaryFormatter bf = new BinaryFormatter();
 
-                FileStream file = File.Open(filePath, File.Exists(filePath) ? FileMode.Open : FileMode.Create);
-                bf.Serialize(file, obj);
-                file.Close();
+                using (FileStream file = File.Open(filePath, File.Exists(filePath) ? FileMode.Open : FileMode.Create))
+                {
+                    bf.Serialize(file, obj);
+                }
             }
         }
 

@@ -19,7 +19,7 @@ namespace SYTENEX.Mission
         {
             int chapterIndex = chapterId - 1;
 
-            if (chapterMissions.Count < chapterIndex)
+            if (chapterIndex < 0 || chapterMissions.Count <= chapterIndex)
             {
                 throw new System.IndexOutOfRangeException("Khong co Chapter " + chapterId);
             }
@@ -27,7 +27,7 @@ namespace SYTENEX.Mission
             ChapterMission chapterMission = chapterMissions[chapterIndex];
             int levelIndex = levelId - 1;
 
-            if (chapterMission.LevelMissions.Count < levelIndex)
+            if (levelIndex < 0 || chapterMission.LevelMissions.Count <= levelIndex)
             {
                 throw new System.IndexOutOfRangeException(string.Format("Chapter {0} khong co level {1}", chapterId, levelId));
             }
