@@ -518,6 +518,13 @@ public class EnemyJobTests : EngineTest
         Assert.Equal(0, scene.Model.Kills);
         Assert.Empty(LevelFixtures.AliveEnemies());
 
+        // A revival while the wave is still coming stops it: its second enemy never comes.
+        areaObject.SendMessage("OnTriggerEnter2D", hero);
+        GameplayFixtures.KillHero(scene);
+        Host.Run(1.1f);
+        Host.Run(1f);
+        Assert.Empty(LevelFixtures.AliveEnemies());
+
         // Entered again, it spawns the wave anew; when both die the walls fall and it closes.
         areaObject.SendMessage("OnTriggerEnter2D", hero);
         Host.Run(1.7f);

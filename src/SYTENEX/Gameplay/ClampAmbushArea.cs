@@ -273,11 +273,12 @@ namespace SYTENEX.Gameplay
         #region 7. Reset
 
         /// <summary>
-        /// Called on player revival: removes walls, re-arms the trigger, and gives back the kills
-        /// of this attempt so they are not counted twice.
+        /// Called on player revival: stops the wave's spawning, removes walls, re-arms the trigger,
+        /// and gives back the kills of this attempt so they are not counted twice.
         /// </summary>
         private void ResetAmbush(int checkPointIndex)
         {
+            Timing.KillCoroutines(ambushWaveCoroutineHandle);
             CloseAmbush();
             isAmbushTriggerd = false;
             if (totalDead > 0)
