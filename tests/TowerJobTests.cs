@@ -59,6 +59,14 @@ public class TowerJobTests : EngineTest
         Assert.Equal(1, DataManager.Instance.TowerDataManager.FirstClearHighestLevel);
         Host.Run(1.6f);
         Assert.Equal(1f, Time.timeScale);
+        // Paused in a slow motion, time stands still behind the panel past the effect's end, and
+        // play resumes at full speed.
+        scene.Controller.DoSlowMotionEffect(1.5f);
+        scene.Input.OnPauseClicked();
+        Host.Run(1.6f);
+        Assert.Equal(0f, Time.timeScale);
+        scene.Controller.KeepPlay();
+        Assert.Equal(1f, Time.timeScale);
         CombatFixtures.AssertNoException();
     }
 

@@ -799,9 +799,13 @@ namespace SYTENEX.Gameplay
 			Time.timeScale = 0.3f;
 			SoundManager.Instance.SetPitch(0.5f);
 			// Realtime wait, so the duration is real seconds despite the 0.3 time scale.
-			// Afterwards the scale goes to 1, not to any earlier value.
+			// Afterwards the scale goes to 1, not to any earlier value; under the pause view it
+			// stays 0 and KeepPlay restores the 1.
 			yield return new WaitForSecondsRealtime(duration);
-			Time.timeScale = 1f;
+			if (Time.timeScale == 0f)
+				currentTimeScale = 1f;
+			else
+				Time.timeScale = 1f;
 			SoundManager.Instance.SetPitch(1f);
 		}
 	}
