@@ -23,8 +23,10 @@ namespace SYTENEX.Gameplay.View
 
         public virtual void GetTargetCharacter(CharacterComponenManager target)
         {
-            // Start from a full bar, since a reused bar may still hold the last target's width.
+            // Start from a full bar and a fresh timer, since a reused bar may still hold the last
+            // target's width and elapsed time.
             rectHealthBar.sizeDelta = fullSizeBar;
+            elapsed = 0;
             this.target = target;
             target.StatManager.AddRunOutOfHealthListener(OnTargetOutOfHealth);
             FollowTarget();
