@@ -516,6 +516,38 @@ public class GameplayJobTests : EngineTest
         AssertNoException();
     }
 
+    [Fact]
+    public void LeavingForTheMenuDuringAnAmbushTakesItsWaveAlong()
+    {
+        GameplayScene scene = Load(GameMode.Story, 1, 1);
+        Begin(scene);
+        // An ambush area whose wave is two enemies, 0.5 s and 1 s apart.
+        GameObject areaObject = new GameObject("ClampAmbushArea");
+        areaObject.SetActive(false);
+        ClampAmbushArea area = areaObject.AddComponent<ClampAmbushArea>();
+        Set(area, "ambushWave", LevelFixtures.Wave(0.5f, 1f));
+        Set(area, "spawnShakePreset", ScriptableObject.CreateInstance<Com.LuisPedroFonseca.ProCamera2D.ShakePreset>());
+        foreach (string part in new[] { "leftWall", "rightWall" })
+        {
+            Set(area, part, Child(areaObject, part, Vector3.zero));
+        }
+        foreach (string part in new[] { "leftWallVisual", "rightWallVisual" })
+        {
+            Set(area, part, Child(areaObject, part, Vector3.zero).gameObject.AddComponent<Spine.Unity.SkeletonAnimation>());
+        }
+        areaObject.SetActive(true);
+        areaObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
+        Host.Run(0.6f);
+        Assert.Single(LevelFixtures.AliveEnemies());
+
+        // Back to the menu (the pause panel) before the second enemy: none follows into Main.
+        scene.Controller.BackToMenu(false);
+        Host.Run(1.5f);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Empty(LevelFixtures.AliveEnemies());
+        AssertNoException();
+    }
+
     private static void Reach(GameplayScene scene, int index)
     {
         scene.CheckPoints[index].gameObject.SendMessage("OnTriggerEnter2D", scene.Hero.GetComponent<BoxCollider2D>());

@@ -33,6 +33,11 @@ namespace SYTENEX.Gameplay
             GameplayController.onPlayerRevival += GameplayControllerOnOnPlayerRevival;
         }
 
+        private void OnDestroy()
+        {
+            GameplayController.onPlayerRevival -= GameplayControllerOnOnPlayerRevival;
+        }
+
         private void GameplayControllerOnOnPlayerRevival(int checkPointIndex)
         {
             if (!isActive)

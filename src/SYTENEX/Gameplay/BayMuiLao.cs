@@ -29,6 +29,11 @@ namespace SYTENEX.Gameplay
             GameplayController.onPlayerRevival += GameplayControllerOnOnPlayerRevival;
         }
 
+        private void OnDestroy()
+        {
+            GameplayController.onPlayerRevival -= GameplayControllerOnOnPlayerRevival;
+        }
+
         private void GameplayControllerOnOnPlayerRevival(int checkPointIndex)
         {
             if (!isActive)

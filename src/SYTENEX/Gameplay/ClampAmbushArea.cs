@@ -56,8 +56,8 @@ namespace SYTENEX.Gameplay
 			if(!DefinedImpactableObject.IsContainObject(col))return;
 			
 			
-			// Subscribed only while the ambush is running; both ClearAmbush and CloseAmbush
-			// unsubscribe so a finished arena ignores later revivals.
+			// Subscribed only while the ambush is running; ClearAmbush, CloseAmbush and OnDestroy
+			// unsubscribe so a finished or destroyed arena ignores later revivals.
 			GameplayController.onPlayerRevival += ResetAmbush;
 			isAmbushTriggerd = true;
 			TriggerAmbush();
@@ -309,6 +309,12 @@ namespace SYTENEX.Gameplay
         private void DisableAmbush()
         {
             gameObject.SetActive(false);
+        }
+
+        private void OnDestroy()
+        {
+            Timing.KillCoroutines(ambushWaveCoroutineHandle);
+            GameplayController.onPlayerRevival -= ResetAmbush;
         }
 
         #endregion

@@ -18,6 +18,11 @@ namespace SYTENEX.Gameplay
             rigid2D.isKinematic = true;
         }
 
+        void OnDestroy()
+        {
+            GameplayController.onPlayerRevival -= GameplayControllerOnOnPlayerRevival;
+        }
+
         void GameplayControllerOnOnPlayerRevival(int checkPointIndex)
         {
             // Cancels any pending StartFalling or DisableObject so a revived block neither drops
