@@ -7,10 +7,12 @@ namespace SYTENEX.Common
         public float timeLife = -1f;
 
         /// <summary>
-        /// Runs on each activation; zero or negative lifetime never schedules disabling.
+        /// Runs on each activation and drops a timer left from an earlier one; zero or negative
+        /// lifetime never schedules disabling.
         /// </summary>
         private void OnEnable()
         {
+            CancelInvoke(nameof(DisableObject));
             if(timeLife > 0f)
             {
                 Invoke(nameof(DisableObject), timeLife);

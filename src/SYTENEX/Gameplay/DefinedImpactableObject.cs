@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SYTENEX.Combat;
 using UnityEngine;
 
@@ -8,7 +9,8 @@ namespace SYTENEX.Gameplay {
 
                 #region static var
                 /// <summary>
-                /// A static map shared by every scene; entries are never removed.
+                /// A static map shared by every scene; an entry whose collider was destroyed leaves
+                /// it at the next registration.
                 /// </summary>
                 private static Dictionary<Collider2D, IImpactableObject> definedCollider = new Dictionary<Collider2D, IImpactableObject>();
                 #endregion
@@ -16,6 +18,9 @@ namespace SYTENEX.Gameplay {
                 #region Static Methods
 
                 public static void DefineImpactableCollider (Collider2D collider, IImpactableObject damageAbleObject) {
+                        foreach (Collider2D destroyed in definedCollider.Keys.Where(key => key == null).ToList()) {
+                                definedCollider.Remove(destroyed);
+                        }
                         // The first registration wins; a second object for the same collider is
                         // ignored.
                         if (!definedCollider.ContainsKey(collider)) {

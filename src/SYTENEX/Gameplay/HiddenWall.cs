@@ -20,13 +20,17 @@ namespace SYTENEX.Gameplay {
                         currentHealth -= 1;
                         fxBroke.Play();
                         
-                        // At one health left the sprite switches to the second crack image; for
-                        // example, a wall with 3 health shows it after the second hit.
+                        // At one health left the sprite switches to the second crack image, and
+                        // above that to the first; for example, a wall with 3 health shows the
+                        // first after the first hit and the second after the second hit.
                         if (currentHealth == 1) {
                                 brokenVisual.sprite = brokenSprite2;
                         }
                         else if (currentHealth <= 0) {
                                 OnBroke();
+                        }
+                        else {
+                                brokenVisual.sprite = brokenSprite1;
                         }
                         SoundManager.Instance.PlaySfxGameplay(sfxBroke);
                 }

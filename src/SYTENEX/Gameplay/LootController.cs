@@ -34,12 +34,11 @@ namespace SYTENEX.Gameplay
 		}
 
 		/// <summary>
-		/// Clears every subscriber, not only this one, so no handler stays pointing at a destroyed
-		/// controller.
+		/// Removes this controller's handler, so none stays pointing at a destroyed controller.
 		/// </summary>
 		private void OnDestroy()
 		{
-			generateLoot = null;
+			generateLoot -= LootController_generateLoot;
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace SYTENEX.Gameplay.View
             // Starts empty and fills to full after a 1 s delay, while sliding from hidePosY to
             // showPosY.
             progress.fillAmount = 0;
-            progress.DOFillAmount(1, 0.5f).SetDelay(1);
+            tweener = progress.DOFillAmount(1, 0.5f).SetDelay(1);
             
             RectTransform trans = GetComponent<RectTransform>();
             // x and z are captured once; only y is animated.
