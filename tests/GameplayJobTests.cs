@@ -521,7 +521,11 @@ public class GameplayJobTests : EngineTest
     {
         GameplayScene scene = Load(GameMode.Story, 1, 1);
         Begin(scene);
-        // An ambush area whose wave is two enemies, 0.5 s and 1 s apart.
+        // An ambush point and an ambush area whose waves are two enemies, 0.5 s and 1 s apart.
+        AmbushPoint point = new GameObject("AmbushPoint").AddComponent<AmbushPoint>();
+        Set(point, "ambushWave", LevelFixtures.Wave(0.5f, 1f));
+        Set(point, "spawnShakePreset", ScriptableObject.CreateInstance<Com.LuisPedroFonseca.ProCamera2D.ShakePreset>());
+        point.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
         GameObject areaObject = new GameObject("ClampAmbushArea");
         areaObject.SetActive(false);
         ClampAmbushArea area = areaObject.AddComponent<ClampAmbushArea>();
@@ -538,9 +542,9 @@ public class GameplayJobTests : EngineTest
         areaObject.SetActive(true);
         areaObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
         Host.Run(0.6f);
-        Assert.Single(LevelFixtures.AliveEnemies());
+        Assert.Equal(2, LevelFixtures.AliveEnemies().Length);
 
-        // Back to the menu (the pause panel) before the second enemy: none follows into Main.
+        // Back to the menu (the pause panel) before the second enemies: none follows into Main.
         scene.Controller.BackToMenu(false);
         Host.Run(1.5f);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);

@@ -115,6 +115,11 @@ namespace SYTENEX.Gameplay
             Timing.PauseCoroutines(ambushWaveCoroutineHandle);
         }
 
+        private void OnDestroy()
+        {
+            Timing.KillCoroutines(ambushWaveCoroutineHandle);
+        }
+
         /// <summary>
         /// Spawns at most one enemy per frame. elapse grows only while the coroutine runs, so time
         /// spent outside the zone isn't counted. With DelaySpawn 0 an enemy still waits one frame,
