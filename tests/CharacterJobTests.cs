@@ -126,6 +126,35 @@ public class CharacterJobTests : EngineTest
     }
 
     [Fact]
+    public void WeaponTab_TypeButtonsFollowTheHerosUsableTypes()
+    {
+        MenuUi.MakeScreenCover();
+        HeroConfig hero = ScriptableObjectData.GetHeroConfig(0);
+        List<WeaponType> usable = Get<List<WeaponType>>(hero, "usableWeaponTypes");
+        try
+        {
+            // The Spear listed first: the equipped Sword is the second button, and is highlighted.
+            Set(hero, "usableWeaponTypes", new List<WeaponType> { WeaponType.Spear, WeaponType.Sword });
+            WeaponUpgrade panel = MakeWeaponPanel(null);
+            panel.gameObject.SetActive(true);
+            Assert.Same(TypeButton(panel, 1).transform, Get<RectTransform>(panel, "highlight").parent);
+            Assert.True(Locked(panel, 0));
+
+            // One usable type for two buttons: the screen still opens on the Sword.
+            Set(hero, "usableWeaponTypes", new List<WeaponType> { WeaponType.Sword });
+            panel = MakeWeaponPanel(null);
+            panel.gameObject.SetActive(true);
+            Assert.Same(TypeButton(panel, 0).transform, Get<RectTransform>(panel, "highlight").parent);
+            Assert.True(Shown(panel, "equipedMark"));
+        }
+        finally
+        {
+            Set(hero, "usableWeaponTypes", usable);
+        }
+        AssertNoException();
+    }
+
+    [Fact]
     public void WeaponUpgrade_LevelUpSpendsMaterialsOnlyWhenAllAreHeld()
     {
         MenuUi.MakeScreenCover();

@@ -113,7 +113,7 @@ namespace SYTENEX.Entry.Character
                 Debug.LogError("Not enough btn select weapon");
                 return;
             }
-            for (int i = 0; i < listBtnSelectWeaponType.Length; i++)
+            for (int i = 0; i < listWeaponTypes.Count; i++)
             {
                 BtnSelectWeaponType btn = listBtnSelectWeaponType[i];
                 btn.SetListener(OnSelectWeaponIndex);
@@ -171,11 +171,11 @@ namespace SYTENEX.Entry.Character
 
         private void ShowSelectedWeaponInfo()
         {
-            int selectedWeaponTypeInt = (int)selectedWeaponType;
+            int selectedWeaponTypeInt = listWeaponTypes.IndexOf(selectedWeaponType);
             for (int i = 0; i < listBtnSelectWeaponType.Length; i++)
             {
-                // The highlighted button is the one whose index equals the weapon type's enum
-                // value, not its position in listWeaponTypes.
+                // The highlighted button is the one at the weapon type's position in
+                // listWeaponTypes, as the buttons report their index by that position.
                 if (i == selectedWeaponTypeInt)
                 {
                     listBtnSelectWeaponType[selectedWeaponTypeInt].EnableHighlight(true, highlight);
