@@ -42,9 +42,9 @@ public class SoundManager : MonoBehaviour
 
 
     /// <summary>
-    /// Static, so sources added by one instance stay in the list after that instance is destroyed.
+    /// Per instance, as the sources are components of this object and go when it is destroyed.
     /// </summary>
-    static List<AudioSource> audioSourcePool = new List<AudioSource>();
+    List<AudioSource> audioSourcePool = new List<AudioSource>();
 
     public static Action<bool> onToggleMusic = (a) => { };
     public static Action<bool> onToggleSound = (a) => { };
@@ -71,7 +71,7 @@ public class SoundManager : MonoBehaviour
     {
         // Reading Instance may assign this object to the static field, so the id check only drops
         // a second copy.
-        if (Instance != null && Instance.GetInstanceID() != instance.GetInstanceID())
+        if (Instance != null && Instance.GetInstanceID() != GetInstanceID())
         {
             Destroy(gameObject);
             return;

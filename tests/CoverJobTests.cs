@@ -251,6 +251,28 @@ public class CoverJobTests : EngineTest
         AssertNoException();
     }
 
+    // J25: a SoundManager placed in the Main scene goes with that scene; the one made on next use
+    // plays sounds on its own sources, and a scene's copy beside the kept one gives way to it.
+    [Fact]
+    public void TheKeptSoundManagerPlaysAfterTheScenesOneIsGone()
+    {
+        SoundManager placed = new GameObject("SoundManager").AddComponent<SoundManager>();
+        placed.PlaySfxUI(SfxUI.Click);
+        SceneManager.LoadScene("Gameplay");
+        Host.Step(0.02f);
+        Assert.True(placed == null);
+
+        SoundManager.Instance.PlaySfxUI(SfxUI.Click);
+        Assert.NotNull(PlayingSfx());
+
+        SceneManager.LoadScene("Main");
+        SoundManager copy = new GameObject("SoundManager").AddComponent<SoundManager>();
+        Host.Step(0.02f);
+        Assert.True(copy == null);
+        Assert.Equal("MenuMusic", Get<AudioSource>(SoundManager.Instance, "sceneMusic").clip.name);
+        AssertNoException();
+    }
+
     // J28: events are dropped until Firebase reports ready half a second after start, then logged
     // with their parameters.
     [Fact]
