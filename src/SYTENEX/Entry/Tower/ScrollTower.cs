@@ -43,7 +43,7 @@ namespace SYTENEX.Entry.Tower
 
         /// <summary>
         /// Scrolls to the unlocked floor. Update stays disabled during the jump so the go-to button
-        /// does not flicker mid-scroll. The immediate path leaves it disabled.
+        /// does not flicker mid-scroll. The immediate path turns it back on at once.
         /// </summary>
         public void GotoCurrentFloor(bool isImmediately = false)
         {
@@ -53,6 +53,7 @@ namespace SYTENEX.Entry.Tower
             if (isImmediately)
             {
                 scrollBar.value = AvailableFloorBarValue();
+                enabled = true;
             }
             else
             {
