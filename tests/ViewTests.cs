@@ -287,6 +287,20 @@ public class MenuViewTests : EngineTest
     }
 
     [Fact]
+    public void AssetSlotGivenFixedTextWhileHiddenShowsNoIcon()
+    {
+        GameObject panel = Ui<RectTransform>(null, "Panel").gameObject;
+        AssetSlotView slot = AssetSlot(panel, "AssetSlot");
+        slot.ShowAssetIcon(new SYTENEX.Data.AssetStruct(AssetType.Asset, 1, 5));
+        panel.SetActive(false);
+        slot.ShowFixContentOnly("FREE");
+        panel.SetActive(true);
+
+        Assert.False(Get<Image>(slot, "assetIcon").gameObject.activeSelf);
+        Assert.Equal("FREE", Amount(slot));
+    }
+
+    [Fact]
     public void CharacterPanelStartsOnTheStatsPanelAndSwitchesToCostumes()
     {
         // The three panel prefabs, as CharacterPanelController would instantiate them under itself;

@@ -129,9 +129,9 @@ namespace SYTENEX.UI
 
         void EnableAssetIcon(bool isEnable)
         {
-            // isActiveAndEnabled is also false under an inactive parent, so SetActive can run on
-            // an object that is already active.
-            if (assetIcon.isActiveAndEnabled != isEnable)
+            // The icon object's own flag is compared, so the icon is switched on or off even while
+            // the slot or its panel is hidden.
+            if (assetIcon.gameObject.activeSelf != isEnable)
             {
                 assetIcon.gameObject.SetActive(isEnable);
             }
