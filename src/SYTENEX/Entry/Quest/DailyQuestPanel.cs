@@ -242,8 +242,8 @@ namespace SYTENEX.Entry.Quest
       {
          var config = ScriptableObjectData.DailyQuestConfig.WeeklyQuest;
          var weeklyItem = DataManager.Instance.DailyQuestManager.GetWeeklyProcess();
-         // Levels earned at 6 progress per level. For example, 13 gives 2.
-         var maxLevel = weeklyItem.Process / 6;
+         // Levels earned at the config's quests per level. For example, 13 at 6 gives 2.
+         var maxLevel = weeklyItem.Process / ScriptableObjectData.DailyQuestConfig.NumberOfQuestPerWeekLevel;
          // Each call claims only the lowest unclaimed level, one reward at a time.
          if (maxLevel > weeklyItem.AchievedLevel)
          {

@@ -33,6 +33,8 @@ namespace SYTENEX.Entry.Tower
         private void OnValidate()
         {
             // Keeps the preview index inside the list while rewards are edited in the inspector.
+            // An empty list has no entry to preview.
+            if (towerRewards.Count == 0) return;
             floorId = Mathf.Clamp(floorId, 1, towerRewards.Count);
             this.floorReward = GetFloorReward(floorId);
         }

@@ -15,7 +15,7 @@ namespace SYTENEX.Entry.View
 		[SerializeField] private CanvasGroup watchButton;
 		
 		private int indexCount;
-		private List<AssetSlotView> listRewardSlotViews;
+		private List<AssetSlotView> listRewardSlotViews = new List<AssetSlotView>();
 		
 		private Action<int> onClickWatchVideo = delegate(int i) {  };
 		
@@ -49,8 +49,8 @@ namespace SYTENEX.Entry.View
 			}
 		}
 		/// <summary>
-		/// Returns every slot to the pool when the unit is hidden; this runs before any
-		/// SetUpRewardView only if the list was never created, which would throw.
+		/// Returns every slot to the pool when the unit is hidden; before any SetUpRewardView
+		/// the list is empty and nothing is returned.
 		/// </summary>
 		private void OnDisable()
 		{
