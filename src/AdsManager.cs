@@ -47,7 +47,14 @@ public class AdsManager : MonoBehaviour
     {
         adRequest = new AdRequest.Builder().Build();
         rewardBasedVideo.LoadAd(adRequest, adUnitId);
-        rewardBasedVideo.OnAdLoaded += (sender, args) => { Debug.Log("On Ad Loaded"); };
+        // Removed first, as every request adds it to the one shared video ad.
+        rewardBasedVideo.OnAdLoaded -= HandleOnRewardVideoAdLoaded;
+        rewardBasedVideo.OnAdLoaded += HandleOnRewardVideoAdLoaded;
+    }
+
+    private static void HandleOnRewardVideoAdLoaded(object sender, EventArgs e)
+    {
+        Debug.Log("On Ad Loaded");
     }
 
     public static void RequestInterstitialAd()

@@ -13,10 +13,9 @@ public class AudioPlayer : MonoBehaviour
     [SerializeField] private AudioSource audioSource;
 
     /// <summary>
-    /// Subscribes in Awake but unsubscribes in OnDisable, so after re-enabling it no longer hears
-    /// mute toggles.
+    /// Subscribes on enable and unsubscribes in OnDisable, so it hears mute toggles while enabled.
     /// </summary>
-    private void Awake()
+    private void OnEnable()
     {
         SoundManager.onToggleSound += OnToggleSound;
     }

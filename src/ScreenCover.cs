@@ -33,6 +33,8 @@ public class ScreenCover : MonoBehaviour
     }
     private void Awake()
     {
+        // Taken first, as OnEnable still runs on a second copy before its destroy.
+        canvas = GetComponent<Canvas>();
         // A second copy destroys itself so the first one keeps the static handlers.
         if (instance != null && instance.GetInstanceID() != GetInstanceID())
         {
@@ -42,7 +44,6 @@ public class ScreenCover : MonoBehaviour
 
         instance = this;
         DontDestroyOnLoad(gameObject);
-        canvas = GetComponent<Canvas>();
 
         // Handlers are added to static delegates and never removed; the instance guard keeps this
         // to one subscription.

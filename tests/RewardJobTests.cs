@@ -281,7 +281,8 @@ public class RewardJobTests : EngineTest
         units[1].OnClickWatchVideo();
         Host.Run(0.1f);
         Assert.Equal(gold + 300, MenuUi.Gold);
-        Assert.Equal(new[] { "200" }, MenuUi.ClaimedAmounts());
+        // The first video's reward, not yet claimed off the cover, shows beside the second's.
+        Assert.Equal(new[] { "100", "200" }, MenuUi.ClaimedAmounts());
         Assert.True(Shown(second, "tick"));
         Assert.Equal(2, Quests.GetQuestProcess(QuestId.ClaimVideoReward));
         Assert.DoesNotContain(true, watchable());

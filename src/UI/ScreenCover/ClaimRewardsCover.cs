@@ -23,9 +23,9 @@ namespace UI.ScreenCover
 
         public void ShowRewards(List<AssetStruct> assetStructs)
         {
-            // A fresh list each call, so views from an earlier display not yet claimed are no
-            // longer tracked here.
-            slotViews = new List<SYTENEX.UI.AssetSlotView>();
+            // Views from an earlier display not yet claimed stay in the list, so the claim
+            // returns them to the pool too.
+            if (slotViews == null) slotViews = new List<SYTENEX.UI.AssetSlotView>();
 
             for (int i = 0; i < assetStructs.Count; i++)
             {
@@ -53,6 +53,7 @@ namespace UI.ScreenCover
             {
                 ObjectPooler.Instance.PushDontDestroyObjectItem(slotViews[i].gameObject);
             }
+            slotViews.Clear();
         }
 
         private GameObject GetSlotView()
