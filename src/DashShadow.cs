@@ -132,7 +132,7 @@ public class DashShadow : MonoBehaviour
                     float start = (float)mapFrameData[truncateName].startFrame / 30;
                     float end = (float)mapFrameData[truncateName].endFrame / 30;
                     // Seconds, not normalized, to match start and end.
-                    float normalizedTime = anim[truncateName].time;
+                    float normalizedTime = anim[name].time;
                     // Negative only when the time lies strictly between start and end, in either
                     // order. Equal frames never spawn.
                     bool can = (normalizedTime - start) * (normalizedTime - end) < 0;
@@ -206,16 +206,22 @@ public class DashShadow : MonoBehaviour
             var smr = findSkinnedMesh(go);
             var smrHead = FindSkinnedMeshOfHead(go);
             Illusion ill = new Illusion();
-            for (int i = 0; i < smr.materials.Length; i++)
+            // The materials getter hands out a copy of the array, so the filled array is assigned
+            // back.
+            Material[] mats = smr.materials;
+            for (int i = 0; i < mats.Length; i++)
             {
-                smr.materials[i] = new Material(material);
-                ill.mats.Add(smr.materials[i]);
+                mats[i] = new Material(material);
+                ill.mats.Add(mats[i]);
             }
-            for (int i = 0; i < smrHead.materials.Length; i++)
+            smr.materials = mats;
+            Material[] headMats = smrHead.materials;
+            for (int i = 0; i < headMats.Length; i++)
             {
-                smrHead.materials[i] = new Material(material);
-                ill.mats.Add(smrHead.materials[i]);
+                headMats[i] = new Material(material);
+                ill.mats.Add(headMats[i]);
             }
+            smrHead.materials = headMats;
 
             ill.go = go;
             go.SetActive(false);

@@ -186,6 +186,48 @@ public class CombatTests : EngineTest
         Assert.Equal(0.95f, hero.StatManager.HealthRate, 3);
     }
 
+    [Fact]
+    public void DashShadowFreezesAfterimagesOfALoopVariantClipInItsOwnMaterial()
+    {
+        // The hero's model plays "Dash-Loop"; the afterimage prefab holds the plain "Dash" clip
+        // and its body and head renderers.
+        Animation heroModel = new GameObject("HeroModel").AddComponent<Animation>();
+        heroModel.AddClip(new AnimationClip { length = 1f }, "Dash-Loop");
+        heroModel.Play("Dash-Loop");
+        GameObject prefab = new GameObject("Afterimage");
+        prefab.SetActive(false);
+        Transform model = Child(prefab, "Model");
+        model.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, "Dash");
+        Transform rig = Child(model.gameObject, "Rig");
+        for (int i = 0; i < 8; i++)
+        {
+            Transform part = Child(rig.gameObject, "Part" + i);
+            if (i == 0 || i == 7)
+            {
+                part.gameObject.AddComponent<SkinnedMeshRenderer>();
+            }
+        }
+        DashShadow shadow = new GameObject("Hero").AddComponent<DashShadow>();
+        shadow.prefab = prefab;
+        shadow.material = new Material { name = "Ghost" };
+        shadow.frameDatas = new[]
+        {
+            new DashShadow.IllusionFrameData { animationClip = new AnimationClip { name = "Dash" }, startFrame = 0, endFrame = 30 }
+        };
+        shadow.GetAnimationReference(heroModel);
+
+        // Within the clip's frame window, afterimages appear frozen on "Dash", drawn in the ghost
+        // material.
+        Host.Run(0.1f);
+        SkinnedMeshRenderer[] renderers = UnityEngine.Object.FindObjectsOfType<SkinnedMeshRenderer>();
+        Assert.NotEmpty(renderers);
+        Assert.All(renderers, renderer => Assert.Equal("Ghost", renderer.materials[0].name));
+        Animation afterimage = renderers[0].GetComponentInParent<Animation>();
+        Assert.True(afterimage.IsPlaying("Dash"));
+        Assert.Equal(0f, afterimage["Dash"].speed);
+        CombatFixtures.AssertNoException();
+    }
+
     #endregion
 
     #region host's part

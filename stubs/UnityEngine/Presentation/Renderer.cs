@@ -15,7 +15,8 @@ namespace UnityEngine
         }
 
         // One material by default. As in Unity, the getter returns a new array holding the
-        // renderer's own materials, so writing into that array changes nothing.
+        // renderer's own materials, so writing into that array changes nothing; assigning an
+        // array replaces them.
         public Material[] materials
         {
             get
@@ -26,6 +27,7 @@ namespace UnityEngine
                 }
                 return (Material[])m_Materials.Clone();
             }
+            set { m_Materials = (Material[])value.Clone(); }
         }
 
         public string sortingLayerName
