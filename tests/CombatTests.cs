@@ -186,6 +186,31 @@ public class CombatTests : EngineTest
         Assert.Equal(0.95f, hero.StatManager.HealthRate, 3);
     }
 
+    [Theory]
+    [InlineData(typeof(HeroSwordAttack4))]
+    [InlineData(typeof(HeroSpearAttack4))]
+    public void LastComboHitStrikesAgainAfterItsCooldown(System.Type finisher)
+    {
+        CombatFixtures.MakeGround();
+        new GameObject("Camera").AddComponent<ProCamera2DShake>();
+        HeroComponentManager hero = CombatFixtures.MakeHero(Vector3.zero, CombatFixtures.MakeInput(), 1000f, 100f, finisher);
+        CharacterSkill hit = hero.transform.Find(finisher.Name).GetComponent<CharacterSkill>();
+        GiveSwing(hit);
+        if (hit is HeroSpearAttack4)
+        {
+            CombatFixtures.Set(hit, "spineFxAirSlash", new GameObject("FxAirSlash").AddComponent<SpineEffectAnimationEventTrigger>());
+        }
+        Host.Run(0.1f);
+
+        // Struck as the hero's attack, the 0.4 s hit ends in idle after it, its 0.5 s cooldown run.
+        Press(KeyCode.K);
+        Assert.Equal(finisher.Name, CombatFixtures.CurrentState(hero));
+        Host.Run(0.6f);
+        Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(hero));
+        Press(KeyCode.K);
+        Assert.Equal(finisher.Name, CombatFixtures.CurrentState(hero));
+    }
+
     [Fact]
     public void DashShadowFreezesAfterimagesOfALoopVariantClipInItsOwnMaterial()
     {

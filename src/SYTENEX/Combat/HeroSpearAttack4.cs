@@ -43,8 +43,7 @@ namespace SYTENEX.Combat{
             movement.Stop();
             isReady          = false;
             animDuration     = 0;
-            
-            // No cooldown refresh is scheduled on entry, unlike the earlier steps.
+            Invoke(onRefreshed, cooldown);
             isKeepAttack = false;
             anim.PlayAnimationHash(CharacterAnimation.attack4Hash, false, timeScale);
 

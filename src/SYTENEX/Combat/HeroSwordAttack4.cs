@@ -29,8 +29,8 @@ namespace SYTENEX.Combat{
             ResetActionTrigger();
             movement.Stop();
             isReady          = false;
-            // No cooldown refresh is scheduled on entry, unlike the earlier steps.
             animDuration     = 0;
+            Invoke(onRefreshed, cooldown);
             
             // Reset on entry to match the other steps, though nothing in this class reads it.
             isKeepAttack = false;
