@@ -212,6 +212,54 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
+    public void MecanimHeroFadesBackToIdleAfterEveryHit()
+    {
+        GameplayFixtures.GameplayScene scene = GameplayFixtures.Load();
+        GameplayFixtures.Begin(scene, withHero: false);
+        HeroComponentManager hero = LevelFixtures.MakeMecanimHero(scene, Vector3.zero);
+        Animator animator = hero.GetComponentInChildren<Animator>();
+        Host.Run(0.3f);
+        Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(hero));
+
+        // Each hit plays the hit clip, then plain idle again.
+        for (int i = 0; i < 2; i++)
+        {
+            hero.StatManager.GetDamaged(new Damage { value = 10f });
+            Assert.Equal(CharacterAnimation.hitHash, animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            Host.Run(0.1f);
+            Assert.Equal(CharacterAnimation.idleHash, animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+        }
+    }
+
+    [Fact]
+    public void MecanimHeroJumpsOffANearWallWithoutTurningAndKeepsThePush()
+    {
+        GameplayFixtures.GameplayScene scene = GameplayFixtures.Load();
+        GameplayFixtures.Begin(scene, withHero: false);
+        // A shaft between wall faces at x = -3 and x = 2.
+        Wall(-3.5f);
+        Wall(2.5f);
+        HeroComponentManager hero = LevelFixtures.MakeMecanimHero(scene, new Vector3(1.75f, 4f, 0f));
+        // The prefab's wall check reaches just past the body's half width.
+        CombatFixtures.Set(hero.CharacterMovement, "wallCheckDistance", 0.26f);
+
+        // Against the right wall it slides; a jump throws it left off the wall.
+        Host.Run(0.3f);
+        Assert.Equal(StateMachine.slideWall, CombatFixtures.CurrentState(hero));
+        Press(KeyCode.J);
+        Assert.Equal(StateMachine.wallJump, CombatFixtures.CurrentState(hero));
+
+        // Falling towards the left wall, close to it, a jump throws it right, and it flies on so.
+        StepUntil(() => hero.CharacterMovement.DistanceToHardWall() < 0.4f);
+        Assert.Equal(StateMachine.wallJumpFall, CombatFixtures.CurrentState(hero));
+        Press(KeyCode.J);
+        Host.Run(0.2f);
+        Assert.Equal(StateMachine.wallJumpFall, CombatFixtures.CurrentState(hero));
+        Assert.Equal(hero.CharacterMovement.WalkSpeed, hero.Rigid2D.velocity.x, 3);
+        CombatFixtures.AssertNoException();
+    }
+
+    [Fact]
     public void DashShadowFreezesAfterimagesOfALoopVariantClipInItsOwnMaterial()
     {
         // The hero's model plays "Dash-Loop"; the afterimage prefab holds the plain "Dash" clip
@@ -256,6 +304,17 @@ public class CombatTests : EngineTest
     #endregion
 
     #region host's part
+
+    /// <summary>
+    /// A hard wall one unit wide and ten high, standing on the ground, centred on x.
+    /// </summary>
+    private static void Wall(float x)
+    {
+        GameObject wall = new GameObject("Wall");
+        wall.layer = CombatFixtures.GroundLayer;
+        wall.transform.position = new Vector3(x, 5f, 0f);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(1f, 10f);
+    }
 
     /// <summary>
     /// A lone stat manager with the given base stats (and level-up stats at a spawned level), read

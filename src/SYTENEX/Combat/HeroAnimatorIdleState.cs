@@ -121,8 +121,9 @@ namespace SYTENEX.Combat
         public override void OnHit(int priority)
         {
             // Playing the hit animation in Idle lets UpdateState fade back to plain idle when it
-            // ends, unless the fade has already finished.
+            // ends, even after an earlier fade.
             anim.PlayAnimationHash(CharacterAnimation.hitHash, false);
+            isCompleteFade = false;
         }
 
         public override void ForceByTrampolines(Vector3 position,Vector2 force)

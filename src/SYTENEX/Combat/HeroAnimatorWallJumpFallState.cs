@@ -149,9 +149,10 @@ namespace SYTENEX.Combat
             }
             else if (movement.DistanceToHardWall() < 0.4f && movement.IsInTheAir)
             {
-                OnInputStopMove();
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
+                // Air speed takes the wall jump's push, which UpdateState then keeps.
+                OnInputStopMove();
                 anim.PlayAnimationHash(CharacterAnimation.jumpHash);
             }
             else
