@@ -144,8 +144,13 @@ namespace SYTENEX.Combat
 
         public override void OnStart()
         {
-            // This subscribes to a static event with no matching unsubscribe in this class.
+            // The static event outlives the hero; OnDestroy unsubscribes.
             GameplayController.onPlayerHitClimbBlock += OnPlayerHitClimbBlock;
+        }
+
+        void OnDestroy()
+        {
+            GameplayController.onPlayerHitClimbBlock -= OnPlayerHitClimbBlock;
         }
 
         protected virtual void OnPlayerHitClimbBlock(IImpactableObject hitPlayer, Transform climbStartPoint, Transform climbMidPoint, Transform climbEndPoint)

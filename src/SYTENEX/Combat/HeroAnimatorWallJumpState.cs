@@ -32,7 +32,7 @@ namespace SYTENEX.Combat
                 }
 
             }
-            else if (movement.IsInTheAir == false && movement.VerticleVelocity < 0)
+            else if (movement.IsInTheAir == false && movement.VerticleVelocity <= 0)
             {
                 if (inputManager.IsInputRight)
                 {
