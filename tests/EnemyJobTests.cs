@@ -353,6 +353,16 @@ public class EnemyJobTests : EngineTest
         scene.Hero.Transform.position = new Vector3(-5f, 0f, 0f);
         Host.Run(0.1f);
         Assert.Equal(StateMachine.idle, CombatFixtures.CurrentState(sniper));
+
+        // A bullet that rests a while where it hits (a disable delay) hurts only once.
+        Projectile resting = Assert.Single(Bullets());
+        CombatFixtures.Set(resting, "delayDisable", 0.5f);
+        resting.gameObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
+        resting.gameObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
+        Assert.Equal(0.98f, scene.Hero.StatManager.HealthRate, 4);
+        Assert.Equal(Vector2.zero, resting.GetComponent<Rigidbody2D>().velocity);
+        Host.Run(0.6f);
+        Assert.Empty(Bullets());
         AssertNoException();
 
         Projectile[] Bullets() => UnityEngine.Object.FindObjectsOfType<Projectile>();

@@ -21,6 +21,8 @@ namespace SYTENEX.Combat
         protected float delayDisable = -1;
         protected float elapsed;
         protected Vector2 launchDir;
+        // Set when a hit stops the projectile; until its delayed disable it hits nothing more.
+        protected bool isStopped;
 
         [SerializeField]
         protected Transform visual;
@@ -62,6 +64,7 @@ namespace SYTENEX.Combat
         public void Launch(Vector3 start, Vector2 norDirection, float speed, float timeLife = -1)
         {
             launchDir = norDirection;
+            isStopped = false;
             trans.position = start;
             gameObject.SetActive(true);
             // Normalizing makes speed the exact velocity whatever the length of norDirection. A
@@ -97,6 +100,7 @@ namespace SYTENEX.Combat
 
         protected virtual void OnTriggerEnter2D(Collider2D col)
         {
+            if (isStopped) return;
             var impactObj = DefinedImpactableObject.GetImpactableObject(col);
             if (impactObj != null)
             {
@@ -112,6 +116,7 @@ namespace SYTENEX.Combat
             if (!isAliveOnImpact )
             {
                 StopMove();
+                isStopped = true;
                 if (delayDisable > 0)
                 {
                     // The method is looked up by its name string, so renaming DisableObject stops
