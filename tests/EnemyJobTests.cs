@@ -369,6 +369,42 @@ public class EnemyJobTests : EngineTest
     }
 
     [Fact]
+    public void SkullSpearThrowerThrowsItsPooledSpearAsFastEachTime()
+    {
+        GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
+        GameplayFixtures.Begin(scene);
+        GameObject throwerObject = LevelFixtures.MakeEnemy(typeof(EnemyComponentManager), typeof(SamuraiStateMachine), typeof(EnemyMovement),
+            typeof(SkullSpearAttack), new Vector3(6f, 0f, 0f), 500f);
+        SkullSpearAttack attack = throwerObject.GetComponentInChildren<SkullSpearAttack>(true);
+        CombatFixtures.Set(attack, "horizontalRange", 8f);
+        CombatFixtures.Set(attack, "skillActions", Actions(0.2f));
+        CombatFixtures.Set(attack, "launchPosition", Child(attack.gameObject, "Hand", new Vector3(0f, 1f, 0f)));
+        GameObject spearPrefab = new GameObject("Spear");
+        spearPrefab.SetActive(false);
+        SkullSpear spear = spearPrefab.AddComponent<SkullSpear>();
+        CombatFixtures.Set(spear, "rig2d", spearPrefab.AddComponent<Rigidbody2D>());
+        BoxCollider2D spearBox = spearPrefab.AddComponent<BoxCollider2D>();
+        spearBox.isTrigger = true;
+        CombatFixtures.Set(spear, "box2d", spearBox);
+        CombatFixtures.Set(spear, "visualChild", Child(spearPrefab, "Visual"));
+        CombatFixtures.Set(attack, "spearPoolItem", new ObjectPoolItem { poolItem = spearPrefab });
+        throwerObject.SetActive(true);
+
+        // The hero 6 units off, in sight and reach: the spear is hurled at it.
+        SkullSpear thrown = null;
+        StepUntil(() => (thrown = UnityEngine.Object.FindObjectOfType<SkullSpear>()) != null);
+        float speed = thrown.GetComponent<Rigidbody2D>().velocity.x;
+        Assert.True(speed < 0f);
+
+        // It strikes the hero in flight and goes back to the pool; the next throw is as fast.
+        thrown.gameObject.SendMessage("OnTriggerEnter2D", SoftBody(scene.Hero));
+        Assert.Equal(0.99f, scene.Hero.StatManager.HealthRate, 4);
+        StepUntil(() => (thrown = UnityEngine.Object.FindObjectOfType<SkullSpear>()) != null);
+        Assert.Equal(speed, thrown.GetComponent<Rigidbody2D>().velocity.x, 3);
+        AssertNoException();
+    }
+
+    [Fact]
     public void FlyersPatrolTheirWaypointsAndChaseThroughTheAir()
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);

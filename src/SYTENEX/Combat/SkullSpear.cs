@@ -29,6 +29,8 @@ namespace SYTENEX.Combat {
             rig2d.isKinematic = false;
             box2d.enabled = true;
             SetActive(true);
+            // A spear pooled mid-flight still holds its old velocity.
+            Velocity = Vector2.zero;
             AddForce(force);
             
         }
