@@ -405,6 +405,49 @@ public class EnemyJobTests : EngineTest
     }
 
     [Fact]
+    public void BossCutDownWhileHiddenShowsAgainAndTakesItsMarkersAway()
+    {
+        GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);
+        GameplayFixtures.Begin(scene);
+        // The Boss2 brain with its sink-and-ambush attack: it hides at 0.2 s, comes up above the
+        // hero at 1 s and strikes at 1.2 s.
+        GameObject bossObject = LevelFixtures.MakeEnemy(typeof(EnemyComponentManager), typeof(Boss2StateMachine), typeof(Boss2Movement),
+            typeof(Boss2Attack4), new Vector3(3f, 0f, 0f), 1000f);
+        Boss2Attack4 ambush = bossObject.GetComponentInChildren<Boss2Attack4>(true);
+        GameObject impacter = Child(ambush.gameObject, "Impacter", Vector3.zero).gameObject;
+        impacter.AddComponent<BoxCollider2D>().isTrigger = true;
+        impacter.SetActive(false);
+        CombatFixtures.Set(ambush, "skillImpacter", impacter.AddComponent<SkillImpacter>());
+        GameObject marker = new GameObject("Warning");
+        marker.SetActive(false);
+        CombatFixtures.Set(ambush, "warningPoolItem", new ObjectPoolItem { poolItem = marker });
+        GameObject sos = Child(ambush.gameObject, "Sos", Vector3.zero).gameObject;
+        sos.SetActive(false);
+        CombatFixtures.Set(ambush, "sosWarning", sos);
+        CombatFixtures.Set(ambush, "skillActions", Actions(0.2f, 1f, 1.2f));
+        CombatFixtures.Set(ambush, "animLength", 1.5f);
+        CombatFixtures.Set(ambush, "horizontalRange", 5f);
+        bossObject.SetActive(true);
+        EnemyComponentManager boss = bossObject.GetComponent<EnemyComponentManager>();
+        GameObject visual = bossObject.transform.Find("Visual").gameObject;
+
+        // The hero in reach: the boss sinks out of sight and a marker follows the hero.
+        Host.Run(0.6f);
+        Assert.Equal(nameof(Boss2Attack4), CombatFixtures.CurrentState(boss));
+        Assert.False(visual.activeSelf);
+        Transform warning = CombatFixtures.Get<Transform>(ambush, "warningTransform");
+        Assert.True(warning.gameObject.activeSelf);
+
+        // Cut down while hidden: it shows again for its death and the marker goes.
+        boss.StatManager.GetDamaged(new Damage { value = 1e6f });
+        Assert.Equal(StateMachine.die, CombatFixtures.CurrentState(boss));
+        Assert.True(visual.activeSelf);
+        Assert.False(warning.gameObject.activeSelf);
+        Assert.False(sos.activeSelf);
+        AssertNoException();
+    }
+
+    [Fact]
     public void FlyersPatrolTheirWaypointsAndChaseThroughTheAir()
     {
         GameplayScene scene = GameplayFixtures.Load(GameMode.Story, 1, 1);

@@ -80,7 +80,7 @@ namespace SYTENEX.Combat
         public override void UpdateState(float dt)
         {
             base.UpdateState(dt);
-            if (isHiding)
+            if (isHiding && targetMovement != null)
             {
                 // Keeps the warning marker under the target for as long as the boss is hidden.
                 warningTransform.position = targetMovement.PositionOnGround();
@@ -96,8 +96,7 @@ namespace SYTENEX.Combat
 
         public override void EnterState()
         {
-            if (skillManager.CurrentTarget != null)
-                targetMovement = skillManager.CurrentTarget.Components.CharacterMovement;
+            targetMovement = skillManager.CurrentTarget != null ? skillManager.CurrentTarget.Components.CharacterMovement : null;
 
             ResetActionTrigger();
             movement.MoveWithSpeed(0, 0);
@@ -111,7 +110,7 @@ namespace SYTENEX.Combat
             Invoke(onRefreshed, cooldown);
 
             // Both bodies are disabled while hiding so the boss cannot be hit or collided with,
-            // and ExitState restores them.
+            // and ExitState restores them, with the look and the markers of a cut-short cast.
             componentManager.CharacterBody.EnableHardBody(false);
             componentManager.CharacterBody.EnableSoftBody(false);
             // Recorded on entry as the fallback reappear position.
@@ -123,6 +122,13 @@ namespace SYTENEX.Combat
             base.ExitState();
             componentManager.CharacterBody.EnableHardBody(true);
             componentManager.CharacterBody.EnableSoftBody(true);
+            componentManager.CharacterBody.EnableVisual(true);
+            if (isHiding || sosWarning.activeSelf)
+            {
+                isHiding = false;
+                warningTransform.gameObject.SetActive(false);
+                sosWarning.SetActive(false);
+            }
         }
 
         public override void ImpactOnTarget(IImpactableObject target)
