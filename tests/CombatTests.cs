@@ -184,6 +184,24 @@ public class CombatTests : EngineTest
 
         impacter.SendMessage("OnTriggerEnter2D", SoftBody(hero));
         Assert.Equal(0.95f, hero.StatManager.HealthRate, 3);
+
+        // Where the pool hands out no status bar, a hit on the enemy still lands.
+        CombatFixtures.Set(ScriptableObjectData.GameplayPrefabs, "statusBarPoolItem", new SYTENEX.Common.Pooling.ObjectPoolItem());
+        enemy.StatManager.GetDamaged(new Damage { value = 100f });
+        Assert.Equal(0.8f, enemy.StatManager.HealthRate, 3);
+    }
+
+    [Fact]
+    public void HitsStillLandOnceTheGameplaySceneIsLeft()
+    {
+        // The Gameplay scene hooks its damage texts to every hit; then the player leaves it.
+        GameplayFixtures.Load();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+        Host.Step(Frame);
+
+        CharacterStatManager target = MakeStats(new Stats { hp = 100f });
+        target.GetDamaged(new Damage { value = 50f });
+        Assert.Equal(0.5f, target.HealthRate, 3);
     }
 
     [Theory]

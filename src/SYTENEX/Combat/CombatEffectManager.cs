@@ -18,8 +18,8 @@ namespace SYTENEX.Combat {
                 }
 
                 public void OnDestroy () {
-                        // Clear handlers
-                        onCharacterGetDamaged = null;
+                        // Detach the handler; the empty delegate stays, so later damage shows nothing.
+                        onCharacterGetDamaged -= OnCharacterGetDamagedHandler;
                 }
                 #endregion
 

@@ -18,8 +18,11 @@ namespace SYTENEX.Combat
 
             ValidateStatusBar();
             // The bar is created lazily; if no instance is available, statusBar is still null
-            // here.
-            statusBar.UpdatePlayerHealthView(currentHealth, maxHealth);
+            // here and no bar is shown.
+            if (statusBar != null)
+            {
+                statusBar.UpdatePlayerHealthView(currentHealth, maxHealth);
+            }
         }
 
 
