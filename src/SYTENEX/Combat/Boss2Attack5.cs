@@ -41,6 +41,12 @@ namespace SYTENEX.Combat
             StartCoroutine(callFishCoroutine);
         }
 
+        public override void ExitState()
+        {
+            base.ExitState();
+            StopCallFishes();
+        }
+
         public override void OnTriggerMainEvent()
         {
             anim.PlayAnimation("Idle", true);

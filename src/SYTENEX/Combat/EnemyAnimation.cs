@@ -19,13 +19,13 @@ namespace SYTENEX.Combat
         {
             base.OnAwake(componentManager);
             spineAnim = GetComponentInChildren<SkeletonAnimation>();
-            skeletonData = spineAnim.skeletonDataAsset.GetAnimationStateData().SkeletonData;
 
             if (spineAnim == null)
             {
                 Debug.LogError("Component not found SkeletonAnimation");
                 return;
             }
+            skeletonData = spineAnim.skeletonDataAsset.GetAnimationStateData().SkeletonData;
         }
 
         public override void OnStart()

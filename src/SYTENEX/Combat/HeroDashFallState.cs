@@ -59,6 +59,7 @@ namespace SYTENEX.Combat
                     }
                     else
                     {
+                        anim.PlayAnimation("Idle");
                         stateMachine.ChangeState("Idle");
 						movement.Stop();
                     }

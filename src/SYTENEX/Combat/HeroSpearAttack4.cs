@@ -111,6 +111,10 @@ namespace SYTENEX.Combat{
         }
 
         protected void PlaySlashEffect(){
+            if(movement.IsInTheAir){
+                fxAirSlash.Play();
+                return;
+            }
             fxSlash.Play();
         }
 

@@ -204,10 +204,9 @@ namespace SYTENEX.Combat
 
         protected void OnInputLeftUp()
         {
-            // Releasing sends stop even if the other direction is still held, and the other flag
-            // has already been cleared.
+            // Releasing sends stop unless the other direction has taken over since.
             isInputLeft = false;
-            onCmdStopMove();
+            if (!isInputRight) onCmdStopMove();
         }
 
         protected void OnInputRightDown()
@@ -220,7 +219,7 @@ namespace SYTENEX.Combat
         protected void OnInputRightUp()
         {
             isInputRight = false;
-            onCmdStopMove();
+            if (!isInputLeft) onCmdStopMove();
         }
 
         protected void OnInputJump()

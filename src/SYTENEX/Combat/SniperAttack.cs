@@ -39,6 +39,7 @@ namespace SYTENEX.Combat
             // Losing sight cancels the skill and gives control back to the state machine.
             if (!skillManager.IsOpponentInTheSight)
             {
+                isOpponentInTheSight = false;
                 stateMachine.OnFinishCastingSkill();
                 anim.PlayAnimation("Idle", true);
                 
