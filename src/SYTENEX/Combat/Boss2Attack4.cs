@@ -123,12 +123,9 @@ namespace SYTENEX.Combat
             componentManager.CharacterBody.EnableHardBody(true);
             componentManager.CharacterBody.EnableSoftBody(true);
             componentManager.CharacterBody.EnableVisual(true);
-            if (isHiding || sosWarning.activeSelf)
-            {
-                isHiding = false;
-                warningTransform.gameObject.SetActive(false);
-                sosWarning.SetActive(false);
-            }
+            isHiding = false;
+            warningTransform.gameObject.SetActive(false);
+            sosWarning.SetActive(false);
         }
 
         public override void ImpactOnTarget(IImpactableObject target)
