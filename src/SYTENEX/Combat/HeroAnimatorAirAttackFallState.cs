@@ -25,7 +25,7 @@ namespace SYTENEX.Combat
             if (movement.IsHitHardWall)
             {
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
                 return;
             }
@@ -56,19 +56,19 @@ namespace SYTENEX.Combat
                 if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1);
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1);
                 }
                 else
                 {
                     anim.PlayAnimationHash(CharacterAnimation.fallIdleHash);
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                 }
             }
@@ -77,18 +77,18 @@ namespace SYTENEX.Combat
                 if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1);
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                 }
             }
@@ -147,7 +147,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 

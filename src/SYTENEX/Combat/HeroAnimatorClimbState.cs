@@ -48,18 +48,18 @@ namespace SYTENEX.Combat
             if (inputManager.IsInputRight)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(1);
             }
             else if (inputManager.IsInputLeft)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(-1);
             }
             else
             {
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 movement.Stop();
             }
         }
@@ -108,7 +108,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

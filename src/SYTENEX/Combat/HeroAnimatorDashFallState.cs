@@ -27,7 +27,7 @@ namespace SYTENEX.Combat
             // applies air control.
             if(movement.IsHitHardWall){
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash,false);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
                 return;
             }
@@ -58,19 +58,19 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
                         anim.PlayAnimationHash(CharacterAnimation.fallIdleHash, false);
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -79,18 +79,18 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -150,7 +150,7 @@ namespace SYTENEX.Combat
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
 
@@ -165,7 +165,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
 
     }

@@ -96,7 +96,7 @@ namespace SYTENEX.Combat
              // direction when nothing is held.
              if (movement.IsInTheAir)
             {
-                stateMachine.ChangeState("DashFall");
+                stateMachine.ChangeState(StateMachine.dashFall);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
                 if (inputManager.IsInputLeft) movement.SetDirection(-1, true);
                 else if (inputManager.IsInputRight) movement.SetDirection(1, true);
@@ -107,13 +107,13 @@ namespace SYTENEX.Combat
                 if (hitJumpOnDash)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-                    stateMachine.ChangeState("Jump");
+                    stateMachine.ChangeState(StateMachine.jump);
                     movement.Jump();
                 }
                 else
                 {
                     movement.SetDirection(-1, true);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
                 }
             }
@@ -122,27 +122,27 @@ namespace SYTENEX.Combat
                 if (hitJumpOnDash)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-                    stateMachine.ChangeState("Jump");
+                    stateMachine.ChangeState(StateMachine.jump);
                     movement.Jump();
                 }
                 else
                 {
                     movement.SetDirection(1, true);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
                 }
             }
             else if (hitJumpOnDash)
             {
                 anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-                stateMachine.ChangeState("Jump");
+                stateMachine.ChangeState(StateMachine.jump);
                 movement.Jump();
             }
             else
             {
                 // With no input, the hero stops on the ground and plays the dash idle.
                 movement.Stop();
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 anim.PlayAnimationHash(CharacterAnimation.dashIdleHash, false);
             }
             
@@ -150,7 +150,7 @@ namespace SYTENEX.Combat
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
 
@@ -162,7 +162,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace SYTENEX.Combat
         {
             if(movement.IsHitHardWall){
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash,false);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
                 return;
             }
@@ -57,19 +57,19 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
                         anim.PlayAnimationHash(CharacterAnimation.fallIdleHash, false);
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -78,18 +78,18 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -147,12 +147,12 @@ namespace SYTENEX.Combat
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
 
@@ -164,7 +164,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
 
     }

@@ -26,7 +26,7 @@ namespace SYTENEX.Combat
             // Unlike the fall states, this switches to SlideWall without playing the slide
             // animation or calling SlideOnWall.
             if(movement.IsHitHardWall){
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 return;
             }
             if (inputManager.IsInputLeft)
@@ -45,25 +45,25 @@ namespace SYTENEX.Combat
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("DoubleJumpFall");
+                stateMachine.ChangeState(StateMachine.doubleJumpFall);
             }
             else if(!movement.IsInTheAir)
             {
                 if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1, true);
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1, true);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                     anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
                 }
@@ -105,7 +105,7 @@ namespace SYTENEX.Combat
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
                 anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-                stateMachine.ChangeState("WallJump");
+                stateMachine.ChangeState(StateMachine.wallJump);
             }
         }
 
@@ -122,12 +122,12 @@ namespace SYTENEX.Combat
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
         public override void ForceByTrampolines(Vector3 position,Vector2 force)
@@ -138,7 +138,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace SYTENEX.Combat
         {
             if(movement.IsHitHardWall){
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash,false);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
                 return;
             }
@@ -29,19 +29,19 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
                         anim.PlayAnimationHash(CharacterAnimation.fallIdleHash, false);
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -89,7 +89,7 @@ namespace SYTENEX.Combat
                 movement.MoveWithSpeed(0, 0);
             }
             movement.Jump();
-            stateMachine.ChangeState("Jump");
+            stateMachine.ChangeState(StateMachine.jump);
         }
 
 
@@ -104,7 +104,7 @@ namespace SYTENEX.Combat
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
 
@@ -119,7 +119,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

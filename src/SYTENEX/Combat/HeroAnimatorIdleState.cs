@@ -22,7 +22,7 @@ namespace SYTENEX.Combat
             // Checked before the idle timer, so walking off a ledge takes priority over relaxing.
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
-                stateMachine.ChangeState("JumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
                 return;
             }
@@ -30,7 +30,7 @@ namespace SYTENEX.Combat
             idleElapse += dt;
             if (idleElapse > timeToRelax)
             {
-                stateMachine.ChangeState("Relax");
+                stateMachine.ChangeState(StateMachine.relax);
                 return;
             }
 
@@ -78,7 +78,7 @@ namespace SYTENEX.Combat
         public override void OnInputMoveLeft()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(-1, true);
         }
 
@@ -86,7 +86,7 @@ namespace SYTENEX.Combat
         public override void OnInputMoveRight()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(1, true);
         }
 
@@ -94,13 +94,13 @@ namespace SYTENEX.Combat
         public override void OnInputJump()
         {
             anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-            stateMachine.ChangeState("Jump");
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 
         public override void OnInputTool()
         {
-            stateMachine.ChangeState("Toggle");
+            stateMachine.ChangeState(StateMachine.toggle);
         }
 
         public override void OnInputStopMove()
@@ -115,7 +115,7 @@ namespace SYTENEX.Combat
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnHit(int priority)
@@ -134,7 +134,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
 
         

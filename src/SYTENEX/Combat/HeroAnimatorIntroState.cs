@@ -39,18 +39,18 @@ namespace SYTENEX.Combat
             if (inputManager.IsInputRight)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(1, true);
             }
             else if (inputManager.IsInputLeft)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(-1, true);
             }
             else
             {
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
             }
         }

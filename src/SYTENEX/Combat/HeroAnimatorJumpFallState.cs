@@ -24,7 +24,7 @@ namespace SYTENEX.Combat
         {
             if(movement.IsHitHardWall){
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash,false);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
                 return;
             }
@@ -55,19 +55,19 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
                         anim.PlayAnimationHash(CharacterAnimation.fallIdleHash, false);
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -76,18 +76,18 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1, true);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1, true);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -130,7 +130,7 @@ namespace SYTENEX.Combat
             movement.MoveWithSpeed(0,0);
             anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash, false);
             movement.Jump();
-            stateMachine.ChangeState("DoubleJump");
+            stateMachine.ChangeState(StateMachine.doubleJump);
 
         }
 
@@ -150,12 +150,12 @@ namespace SYTENEX.Combat
         public override void OnInputDash()
         {
             //Transition to dash state
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
 
@@ -167,7 +167,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

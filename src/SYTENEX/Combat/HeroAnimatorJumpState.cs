@@ -40,25 +40,25 @@ namespace SYTENEX.Combat
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
                 anim.PlayAnimationHash(CharacterAnimation.jumpFallHash, false);
-                stateMachine.ChangeState("JumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
             }
             else if(!movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
                 if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1, true);
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash, false);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1, true);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                     anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
                 }
@@ -101,11 +101,11 @@ namespace SYTENEX.Combat
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
                 anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-                stateMachine.ChangeState("WallJump");
+                stateMachine.ChangeState(StateMachine.wallJump);
                 return;
             }
             movement.Jump();
-            stateMachine.ChangeState("DoubleJump");
+            stateMachine.ChangeState(StateMachine.doubleJump);
             anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash, false);
         }
 
@@ -117,7 +117,7 @@ namespace SYTENEX.Combat
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnInputStopMove()
@@ -126,7 +126,7 @@ namespace SYTENEX.Combat
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
         public override void ForceByTrampolines(Vector3 position,Vector2 force)
@@ -137,7 +137,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

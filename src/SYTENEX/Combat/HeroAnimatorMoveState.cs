@@ -28,7 +28,7 @@ namespace SYTENEX.Combat
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("JumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
             }
 
             if (Mathf.Abs(speed) < moveSpeed)
@@ -89,7 +89,7 @@ namespace SYTENEX.Combat
         {
             movement.Jump();
             anim.PlayAnimationHash(CharacterAnimation.jumpHash, false);
-            stateMachine.ChangeState("Jump");
+            stateMachine.ChangeState(StateMachine.jump);
         }
 
 
@@ -99,13 +99,13 @@ namespace SYTENEX.Combat
             // overlap.
             anim.ResetTriggerAnimationByHash(CharacterAnimation.moveHash);
             anim.PlayAnimationHash(CharacterAnimation.moveIdleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
             movement.Stop();
         }
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnTriggerSkill(ISkill skill)
@@ -121,7 +121,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0,0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace SYTENEX.Combat
             // Checking the playing hash as well keeps a hit animation from ending the relax early.
             if (anim.PlayingHashAnim == CharacterAnimation.relaxHash && anim.IsEndCurrentAnimation)
             {
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 anim.PlayAnimationHash(CharacterAnimation.idleHash);
             }
         }
@@ -40,21 +40,21 @@ namespace SYTENEX.Combat
         public override void OnInputMoveLeft()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(-1);
         }
 
         public override void OnInputMoveRight()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(1);
         }
 
         public override void OnInputJump()
         {
             anim.PlayAnimationHash(CharacterAnimation.jumpHash);
-            stateMachine.ChangeState("Jump");
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 
@@ -64,7 +64,7 @@ namespace SYTENEX.Combat
         }
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
 
     }

@@ -78,18 +78,18 @@ namespace SYTENEX.Combat
             if (inputManager.IsInputRight)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(1);
             }
             else if (inputManager.IsInputLeft)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(-1);
             }
             else
             {
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 anim.PlayAnimationHash(CharacterAnimation.idleHash);
             }
         }

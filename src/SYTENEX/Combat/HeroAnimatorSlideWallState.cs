@@ -38,19 +38,19 @@ namespace SYTENEX.Combat
                 if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.MoveDirection(-1);
                 }
                 else if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.MoveDirection(1);
                 }
                 else
                 {
                     anim.PlayAnimationHash(CharacterAnimation.fallIdleHash);
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                 }
             }
@@ -60,7 +60,7 @@ namespace SYTENEX.Combat
                 // Without direction input, horizontal drift is cancelled.
                 if (movement.IsHitHardWall == false)
                 {
-                    stateMachine.ChangeState("JumpFall");
+                    stateMachine.ChangeState(StateMachine.jumpFall);
                     anim.PlayAnimationHash(CharacterAnimation.jumpFallHash);
 
                     if (inputManager.IsInputLeft == false && inputManager.IsInputRight == false)
@@ -134,7 +134,7 @@ namespace SYTENEX.Combat
             movement.SetDirection(-movement.Direction, false);
             movement.JumpWall();
             anim.PlayAnimationHash(CharacterAnimation.jumpHash);
-            stateMachine.ChangeState("WallJump");
+            stateMachine.ChangeState(StateMachine.wallJump);
             
         }
 
@@ -174,7 +174,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 

@@ -35,7 +35,7 @@ namespace SYTENEX.Combat
         public override void OnInputMoveLeft()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
 
             movement.SetDirection(-1);
         }
@@ -43,7 +43,7 @@ namespace SYTENEX.Combat
         public override void OnInputMoveRight()
         {
             anim.PlayAnimationHash(CharacterAnimation.moveHash);
-            stateMachine.ChangeState("Move");
+            stateMachine.ChangeState(StateMachine.move);
 
             movement.SetDirection(1);
         }
@@ -51,7 +51,7 @@ namespace SYTENEX.Combat
         public override void OnInputJump()
         {
             anim.PlayAnimationHash(CharacterAnimation.jumpHash);
-            stateMachine.ChangeState("Jump");
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 
@@ -83,19 +83,19 @@ namespace SYTENEX.Combat
             if (inputManager.IsInputRight)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(1);
             }
             else if (inputManager.IsInputLeft)
             {
                 anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
                 movement.SetDirection(-1);
             }
             else
             {
                 anim.PlayAnimationHash(CharacterAnimation.idleHash);
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
                 movement.Stop();
             }
 
@@ -121,7 +121,7 @@ namespace SYTENEX.Combat
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
 
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 

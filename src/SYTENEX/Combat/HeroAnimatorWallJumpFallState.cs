@@ -34,7 +34,7 @@ namespace SYTENEX.Combat
             if (movement.IsHitHardWall)
             {
                 anim.PlayAnimationHash(CharacterAnimation.slideWallHash);
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
             }
             else
@@ -70,19 +70,19 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
                         anim.PlayAnimationHash(CharacterAnimation.fallIdleHash);
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -91,18 +91,18 @@ namespace SYTENEX.Combat
                     if (inputManager.IsInputRight)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                        stateMachine.ChangeState("Move");
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -144,7 +144,7 @@ namespace SYTENEX.Combat
             {
                 movement.Stop();
                 movement.JumpWall();
-                stateMachine.ChangeState("DoubleJump");
+                stateMachine.ChangeState(StateMachine.doubleJump);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash);
             }
             else if (movement.DistanceToHardWall() < 0.4f && movement.IsInTheAir)
@@ -158,7 +158,7 @@ namespace SYTENEX.Combat
             else
             {
                 movement.Jump();
-                stateMachine.ChangeState("DoubleJump");
+                stateMachine.ChangeState(StateMachine.doubleJump);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash);
             }
 
@@ -177,12 +177,12 @@ namespace SYTENEX.Combat
         }
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
         public override void ForceByTrampolines(Vector3 position, Vector2 force)
@@ -200,7 +200,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 

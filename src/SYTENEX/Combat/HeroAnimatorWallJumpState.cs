@@ -19,7 +19,7 @@ namespace SYTENEX.Combat
             {
   
                 anim.PlayAnimationHash(CharacterAnimation.jumpFallHash);
-                stateMachine.ChangeState("WallJumpFall");
+                stateMachine.ChangeState(StateMachine.wallJumpFall);
                 // The facing is set after the state change, so WallJumpFall's EnterState records
                 // the pre-input direction as enterDirection.
                 if (inputManager.IsInputRight)
@@ -37,18 +37,18 @@ namespace SYTENEX.Combat
                 if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1);
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
-                    stateMachine.ChangeState("Move");
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                     anim.PlayAnimationHash(CharacterAnimation.idleHash);
                 }
@@ -82,7 +82,7 @@ namespace SYTENEX.Combat
             {
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
-                stateMachine.ChangeState("DoubleJump");
+                stateMachine.ChangeState(StateMachine.doubleJump);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash);
             }
             else if (movement.DistanceToHardWall() < 0.4f && movement.IsInTheAir)
@@ -95,7 +95,7 @@ namespace SYTENEX.Combat
             else
             {
                 movement.Jump();
-                stateMachine.ChangeState("DoubleJump");
+                stateMachine.ChangeState(StateMachine.doubleJump);
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpHash);
             }    
         }
@@ -107,7 +107,7 @@ namespace SYTENEX.Combat
 
         public override void OnInputDash()
         {
-            stateMachine.ChangeState("Dash");
+            stateMachine.ChangeState(StateMachine.dash);
         }
 
         public override void OnInputStopMove()
@@ -116,7 +116,7 @@ namespace SYTENEX.Combat
 
         public override void OnHitClimbBlock()
         {
-            stateMachine.ChangeState("Climb");
+            stateMachine.ChangeState(StateMachine.climb);
         }
 
         public override void ForceByTrampolines(Vector3 position, Vector2 force)
@@ -134,7 +134,7 @@ namespace SYTENEX.Combat
             movement.Stop();
             movement.MoveWithSpeed(0, 0);
             movement.AddForce(force);
-            stateMachine.ChangeState("ForceJump");
+            stateMachine.ChangeState(StateMachine.forceJump);
         }
     }
 
