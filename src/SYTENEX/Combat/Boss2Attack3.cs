@@ -79,35 +79,35 @@ namespace SYTENEX.Combat
 
         private void UpdateLazer()
         {
-            RaycastHit2D ray = Physics2D.Raycast(startPoint.position,
+            RaycastHit2D hit = Physics2D.Raycast(startPoint.position,
                 targetLazer.position - startPoint.position, 100, impactableLayer);
             // With no hit within 100 units, the beam ends at the moving target point instead of at
             // a surface.
-            if (!ray)
+            if (!hit)
             {
                 hitPoint = targetLazer.position;
             }
             else
             {
-                hitPoint = ray.point;
+                hitPoint = hit.point;
             }
             lazerLine.SetPosition(0, startPoint.position);
             lazerLine.SetPosition(1, hitPoint);
 
-            var vt = hitPoint - startPoint.position;
+            var beam = hitPoint - startPoint.position;
 
             beamEnd.position = hitPoint;
 
             // The collider length follows the beam each frame, so damage reaches exactly as far as
             // the drawn line.
-            lazerSize.x = vt.magnitude;
+            lazerSize.x = beam.magnitude;
             impacterBox.size = lazerSize;
             // The box is centred half its length ahead so it spans from the start point to the hit
             // point; a 12-unit beam gives offset 6.
             impacterBox.offset = new Vector2(lazerSize.x / 2, 0);
             // Pointing the box's right axis along the beam rotates the whole impacter to match the
             // sweep angle.
-            impacterBox.transform.right = vt;
+            impacterBox.transform.right = beam;
         }
 
         public override void OnTriggerMainEvent()
@@ -117,9 +117,9 @@ namespace SYTENEX.Combat
             isLazerCasted = true;
             // The sweep starts 3 units below the boss centre and runs 30 units in the facing
             // direction over 2 seconds.
-            var startPoint = componentManager.CenterPosition + Vector3.down * 3f;
-            var targetPoint = startPoint + Vector3.right * 30f * movement.Direction;
-            targetLazer.position = startPoint;
+            var sweepStart = componentManager.CenterPosition + Vector3.down * 3f;
+            var targetPoint = sweepStart + Vector3.right * 30f * movement.Direction;
+            targetLazer.position = sweepStart;
 
             targetLazer.DOMove(targetPoint, 2f);
             lazerLine.enabled = true;
@@ -131,8 +131,8 @@ namespace SYTENEX.Combat
 
         private IEnumerator DoCastLazer()
         {
-            var startPoint = componentManager.CenterPosition + Vector3.down * 3f;
-            var targetPoint = startPoint + Vector3.right * 20f * movement.Direction;
+            var sweepStart = componentManager.CenterPosition + Vector3.down * 3f;
+            var targetPoint = sweepStart + Vector3.right * 20f * movement.Direction;
             yield return null;
         }
 

@@ -16,10 +16,10 @@ namespace SYTENEX.Combat
             if (skillManager.CurrentTarget != null)
             {
                 movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-                Vector3 move = skillManager.CurrentTarget.Components.CenterPosition;
+                Vector3 chasePoint = skillManager.CurrentTarget.Components.CenterPosition;
                 // Chasing keeps the skull at its own height and only closes horizontal distance.
-                move.y = componentManager.Transform.position.y;
-                movement.MoveToward(move);
+                chasePoint.y = componentManager.Transform.position.y;
+                movement.MoveToward(chasePoint);
             }
 
             if (skillManager.IsTargetInAttackRange)

@@ -131,15 +131,15 @@ namespace SYTENEX.Combat
 
         protected virtual void ShowFxHitBlock()
         {
-            var obj = ObjectPooler.Instance.GetPooledObject(fxHitBlockItem);
-            if (obj != null)
+            var fxHitBlock = ObjectPooler.Instance.GetPooledObject(fxHitBlockItem);
+            if (fxHitBlock != null)
             {
-                obj.transform.position = trans.position;
+                fxHitBlock.transform.position = trans.position;
                 // Unlike the visual, a zero x here gives 180.
                 int sign = launchDir.x > 0 ? 0 : 180;
-                var prevRot = obj.transform.localEulerAngles;
-                obj.transform.localEulerAngles = new Vector3(prevRot.x, sign, prevRot.z);
-                obj.SetActive(true);
+                var prevRot = fxHitBlock.transform.localEulerAngles;
+                fxHitBlock.transform.localEulerAngles = new Vector3(prevRot.x, sign, prevRot.z);
+                fxHitBlock.SetActive(true);
             }
 
             if (impactAudio != null)

@@ -36,18 +36,18 @@ namespace SYTENEX.Combat
 
         private void LaunchProjectTile(Vector2 direction)
         {
-            var obj = ObjectPooler.Instance.GetPooledObject(projectileItem);
+            var projectileInstance = ObjectPooler.Instance.GetPooledObject(projectileItem);
 
-            if (obj != null)
+            if (projectileInstance != null)
             {
-                Projectile pj = obj.GetComponent<Projectile>();
-                if (pj != null)
+                Projectile projectile = projectileInstance.GetComponent<Projectile>();
+                if (projectile != null)
                 {
-                    pj.Init(this);
+                    projectile.Init(this);
                     // The projectile takes the shooter's rotation, so its sprite matches the way
                     // the shooter faces.
-                    pj.SetRotation(componentManager.Transform.rotation);
-                    pj.Launch(throwPoint.position, direction, projectileSpeed, projectileTimeLife);
+                    projectile.SetRotation(componentManager.Transform.rotation);
+                    projectile.Launch(throwPoint.position, direction, projectileSpeed, projectileTimeLife);
                 } 
                 else
                 {

@@ -16,20 +16,20 @@ namespace SYTENEX.Combat
         public AnimationCurve alphaOverLifeTime;
         float timeLife;
         float elapse;
-        List<Material> allMesh;
+        List<Material> allMaterials;
 
         public void Init(float timeLife)
         {
             // Reading .materials creates per-renderer material instances, so fading one afterimage
             // does not affect the others.
-            allMesh = new List<Material>();
+            allMaterials = new List<Material>();
             foreach (var mesh in skinnedMesh)
             {
                 mesh.sortingLayerName = "Gameplay";
                 mesh.sortingOrder = meshLayerOrder;
                 for (int matIndex = 0; matIndex < mesh.materials.Length; matIndex++)
                 {
-                    allMesh.Add(mesh.materials[matIndex]);
+                    allMaterials.Add(mesh.materials[matIndex]);
                 }
             }
             this.timeLife = timeLife;
@@ -69,10 +69,10 @@ namespace SYTENEX.Combat
             var newAlpha = alphaOverLifeTime.Evaluate(elapse / timeLife) * 0.5f;
             {
                 Color curColor;
-                for (var matIndex = 0; matIndex < allMesh.Count; matIndex++)
+                for (var matIndex = 0; matIndex < allMaterials.Count; matIndex++)
                 {
-                    curColor = allMesh[matIndex].color;
-                    allMesh[matIndex].color = new Color(curColor.r, curColor.g, curColor.b, newAlpha);
+                    curColor = allMaterials[matIndex].color;
+                    allMaterials[matIndex].color = new Color(curColor.r, curColor.g, curColor.b, newAlpha);
                 }
             }
 

@@ -189,15 +189,15 @@ namespace SYTENEX.Combat
 
         private void LaunchProjectTile(Vector2 direction)
         {
-            var obj = ObjectPooler.Instance.GetPooledObject(projectileItem);
+            var projectileInstance = ObjectPooler.Instance.GetPooledObject(projectileItem);
 
-            if (obj != null)
+            if (projectileInstance != null)
             {
-                Projectile pj = obj.GetComponent<Projectile>();
-                if (pj != null)
+                Projectile projectile = projectileInstance.GetComponent<Projectile>();
+                if (projectile != null)
                 {
-                    pj.Init(this);
-                    pj.Launch(startPoint.position, direction, projectileSpeed, projectileTimeLife);
+                    projectile.Init(this);
+                    projectile.Launch(startPoint.position, direction, projectileSpeed, projectileTimeLife);
                 }
                 else
                 {

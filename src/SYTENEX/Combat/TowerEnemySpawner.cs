@@ -173,18 +173,18 @@ namespace SYTENEX.Combat
 			GameObject pooledObject = ObjectPooler.Instance.GetPooledObject(enemyPoolItemDictionary[id]);
 			if (pooledObject != null)
 			{
-				CharacterComponenManager component = pooledObject.GetComponent<CharacterComponenManager>();
-				if ((bool)component)
+				CharacterComponenManager enemy = pooledObject.GetComponent<CharacterComponenManager>();
+				if (enemy)
 				{
 					// Non-flying enemies spawn on the ground. Flying enemies get the airborne
 					// spawn effect.
-					bool flag = !ScriptableObjectData.EnemyCollection.IsFlyEnemy(id);
-					Vector3 spawnPosition = spawnPositionManager.GetSpawnPosition(flag);
-					component.Transform.position = spawnPosition;
-					component.StatManager.SpawnedLevel = level;
+					bool isSpawnOnGround = !ScriptableObjectData.EnemyCollection.IsFlyEnemy(id);
+					Vector3 spawnPosition = spawnPositionManager.GetSpawnPosition(isSpawnOnGround);
+					enemy.Transform.position = spawnPosition;
+					enemy.StatManager.SpawnedLevel = level;
 					pooledObject.SetActive(true);
-					component.Ready();
-					SpawnFxItem(spawnPosition, flag);
+					enemy.Ready();
+					SpawnFxItem(spawnPosition, isSpawnOnGround);
 					return;
 				}
 				throw new MissingComponentException();
@@ -197,10 +197,10 @@ namespace SYTENEX.Combat
 			GameObject spawnFxInstance = ScriptableObjectData.GameplayPrefabs.GetSpawnFxInstance(isSpawnOnGround);
 			if (isSpawnOnGround)
 			{
-				SpineEffectAnimationEventTrigger component = spawnFxInstance.GetComponent<SpineEffectAnimationEventTrigger>();
-				component.Init(true);
-				component.position = position;
-				component.PlayDefinedDefaultAnimation(true, false);
+				SpineEffectAnimationEventTrigger spawnFx = spawnFxInstance.GetComponent<SpineEffectAnimationEventTrigger>();
+				spawnFx.Init(true);
+				spawnFx.position = position;
+				spawnFx.PlayDefinedDefaultAnimation(true, false);
 			}
 			else
 			{
@@ -247,9 +247,9 @@ namespace SYTENEX.Combat
 		private void FallAStone()
 		{
 			GameObject pooledObject = ObjectPooler.Instance.GetPooledObject(stonePoolItem);
-			FallenStone component = pooledObject.GetComponent<FallenStone>();
+			FallenStone stone = pooledObject.GetComponent<FallenStone>();
 			// Stones drop from height 13 at a random x between -10.5 and 10.5.
-			component.FallFromPosition(new Vector3(UnityEngine.Random.Range(-10.5f, 10.5f), 13f, 0f));
+			stone.FallFromPosition(new Vector3(UnityEngine.Random.Range(-10.5f, 10.5f), 13f, 0f));
 		}
 	}
 }
