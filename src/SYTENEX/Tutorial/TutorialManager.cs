@@ -122,7 +122,7 @@ namespace SYTENEX.Tutorial
         /// </summary>
         private IEnumerator DoMoveCharacterToGate() {
             yield return WaitForSec.Wait(2.0f);
-            CharacterComponenManager hero = GameObject.FindGameObjectWithTag("Player").GetComponent<CharacterComponenManager>();
+            CharacterComponenManager hero = GameObject.FindGameObjectWithTag(GameStatic.PLAYER_TAG).GetComponent<CharacterComponenManager>();
             TouchInput touchInput = inputViewObject.GetComponent<TouchInput>();
 
             touchInput.OnPointerRightDown();

@@ -197,7 +197,7 @@ namespace SYTENEX.Entry.Quest
                DataManager.Instance.GainQuestProcess(QuestId.FinishDailyChallenge, 1);
                DataManager.Instance.DailyQuestManager.GainWeekProgress(1);
             }
-            else GameAnalytics.LogEvent("FinishAllDailyQuest");
+            else GameAnalytics.LogEvent(GameAnalytics.FINISH_ALL_DAILY_QUEST);
 
             // The reward uses the pre-claim level index, which is the target just completed.
             var totalReward = config.GetQuestTargetByIndex(achievedLevel).Reward;

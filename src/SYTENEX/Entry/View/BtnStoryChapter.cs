@@ -98,7 +98,7 @@ namespace SYTENEX.Entry.View
 
         public void DisplayButton(bool isAvailable)
         {
-            string text = "CHAPTER"
+            string text = GameStatic.CHAPTER
                           + " " + "<color=red>" + chapterId + "</color>";
             displayText.text = text;
             buttonImage.color = isAvailable ? Color.white : Color.gray;
