@@ -157,7 +157,7 @@ namespace SYTENEX.Combat
         {
             // A climb is taken only when the hero faces the block's end point. When both x
             // positions are equal, Sign returns 1, so only a right-facing hero climbs.
-            if ((int)movement.Direction == Mathf.Sign(climbEndPoint.position.x - componentManager.Transform.position.x))
+            if (movement.Direction == Mathf.Sign(climbEndPoint.position.x - componentManager.Transform.position.x))
             {
                 climbState.SetClimbPosition(climbStartPoint, climbMidPoint, climbEndPoint);
                 currentState.OnHitClimbBlock();
