@@ -132,11 +132,10 @@ public class DashShadow : MonoBehaviour
                     float start = (float)mapFrameData[truncateName].startFrame / 30;
                     float end = (float)mapFrameData[truncateName].endFrame / 30;
                     // Seconds, not normalized, to match start and end.
-                    float normalizedTime = anim[name].time;
+                    float clipTime = anim[name].time;
                     // Negative only when the time lies strictly between start and end, in either
                     // order. Equal frames never spawn.
-                    bool can = (normalizedTime - start) * (normalizedTime - end) < 0;
-                    return can;
+                    return (clipTime - start) * (clipTime - end) < 0;
                 }
                 else
                 {
