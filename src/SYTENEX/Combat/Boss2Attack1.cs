@@ -34,7 +34,7 @@ namespace SYTENEX.Combat
             Invoke(onRefreshed, cooldown);
             pharse = 0;
             movement.ChangeSpeed(moveSpeed);
-            anim.PlayAnimation("Move", true);
+            anim.PlayAnimation(CharacterAnimation.move, true);
             GetAllDest();
             currentDest = dest0;
             movement.FaceToTarget(currentDest);
@@ -130,7 +130,7 @@ namespace SYTENEX.Combat
 
         protected override void OnAnimationEnd()
         {
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
             base.OnAnimationEnd();
         }
 

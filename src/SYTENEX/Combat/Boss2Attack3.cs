@@ -48,7 +48,7 @@ namespace SYTENEX.Combat
 
         protected void InitLazer()
         {
-            lazerLine.sortingLayerName = "Effect";
+            lazerLine.sortingLayerName = GameLayer.EFFECT;
             lazerLine.sortingOrder = 0;
         }
 

@@ -49,7 +49,7 @@ namespace SYTENEX.Combat
 
         public override void OnTriggerMainEvent()
         {
-            anim.PlayAnimation("Idle", true);
+            anim.PlayAnimation(CharacterAnimation.idle, true);
         }
 
         private IEnumerator DoCallFishCoroutine()

@@ -60,15 +60,15 @@ namespace SYTENEX.Combat
                 movement.SetDirection(-movement.Direction);
             }
 
-            anim.PlayAnimation("Move", true);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(CharacterAnimation.move, true);
+            stateMachine.ChangeState(StateMachine.move);
         }
 
         void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Move", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.move, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
     }

@@ -41,14 +41,14 @@ namespace SYTENEX.Combat
         void ChangeToIdleState()
         {
             movement.Stop();
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Walk", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.walk, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
     }

@@ -52,9 +52,9 @@ namespace SYTENEX.Combat
 
                 // Switches back to the idle loop in the last 0.1 s of the hit animation, so the
                 // idle loop resumes after a hit reaction.
-                if (anim.AnimTime("Hit") > anim.AnimTimeLength("Hit") - 0.1f)
+                if (anim.AnimTime(CharacterAnimation.hit) > anim.AnimTimeLength(CharacterAnimation.hit) - 0.1f)
                 {
-                    anim.PlayAnimation("Idle", true);
+                    anim.PlayAnimation(CharacterAnimation.idle, true);
                 }
             }
             
@@ -72,8 +72,8 @@ namespace SYTENEX.Combat
 
         private void ChangeToMoveState()
         {
-            anim.PlayAnimation("Walk", true);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(CharacterAnimation.walk, true);
+            stateMachine.ChangeState(StateMachine.move);
             if (movement.IsHitWall || movement.IsStandByHole)
             {
                 // Turns around when blocked, since walking forward would stop again at once.
@@ -89,8 +89,8 @@ namespace SYTENEX.Combat
         private void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Walk", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.walk, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
     }

@@ -48,14 +48,14 @@ namespace SYTENEX.Combat
         private void ChangeToIdleState()
         {
             movement.Stop();
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         private void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Walk", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.walk, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
     }

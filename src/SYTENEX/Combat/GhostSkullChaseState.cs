@@ -42,8 +42,8 @@ namespace SYTENEX.Combat
 
         protected virtual void ChangeToIdleState()
         {
-            anim.PlayAnimation("Idle");
-            stateMachine.ChangeState("Idle");
+            anim.PlayAnimation(CharacterAnimation.idle);
+            stateMachine.ChangeState(StateMachine.idle);
             movement.Stop();
         }
     }

@@ -27,7 +27,7 @@ namespace SYTENEX.Combat
         protected override void OnAnimationEnd()
         {
             // After the attack animation the mosquito always returns to idle.
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
     }

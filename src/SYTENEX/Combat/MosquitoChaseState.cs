@@ -42,8 +42,8 @@ namespace SYTENEX.Combat
 
         protected virtual void ChangeToIdleState()
         {
-            anim.PlayAnimation("Idle");
-            stateMachine.ChangeState("Idle");
+            anim.PlayAnimation(CharacterAnimation.idle);
+            stateMachine.ChangeState(StateMachine.idle);
             // Velocity is zeroed so the mosquito does not drift in idle.
             movement.MoveWithSpeed(0, 0);
         }

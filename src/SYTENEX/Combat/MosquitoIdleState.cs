@@ -56,15 +56,15 @@ namespace SYTENEX.Combat
 
         private void ChangeToMoveState()
         {
-            anim.PlayAnimation("Move", true);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(CharacterAnimation.move, true);
+            stateMachine.ChangeState(StateMachine.move);
         }
 
         private void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Move", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.move, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
     }

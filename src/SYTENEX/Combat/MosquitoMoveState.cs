@@ -57,7 +57,7 @@ namespace SYTENEX.Combat
         private void ChangeToIdleState()
         {
             movement.MoveWithSpeed(0, 0);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
             // The next waypoint is taken here, on leaving for Idle, so the following entry into
             // this state already has a fresh target.
             currentDest = movement.GetDestinationMove();
@@ -66,8 +66,8 @@ namespace SYTENEX.Combat
         private void ChangeToChaseState()
         {
             movement.FaceToTarget(skillManager.CurrentTarget.Components.Transform);
-            anim.PlayAnimation("Move", true);
-            stateMachine.ChangeState("Chase");
+            anim.PlayAnimation(CharacterAnimation.move, true);
+            stateMachine.ChangeState(StateMachine.chase);
             movement.MoveForward();
         }
 

@@ -25,7 +25,7 @@ namespace SYTENEX.Combat
             allMaterials = new List<Material>();
             foreach (var mesh in skinnedMesh)
             {
-                mesh.sortingLayerName = "Gameplay";
+                mesh.sortingLayerName = GameLayer.GAMEPLAY;
                 mesh.sortingOrder = meshLayerOrder;
                 for (int matIndex = 0; matIndex < mesh.materials.Length; matIndex++)
                 {

@@ -41,7 +41,7 @@ namespace SYTENEX.Combat
             {
                 isOpponentInTheSight = false;
                 stateMachine.OnFinishCastingSkill();
-                anim.PlayAnimation("Idle", true);
+                anim.PlayAnimation(CharacterAnimation.idle, true);
                 
                 return;
             }
@@ -108,7 +108,7 @@ namespace SYTENEX.Combat
             // Goes back to aiming instead of leaving the state; the sniper keeps tracking until it
             // loses sight.
             isLookingAtTarget = true;
-            anim.PlayAnimation("Idle", true);
+            anim.PlayAnimation(CharacterAnimation.idle, true);
         }
 
         public override void OnTriggerMainEvent()

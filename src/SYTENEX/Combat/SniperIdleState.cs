@@ -24,7 +24,7 @@ namespace SYTENEX.Combat
         public override void EnterState()
         {
             skillManager.SelectSkillToCast();
-            anim.PlayAnimation("Idle", true);
+            anim.PlayAnimation(CharacterAnimation.idle, true);
         }
 
         public override void ExitState()

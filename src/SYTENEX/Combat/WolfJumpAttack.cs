@@ -59,12 +59,12 @@ namespace SYTENEX.Combat
 
             if (skillManager.IsAvailableToCast())
             {
-                anim.PlayAnimation("Walk", true);
-                stateMachine.ChangeState("Chase");
+                anim.PlayAnimation(CharacterAnimation.walk, true);
+                stateMachine.ChangeState(StateMachine.chase);
             }
             else
             {
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
 
