@@ -56,9 +56,9 @@ public class ScreenCover : MonoBehaviour
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
     }
 
-    private void OnShowAssetsHandler(List<AssetStruct> obj)
+    private void OnShowAssetsHandler(List<AssetStruct> assetStructs)
     {
-        claimRewardsCover.ShowRewards(obj);
+        claimRewardsCover.ShowRewards(assetStructs);
     }
 
     /// <summary>

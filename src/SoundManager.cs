@@ -122,7 +122,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+    private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
     {
         // Additive loads leave the current music alone; only a full scene change switches tracks.
         if(loadSceneMode != LoadSceneMode.Single)
@@ -130,7 +130,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        PlaySceneMusic(arg0.name);
+        PlaySceneMusic(scene.name);
     }
     /// <summary>
     /// Only the scene names "Main" and "Gameplay" have music. Any other name stops the current

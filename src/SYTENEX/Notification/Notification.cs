@@ -15,7 +15,7 @@ namespace SYTENEX.Notification
         private void OnEnable()
         {
             UpdateNotiStatus(null);
-            GameEvent.EventDispatcher.Instance.AddListener<NotifyEvent>(Handler);
+            GameEvent.EventDispatcher.Instance.AddListener<NotifyEvent>(OnNotifyEvent);
             GameEvent.EventDispatcher.Instance.AddListener<UpdateDotNotifyEvent>(UpdateNotiStatus);
         }
 
@@ -26,7 +26,7 @@ namespace SYTENEX.Notification
             notifyDot.SetActive(IsAvailableToNoti());
         }
 
-        private void Handler(NotifyEvent @event)
+        private void OnNotifyEvent(NotifyEvent @event)
         {
             UpdateNotiStatus(null);
         }
@@ -73,7 +73,7 @@ namespace SYTENEX.Notification
             GameEvent.EventDispatcher eventDispatcher = GameEvent.EventDispatcher.Instance;
             if (eventDispatcher != null)
             {
-                eventDispatcher.RemoveListener<NotifyEvent>(Handler);
+                eventDispatcher.RemoveListener<NotifyEvent>(OnNotifyEvent);
                 eventDispatcher.RemoveListener<UpdateDotNotifyEvent>(UpdateNotiStatus);
             }
         }
