@@ -46,8 +46,8 @@ namespace SYTENEX.Entry
       {
          // Uses hero 0's weapon type, plus one. For example, type 0 plays "Idle-vk1", looped on
          // track 0.
-         var weaponId = (int)DataManager.Instance.HeroDataManager.GetSelectedWeaponType(0) + 1;
-         var animName = "Idle-vk" + weaponId;
+         var weaponTypeNumber = (int)DataManager.Instance.HeroDataManager.GetSelectedWeaponType(0) + 1;
+         var animName = "Idle-vk" + weaponTypeNumber;
          modelGraphic.AnimationState.SetAnimation(0, animName, true);
       }
    }

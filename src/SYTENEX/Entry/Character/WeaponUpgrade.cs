@@ -171,14 +171,14 @@ namespace SYTENEX.Entry.Character
 
         private void ShowSelectedWeaponInfo()
         {
-            int selectedWeaponTypeInt = listWeaponTypes.IndexOf(selectedWeaponType);
+            int selectedWeaponTypeIndex = listWeaponTypes.IndexOf(selectedWeaponType);
             for (int i = 0; i < listBtnSelectWeaponType.Length; i++)
             {
                 // The highlighted button is the one at the weapon type's position in
                 // listWeaponTypes, as the buttons report their index by that position.
-                if (i == selectedWeaponTypeInt)
+                if (i == selectedWeaponTypeIndex)
                 {
-                    listBtnSelectWeaponType[selectedWeaponTypeInt].EnableHighlight(true, highlight);
+                    listBtnSelectWeaponType[selectedWeaponTypeIndex].EnableHighlight(true, highlight);
                     continue;
                 } 
                 listBtnSelectWeaponType[i].EnableHighlight(false, null);
@@ -358,7 +358,7 @@ namespace SYTENEX.Entry.Character
             return !(weapon.Star == 4 && weapon.Level == 20);
         }
 
-        private void DisplayUpgradePropertyDetail(BaseStatProperty property, StatWeaponDisplayComponent component)
+        private void DisplayUpgradePropertyDetail(BaseStatProperty property, StatWeaponDisplayComponent statDisplay)
         {
             var weapon = DataManager.Instance.WeaponDataManager.GetWeapon(selectedWeaponType);
             var level = weapon.Level + 1;
@@ -377,7 +377,7 @@ namespace SYTENEX.Entry.Character
             // Stats are cut to whole numbers before the gain is taken. For example, 120 now and
             // 135 next shows "135 (+15)".
             string upgradePropString = string.Format("<color=orange>{0}</color> <color=green>(+{1})</color>", nextProp, nextProp - curProp);
-            component.SetContent(propName, curPropString, upgradePropString);
+            statDisplay.SetContent(propName, curPropString, upgradePropString);
         }
 
         private void DisplayUpgradeInfo()

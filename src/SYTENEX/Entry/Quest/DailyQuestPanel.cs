@@ -75,9 +75,9 @@ namespace SYTENEX.Entry.Quest
       {
          var now = DateTime.Now;
 
-         var dm = SYTENEX.Data.DataManager.Instance.DailyQuestManager;
-         if (dm.IsPassDailyCheckIn(now)) dm.ResetDailyQuest(now);
-         else dm.CheckIn(now);
+         var dailyQuestManager = SYTENEX.Data.DataManager.Instance.DailyQuestManager;
+         if (dailyQuestManager.IsPassDailyCheckIn(now)) dailyQuestManager.ResetDailyQuest(now);
+         else dailyQuestManager.CheckIn(now);
       }
 
       private void ShowQuestList()

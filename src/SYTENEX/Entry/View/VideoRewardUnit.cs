@@ -14,7 +14,7 @@ namespace SYTENEX.Entry.View
 	{
 		[SerializeField] private CanvasGroup watchButton;
 		
-		private int indexCount;
+		private int watchCount;
 		private List<AssetSlotView> listRewardSlotViews = new List<AssetSlotView>();
 		
 		private Action<int> onClickWatchVideo = delegate(int i) {  };
@@ -24,9 +24,9 @@ namespace SYTENEX.Entry.View
 		/// Handlers accumulate across calls, so calling Init again on a reused unit makes the watch
 		/// click report to every handler added so far.
 		/// </summary>
-		public void Init(int indexCount, Action<int> onWatch)
+		public void Init(int watchCount, Action<int> onWatch)
 		{
-			this.indexCount = indexCount;
+			this.watchCount = watchCount;
 			onClickWatchVideo += onWatch;
 		}
 		/// <summary>
@@ -76,15 +76,15 @@ namespace SYTENEX.Entry.View
 		}
 		public void OnClickWatchVideo()
 		{
-			onClickWatchVideo?.Invoke(indexCount);
+			onClickWatchVideo?.Invoke(watchCount);
 		}
 		
 		private AssetSlotView GetAssetSlotView()
 		{
 			var go = ScriptableObjectData.DontDestroyObjectItem.GetAssetSlotItem();
-			var buyItemView = go.GetComponent<AssetSlotView>();
-			listRewardSlotViews.Add(buyItemView);
-			return buyItemView;
+			var slotView = go.GetComponent<AssetSlotView>();
+			listRewardSlotViews.Add(slotView);
+			return slotView;
 		}
 	}
 }

@@ -56,10 +56,10 @@ namespace SYTENEX.Entry.View.Tower
             // slot until the list is that long.
             for (int i = index + 1; i < clearAssetSlotViews.Count; i++)
             {
-                AssetSlotView asset = clearAssetSlotViews[i];
-                clearAssetSlotViews.Remove(asset);
+                AssetSlotView surplusSlot = clearAssetSlotViews[i];
+                clearAssetSlotViews.Remove(surplusSlot);
                 i--;
-                ObjectPooler.Instance.PushDontDestroyObjectItem(asset.gameObject);
+                ObjectPooler.Instance.PushDontDestroyObjectItem(surplusSlot.gameObject);
             }
 
             // Reset so an empty loot list releases every obtainable slot.
@@ -75,10 +75,10 @@ namespace SYTENEX.Entry.View.Tower
 
             for (int i = index + 1; i < obtainableAssetSlotViews.Count; i++)
             {
-                AssetSlotView asset = obtainableAssetSlotViews[i];
-                obtainableAssetSlotViews.Remove(asset);
+                AssetSlotView surplusSlot = obtainableAssetSlotViews[i];
+                obtainableAssetSlotViews.Remove(surplusSlot);
                 i--;
-                ObjectPooler.Instance.PushDontDestroyObjectItem(asset.gameObject);
+                ObjectPooler.Instance.PushDontDestroyObjectItem(surplusSlot.gameObject);
             }
 
             // Play is allowed only on the next unlocked floor, and only if it has not been cleared
