@@ -22,8 +22,7 @@ namespace SYTENEX.Combat
             // Launched straight up; the random 0 or 1 mirrors the sprite by 0 or 180 degrees on Y.
             rigid2d.velocity = Vector2.up * speed;
             anim.AnimationState.SetAnimation(0, "Up-4", false);
-            var r = Random.Range(0, 2);
-            anim.transform.localEulerAngles = Vector3.up * 180 * r;
+            anim.transform.localEulerAngles = Vector3.up * 180 * Random.Range(0, 2);
         }
     }
 }

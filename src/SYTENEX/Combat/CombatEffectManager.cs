@@ -28,7 +28,7 @@ namespace SYTENEX.Combat {
                 /// Starts as an empty delegate so invoking it before any handler is attached does
                 /// nothing.
                 /// </summary>
-                private static Action<CharacterComponenManager, DamageResult> onCharacterGetDamaged = delegate(CharacterComponenManager a, DamageResult b) {  };
+                private static Action<CharacterComponenManager, DamageResult> onCharacterGetDamaged = delegate(CharacterComponenManager character, DamageResult damageResult) {  };
                 #endregion
 
                 #region Static Methods
