@@ -81,23 +81,23 @@ namespace SYTENEX.Combat
 
         public virtual void ShowDieEffect()
         {
-            GameObject g = ObjectPooler.Instance.GetPooledObject(dieEffectItem);
-            if (g != null)
+            GameObject dieEffect = ObjectPooler.Instance.GetPooledObject(dieEffectItem);
+            if (dieEffect != null)
             {
                 // Placed at the root transform, not at the center like the hit effects.
-                g.transform.position = componentManager.Transform.position;
-                g.SetActive(true);
+                dieEffect.transform.position = componentManager.Transform.position;
+                dieEffect.SetActive(true);
             }
         }
 
         public virtual void ShowTakeDamageEffect(DamageEffect damageEffect)
         {
             // damageEffect must not be null; its effectItem picks the pool.
-            GameObject g = ObjectPooler.Instance.GetPooledObject(damageEffect.effectItem);
-            if (g != null)
+            GameObject effect = ObjectPooler.Instance.GetPooledObject(damageEffect.effectItem);
+            if (effect != null)
             {
-                g.transform.position = componentManager.CenterPosition;
-                g.SetActive(true);
+                effect.transform.position = componentManager.CenterPosition;
+                effect.SetActive(true);
             }
         }
 
@@ -109,12 +109,12 @@ namespace SYTENEX.Combat
 
         public virtual void ShowFxDash()
         {
-            GameObject g = ObjectPooler.Instance.GetPooledObject(dashItem);
-            if (g != null)
+            GameObject dashFx = ObjectPooler.Instance.GetPooledObject(dashItem);
+            if (dashFx != null)
             {
-                g.transform.position = componentManager.CenterPosition;
-                g.transform.rotation = componentManager.Transform.rotation;
-                g.SetActive(true);
+                dashFx.transform.position = componentManager.CenterPosition;
+                dashFx.transform.rotation = componentManager.Transform.rotation;
+                dashFx.SetActive(true);
             }
 
             // The dash sound plays even when the pool returns no effect object.
