@@ -53,8 +53,7 @@ namespace SYTENEX.Entry.Character {
             if (listTextStats.Count > 0) { return; }
 
             for (int i = 0; i < 6; i++) {
-                TextStat stat = GetTextStat();
-                listTextStats.Add(stat);
+                listTextStats.Add(GetTextStat());
             }
         }
 

@@ -25,7 +25,6 @@ namespace SYTENEX.Entry.Inventory
       {
          var index = 0;
          var inventory = DataManager.Instance.PlayerResourceManager.GetPlayerResourceByType(AssetType.Item);
-         var itemQuantity = inventory.Count;
          AssetStruct asset = null;
          foreach (var item in inventory)
          {

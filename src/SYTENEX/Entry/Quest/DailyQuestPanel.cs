@@ -161,8 +161,7 @@ namespace SYTENEX.Entry.Quest
       private QuestSlotView GetQuestSlotView()
       {
          var slotView = Instantiate(questSlotViewPrefab);
-         var result = slotView.GetComponent<QuestSlotView>();
-         return result;
+         return slotView.GetComponent<QuestSlotView>();
       }
 
       public void SetActive(bool isActive)

@@ -98,9 +98,8 @@ namespace SYTENEX.Entry.View
 
         public void DisplayButton(bool isAvailable)
         {
-            string text = GameStatic.CHAPTER
+            displayText.text = GameStatic.CHAPTER
                           + " " + "<color=red>" + chapterId + "</color>";
-            displayText.text = text;
             buttonImage.color = isAvailable ? Color.white : Color.gray;
 
             locker.SetActive(!isAvailable);

@@ -121,7 +121,7 @@ namespace SYTENEX.Entry.View
                 // With a 1000 bar and TotalDay 7, each day is about 142.86 wide. With DayClaim 3,
                 // the claimed bar is about 428.6 wide and the available bar is 571.4 once the next
                 // day is due.
-                float intervalX = progressBarLength / (float)subscribeIapItemConfig.TotalDay;
+                float intervalX = progressBarLength / subscribeIapItemConfig.TotalDay;
 
                 claimedProgress.sizeDelta = new Vector2(intervalX * iapItemData.DayClaim, claimedProgress.sizeDelta.y);
 
