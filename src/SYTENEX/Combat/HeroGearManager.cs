@@ -47,20 +47,20 @@ namespace SYTENEX.Combat
                 return;
             }
 
-            GameObject weaponObject = null;
+            GameObject weaponPrefab = null;
             // Any weapon type other than Spear falls back to the sword prefab.
             switch (currentWeapon)
             {
                 default:
-                    weaponObject = Resources.Load<GameObject>("Prefab/Character/Weapon/Sword/vk1-kiem");
+                    weaponPrefab = Resources.Load<GameObject>("Prefab/Character/Weapon/Sword/vk1-kiem");
                     break;
                 case WeaponType.Spear:
-                    weaponObject = Resources.Load<GameObject>("Prefab/Character/Weapon/Spear/vk2-thuong");
+                    weaponPrefab = Resources.Load<GameObject>("Prefab/Character/Weapon/Spear/vk2-thuong");
                     break;
             }
 
 
-            if (weaponObject == null)
+            if (weaponPrefab == null)
             {
                 Debug.LogError("Failed to load weapon");
                 return;
@@ -70,7 +70,7 @@ namespace SYTENEX.Combat
             // is read.
             HeroModelFxController heroModelFxController = modelObject.GetComponent<HeroModelFxController>();
             heroModelFxController.Init();
-            GameObject weapon = Instantiate(weaponObject, heroModelFxController.WeaponJoin);
+            GameObject weapon = Instantiate(weaponPrefab, heroModelFxController.WeaponJoin);
             weapon.transform.localPosition = new Vector3(-0.333f, 0f, 0f);
             weapon.transform.localScale = Vector3.one;
             weapon.transform.localEulerAngles = new Vector3(0, -90, 0f);

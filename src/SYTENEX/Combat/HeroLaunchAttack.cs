@@ -169,15 +169,15 @@ namespace SYTENEX.Combat
         {
             // An empty pool or a prefab without a Projectile throws an exception instead of
             // skipping the throw.
-            GameObject obj = ObjectPooler.Instance.GetPooledObject(projectileItem);
-            if (obj != null)
+            GameObject dartObject = ObjectPooler.Instance.GetPooledObject(projectileItem);
+            if (dartObject != null)
             {
-                Projectile pj = obj.GetComponent<Projectile>();
-                if (pj != null)
+                Projectile dart = dartObject.GetComponent<Projectile>();
+                if (dart != null)
                 {
-                    pj.Init(this);
+                    dart.Init(this);
                     // Flies horizontally in the facing direction and lives dartsTimeLife seconds.
-                    pj.Launch(launchPos.position, new Vector2(movement.Direction, 0), projectileSpeed, dartsTimeLife);
+                    dart.Launch(launchPos.position, new Vector2(movement.Direction, 0), projectileSpeed, dartsTimeLife);
                     PlayMainAudio();
                 }
                 else

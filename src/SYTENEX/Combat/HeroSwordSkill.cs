@@ -73,15 +73,15 @@ namespace SYTENEX.Combat
             // Index of the last action; every action before it is wired to OnTriggerMainEvent and
             // the last one to LandingAttack. With three actions, indices 0 and 1 get the main
             // event and index 2 gets the landing.
-            int size = skillActions.Length - 1;
-            for (int i = 0; i < size; i++)
+            int lastIndex = skillActions.Length - 1;
+            for (int i = 0; i < lastIndex; i++)
             {//the last action  landing is different,so w make a diferrent set up for her
                 // Each action's time frame is divided by timeScale, so a timeScale of 2 makes an
                 // action at 0.8 fire at 0.4.
                 skillActions[i].SetupAction(skillActions[i].TimeFrame / timeScale, OnTriggerMainEvent);
             }
-            // An empty skillActions array makes size -1, and this index then throws.
-            skillActions[size].SetupAction(skillActions[size].TimeFrame / timeScale, LandingAttack);
+            // An empty skillActions array makes lastIndex -1, and this index then throws.
+            skillActions[lastIndex].SetupAction(skillActions[lastIndex].TimeFrame / timeScale, LandingAttack);
         }
 
         public override void OnTriggerMainEvent()
