@@ -14,8 +14,8 @@ namespace SYTENEX.Combat
             // even when the ground is touched in the same frame.
             if (movement.IsHitHardWall)
             {
-                anim.PlayAnimation("SlideWall");
-                stateMachine.ChangeState("SlideWall");
+                anim.PlayAnimation(StateMachine.slideWall);
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
             }
             else
@@ -26,20 +26,20 @@ namespace SYTENEX.Combat
                 {
                     if (inputManager.IsInputRight)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        anim.PlayAnimation("FallIdle");
-                        stateMachine.ChangeState("Idle");
+                        anim.PlayAnimation(CharacterAnimation.fallIdle);
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -47,20 +47,20 @@ namespace SYTENEX.Combat
                 {
                     if (inputManager.IsInputRight)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        anim.PlayAnimation("Idle");
-                        stateMachine.ChangeState("Idle");
+                        anim.PlayAnimation(StateMachine.idle);
+                        stateMachine.ChangeState(StateMachine.idle);
 						movement.Stop();
                     }
                 }
@@ -81,7 +81,7 @@ namespace SYTENEX.Combat
 
         public override string Name()
         {
-            return "DashFall";
+            return StateMachine.dashFall;
         }
 
         public override void OnInputMoveLeft()

@@ -42,7 +42,7 @@ namespace SYTENEX.Combat
             // Read after movement.Dash() so the direction it leaves is the one stored.
             dashDirection = movement.Direction;
 
-            anim.PlayAnimation("Dash");
+            anim.PlayAnimation(StateMachine.dash);
             effectController.EnableGhostShadow(true);
             effectController.ShowFxDash();
         }
@@ -79,8 +79,8 @@ namespace SYTENEX.Combat
         public override void OnFinishDash()
         {
             // The state is changed first, so the facing set below applies inside DashFall.
-            stateMachine.ChangeState("DashFall");
-            anim.PlayAnimation("DoubleJumpFall");
+            stateMachine.ChangeState(StateMachine.dashFall);
+            anim.PlayAnimation(StateMachine.doubleJumpFall);
             if (inputManager.IsInputLeft)
             {
                 movement.SetDirection(-1, true);

@@ -10,7 +10,7 @@ namespace SYTENEX.Combat
     {
         public override string Name()
         {
-            return "DefaultMeleeAttack";
+            return CharacterAnimation.defaultMeleeAttack;
         }
 
         public override void BeTriggered()

@@ -10,7 +10,7 @@ namespace SYTENEX.Combat
 			// SlideOnWall; the slide-wall state's own EnterState handles those.
 			if (movement.IsHitHardWall)
 			{
-				stateMachine.ChangeState("SlideWall");
+				stateMachine.ChangeState(StateMachine.slideWall);
 			}
 			else
 			{
@@ -20,20 +20,20 @@ namespace SYTENEX.Combat
 				{
 					if (inputManager.IsInputRight)
 					{
-						anim.PlayAnimation("Move");
-						stateMachine.ChangeState("Move");
+						anim.PlayAnimation(StateMachine.move);
+						stateMachine.ChangeState(StateMachine.move);
 						movement.SetDirection(1);
 					}
 					else if (inputManager.IsInputLeft)
 					{
-						anim.PlayAnimation("Move");
-						stateMachine.ChangeState("Move");
+						anim.PlayAnimation(StateMachine.move);
+						stateMachine.ChangeState(StateMachine.move);
 						movement.SetDirection(-1);
 					}
 					else
 					{
-						anim.PlayAnimation("FallIdle");
-						stateMachine.ChangeState("Idle");
+						anim.PlayAnimation(CharacterAnimation.fallIdle);
+						stateMachine.ChangeState(StateMachine.idle);
 						movement.Stop();
 					}
 				}
@@ -41,19 +41,19 @@ namespace SYTENEX.Combat
 				{
 					if (inputManager.IsInputRight)
 					{
-						anim.PlayAnimation("Move");
-						stateMachine.ChangeState("Move");
+						anim.PlayAnimation(StateMachine.move);
+						stateMachine.ChangeState(StateMachine.move);
 						movement.SetDirection(1);
 					}
 					else if (inputManager.IsInputLeft)
 					{
-						anim.PlayAnimation("Move");
-						stateMachine.ChangeState("Move");
+						anim.PlayAnimation(StateMachine.move);
+						stateMachine.ChangeState(StateMachine.move);
 						movement.SetDirection(-1);
 					}
 					else
 					{
-						stateMachine.ChangeState("Idle");
+						stateMachine.ChangeState(StateMachine.idle);
 						movement.Stop();
 					}
 				}
@@ -94,7 +94,7 @@ namespace SYTENEX.Combat
             // Attack turns into a dash only when a direction is held; without one it does nothing.
             if (inputManager.IsInputLeft || inputManager.IsInputRight)
             {
-                stateMachine.ChangeState("Dash");
+                stateMachine.ChangeState(StateMachine.dash);
             }
         }
     }

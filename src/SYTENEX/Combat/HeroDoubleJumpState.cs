@@ -8,7 +8,7 @@ namespace SYTENEX.Combat
         {
             if (movement.IsHitHardWall)
             {
-                stateMachine.ChangeState("SlideWall");
+                stateMachine.ChangeState(StateMachine.slideWall);
             }
             else
             {
@@ -16,28 +16,28 @@ namespace SYTENEX.Combat
                 // while airborne.
                 if (movement.IsInTheAir && movement.VerticleVelocity < 0)
                 {
-                    anim.PlayAnimation("DoubleJumpFall");
-                    stateMachine.ChangeState("DoubleJumpFall");
+                    anim.PlayAnimation(StateMachine.doubleJumpFall);
+                    stateMachine.ChangeState(StateMachine.doubleJumpFall);
                 }
                 else if (!movement.IsInTheAir)
                 {
                     if (inputManager.IsInputRight)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
-                        anim.PlayAnimation("Idle");
+                        anim.PlayAnimation(StateMachine.idle);
                     }
                 }
             }
@@ -74,8 +74,8 @@ namespace SYTENEX.Combat
                 // The flip happens before JumpWall, so the jump pushes away from the wall.
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
-                anim.PlayAnimation("Jump");
-                stateMachine.ChangeState("Jump");
+                anim.PlayAnimation(StateMachine.jump);
+                stateMachine.ChangeState(StateMachine.jump);
                 return;
             }
         }
@@ -89,7 +89,7 @@ namespace SYTENEX.Combat
         {
             if (inputManager.IsInputLeft || inputManager.IsInputRight)
             {
-                stateMachine.ChangeState("Dash");
+                stateMachine.ChangeState(StateMachine.dash);
             }
         }
     }

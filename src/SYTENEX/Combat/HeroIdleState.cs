@@ -14,25 +14,25 @@ namespace SYTENEX.Combat
         {
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
-                stateMachine.ChangeState("JumpFall");
-                anim.PlayAnimation("DoubleJumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
+                anim.PlayAnimation(StateMachine.doubleJumpFall);
 			}
-			else if (anim.AnimTime("FallIdle") > anim.AnimTimeLength("FallIdle") - 0.1f){
-				anim.PlayAnimation("Idle");
+			else if (anim.AnimTime(CharacterAnimation.fallIdle) > anim.AnimTimeLength(CharacterAnimation.fallIdle) - 0.1f){
+				anim.PlayAnimation(StateMachine.idle);
 			}
-			else if (anim.AnimTime("MoveIdle") > anim.AnimTimeLength("MoveIdle") - 0.1f){
-				anim.PlayAnimation("Idle");
+			else if (anim.AnimTime(CharacterAnimation.moveIdle) > anim.AnimTimeLength(CharacterAnimation.moveIdle) - 0.1f){
+				anim.PlayAnimation(StateMachine.idle);
 			}
-			else if (anim.AnimTime("Hit") > anim.AnimTimeLength("Hit") - 0.1f)
+			else if (anim.AnimTime(CharacterAnimation.hit) > anim.AnimTimeLength(CharacterAnimation.hit) - 0.1f)
 			{
-				anim.PlayAnimation("Idle");
+				anim.PlayAnimation(StateMachine.idle);
 			}
 			else
 			{
 				idleElapse += dt;
 				if (idleElapse > timeToRelax)
 				{
-					stateMachine.ChangeState("Relax");
+					stateMachine.ChangeState(StateMachine.relax);
 				}
 			}
         }
@@ -65,22 +65,22 @@ namespace SYTENEX.Combat
 
         public override void OnInputMoveLeft()
         {
-            anim.PlayAnimation("Move");
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(-1, true);
         }
 
         public override void OnInputMoveRight()
         {
-            anim.PlayAnimation("Move");
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(1, true);
         }
 
         public override void OnInputJump()
         {
-            anim.PlayAnimation("Jump");
-            stateMachine.ChangeState("Jump");
+            anim.PlayAnimation(StateMachine.jump);
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 

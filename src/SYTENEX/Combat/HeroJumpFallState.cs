@@ -13,8 +13,8 @@ namespace SYTENEX.Combat
             // slide movement in this frame.
             if (movement.IsHitHardWall)
             {
-                anim.PlayAnimation("SlideWall");
-                stateMachine.ChangeState("SlideWall");
+                anim.PlayAnimation(StateMachine.slideWall);
+                stateMachine.ChangeState(StateMachine.slideWall);
                 movement.SlideOnWall();
             }
             else
@@ -24,20 +24,20 @@ namespace SYTENEX.Combat
                 {
                     if (inputManager.IsInputRight)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        anim.PlayAnimation("FallIdle");
-                        stateMachine.ChangeState("Idle");
+                        anim.PlayAnimation(CharacterAnimation.fallIdle);
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -45,19 +45,19 @@ namespace SYTENEX.Combat
                 {
                     if (inputManager.IsInputRight)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(1);
                     }
                     else if (inputManager.IsInputLeft)
                     {
-                        anim.PlayAnimation("Move");
-                        stateMachine.ChangeState("Move");
+                        anim.PlayAnimation(StateMachine.move);
+                        stateMachine.ChangeState(StateMachine.move);
                         movement.SetDirection(-1);
                     }
                     else
                     {
-                        stateMachine.ChangeState("Idle");
+                        stateMachine.ChangeState(StateMachine.idle);
                         movement.Stop();
                     }
                 }
@@ -66,7 +66,7 @@ namespace SYTENEX.Combat
 
         public override void EnterState()
         {
-            anim.PlayAnimation("JumpFall");
+            anim.PlayAnimation(StateMachine.jumpFall);
         }
 
         public override void ExitState()
@@ -90,9 +90,9 @@ namespace SYTENEX.Combat
         /// </summary>
         public override void OnInputJump()
         {
-            anim.PlayAnimation("DoubleJump");
+            anim.PlayAnimation(StateMachine.doubleJump);
             movement.Jump();
-            stateMachine.ChangeState("DoubleJump");
+            stateMachine.ChangeState(StateMachine.doubleJump);
         }
 
         public override void OnInputStopMove()
@@ -105,7 +105,7 @@ namespace SYTENEX.Combat
             // Dash needs a held direction; plain attack in the air does nothing here.
             if (inputManager.IsInputLeft || inputManager.IsInputRight)
             {
-                stateMachine.ChangeState("Dash");
+                stateMachine.ChangeState(StateMachine.dash);
             }
         }
     }

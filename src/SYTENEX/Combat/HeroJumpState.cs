@@ -10,28 +10,28 @@ namespace SYTENEX.Combat
             // still rising.
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
-                anim.PlayAnimation("JumpFall");
-                stateMachine.ChangeState("JumpFall");
+                anim.PlayAnimation(StateMachine.jumpFall);
+                stateMachine.ChangeState(StateMachine.jumpFall);
             }
             else if (!movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
                 if (inputManager.IsInputRight)
                 {
-                    anim.PlayAnimation("Move");
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(1);
                 }
                 else if (inputManager.IsInputLeft)
                 {
-                    anim.PlayAnimation("Move");
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(-1);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
-                    anim.PlayAnimation("Idle");
+                    anim.PlayAnimation(StateMachine.idle);
                 }
             }
         }
@@ -66,21 +66,21 @@ namespace SYTENEX.Combat
                 OnInputStopMove();
                 movement.SetDirection(-movement.Direction, false);
                 movement.JumpWall();
-                anim.PlayAnimation("Jump");
+                anim.PlayAnimation(StateMachine.jump);
                 return;
             }
 
             // Otherwise, a jump while in Jump becomes the double jump.
             movement.Jump();
-            stateMachine.ChangeState("DoubleJump");
-            anim.PlayAnimation("DoubleJump");
+            stateMachine.ChangeState(StateMachine.doubleJump);
+            anim.PlayAnimation(StateMachine.doubleJump);
         }
 
         public override void OnInputAttack()
         {
             if (inputManager.IsInputLeft || inputManager.IsInputRight)
             {
-                stateMachine.ChangeState("Dash");
+                stateMachine.ChangeState(StateMachine.dash);
             }
         }
 

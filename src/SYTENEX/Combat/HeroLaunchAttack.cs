@@ -41,8 +41,8 @@ namespace SYTENEX.Combat
 
         private void SetMixLaunchAnimation()
         {
-            anim.SetAnimationLayer("Launch", 1);
-            anim.AddMixingTransform("Launch", upperTransform);
+            anim.SetAnimationLayer(CharacterAnimation.launch, 1);
+            anim.AddMixingTransform(CharacterAnimation.launch, upperTransform);
         }
 
         protected void Update()
@@ -109,7 +109,7 @@ namespace SYTENEX.Combat
                 }
 
                 anim.PlayAnimationHash(CharacterAnimation.fallIdleHash);
-                stateMachine.ChangeState("JumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
             }
             else if (inputManager.IsInputLeft)
             {
@@ -120,7 +120,7 @@ namespace SYTENEX.Combat
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
                 }
 
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
             }
             else if (inputManager.IsInputRight)
             {
@@ -130,12 +130,12 @@ namespace SYTENEX.Combat
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);
                 }
 
-                stateMachine.ChangeState("Move");
+                stateMachine.ChangeState(StateMachine.move);
             }
             else
             {
                 anim.PlayAnimationHash(CharacterAnimation.idleHash);
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
 

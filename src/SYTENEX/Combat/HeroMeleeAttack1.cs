@@ -36,7 +36,7 @@ namespace SYTENEX.Combat
         
         public override string Name()
         {
-            return "SwordAttack1";
+            return CharacterAnimation.swordAttack1;
         }
         
         public override void OnInputAttack()
@@ -73,7 +73,7 @@ namespace SYTENEX.Combat
                 {
                     movement.SetDirection(1, true);
                 }
-                stateMachine.ChangeState("Attack2");
+                stateMachine.ChangeState(CharacterAnimation.attack2);
             }
         }
 
@@ -93,19 +93,19 @@ namespace SYTENEX.Combat
                 {
                     movement.SetDirection(1, true);
                 }
-                stateMachine.ChangeState("Attack2");
+                stateMachine.ChangeState(CharacterAnimation.attack2);
             }
             else
             {
-                anim.PlayAnimation("Idle");
-                stateMachine.ChangeState("Idle");
+                anim.PlayAnimation(StateMachine.idle);
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
 
         public override void OnTriggerSkill(ISkill skill)
         {  
             // A repeated SwordAttack1 trigger counts as a wish to keep attacking.
-            if (string.Equals(skill.Name(), "SwordAttack1"))
+            if (string.Equals(skill.Name(), CharacterAnimation.swordAttack1))
             {
                 isKeepAttack = true;
             }

@@ -33,7 +33,7 @@ namespace SYTENEX.Combat
         
         public override string Name()
         {
-            return "SwordAttack2";
+            return CharacterAnimation.swordAttack2;
         }
         
         public override void OnInputAttack()
@@ -69,7 +69,7 @@ namespace SYTENEX.Combat
                 {
                     movement.SetDirection(1, true);
                 }
-                stateMachine.ChangeState("Attack3");
+                stateMachine.ChangeState(CharacterAnimation.attack3);
             }
         }
 
@@ -88,19 +88,19 @@ namespace SYTENEX.Combat
                 {
                     movement.SetDirection(1, true);
                 }
-                stateMachine.ChangeState("Attack3");
+                stateMachine.ChangeState(CharacterAnimation.attack3);
             }
             else
             {
-                anim.PlayAnimation("Idle");
-                stateMachine.ChangeState("Idle");
+                anim.PlayAnimation(StateMachine.idle);
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
 
         public override void OnTriggerSkill(ISkill skill)
         {  
             // Listens for SwordAttack1, not this hit's own name, to keep the chain going.
-            if (string.Equals(skill.Name(), "SwordAttack1"))
+            if (string.Equals(skill.Name(), CharacterAnimation.swordAttack1))
             {
                 isKeepAttack = true;
             }

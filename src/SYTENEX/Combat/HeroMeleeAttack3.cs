@@ -33,7 +33,7 @@ namespace SYTENEX.Combat
         
         public override string Name()
         {
-            return "Attack3";
+            return CharacterAnimation.attack3;
         }
         
         public override void OnInputAttack()
@@ -68,7 +68,7 @@ namespace SYTENEX.Combat
                 {
                     movement.SetDirection(1, true);
                 }
-                stateMachine.ChangeState("Attack4");
+                stateMachine.ChangeState(CharacterAnimation.attack4);
             }
         }
 
@@ -88,12 +88,12 @@ namespace SYTENEX.Combat
                     movement.SetDirection(1, true);
                 }
                 
-                stateMachine.ChangeState("Attack4");
+                stateMachine.ChangeState(CharacterAnimation.attack4);
             }
             else
             {
-                anim.PlayAnimation("Idle");
-                stateMachine.ChangeState("Idle");
+                anim.PlayAnimation(StateMachine.idle);
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
 

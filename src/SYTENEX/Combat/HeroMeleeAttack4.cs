@@ -26,7 +26,7 @@ namespace SYTENEX.Combat
         
         public override string Name()
         {
-            return "Attack4";
+            return CharacterAnimation.attack4;
         }
 
         public override void BeTriggered()
@@ -46,8 +46,8 @@ namespace SYTENEX.Combat
         protected override void OnAnimationEnd()
         {
             // The combo always ends here whatever the input.
-            anim.PlayAnimation("Idle");
-            stateMachine.ChangeState("Idle");
+            anim.PlayAnimation(StateMachine.idle);
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)

@@ -9,8 +9,8 @@ namespace SYTENEX.Combat
             // Walking off a ledge goes to JumpFall, which still allows a double jump.
             if (movement.IsInTheAir && movement.VerticleVelocity < 0)
             {
-                stateMachine.ChangeState("JumpFall");
-                anim.PlayAnimation("DoubleJumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
+                anim.PlayAnimation(StateMachine.doubleJumpFall);
             }
         }
 
@@ -37,16 +37,16 @@ namespace SYTENEX.Combat
         public override void OnInputJump()
         {
             movement.Jump();
-            anim.PlayAnimation("Jump");
-            stateMachine.ChangeState("Jump");
+            anim.PlayAnimation(StateMachine.jump);
+            stateMachine.ChangeState(StateMachine.jump);
         }
 
         public override void OnInputStopMove()
         {
             // MoveIdle is the stop clip; the idle state swaps it to Idle when it is nearly
             // finished.
-            anim.PlayAnimation("MoveIdle");
-            stateMachine.ChangeState("Idle");
+            anim.PlayAnimation(CharacterAnimation.moveIdle);
+            stateMachine.ChangeState(StateMachine.idle);
             movement.Stop();
         }
         /// <summary>

@@ -18,27 +18,27 @@ namespace SYTENEX.Combat
             {
                 if (inputManager.IsInputLeft)
                 {
-                    anim.PlayAnimation("Move");
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.MoveDirection(-1);
                 }
                 else if (inputManager.IsInputRight)
                 {
-                    anim.PlayAnimation("Move");
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.MoveDirection(1);
                 }
                 else
                 {
-                    anim.PlayAnimation("FallIdle");
-                    stateMachine.ChangeState("Idle");
+                    anim.PlayAnimation(CharacterAnimation.fallIdle);
+                    stateMachine.ChangeState(StateMachine.idle);
                     movement.Stop();
                 }
             }
             else if (!movement.IsHitHardWall)
             {
-                stateMachine.ChangeState("JumpFall");
-                anim.PlayAnimation("JumpFall");
+                stateMachine.ChangeState(StateMachine.jumpFall);
+                anim.PlayAnimation(StateMachine.jumpFall);
                 // This condition is true unless both keys are held at once.
                 if (!inputManager.IsInputLeft || !inputManager.IsInputRight)
                 {
@@ -46,10 +46,10 @@ namespace SYTENEX.Combat
                 }
             }
             else {
-                float timeAnim = anim.AnimTime("JumpSlide");
+                float timeAnim = anim.AnimTime(CharacterAnimation.jumpSlide);
                 // While JumpSlide is playing and not in its last 0.1 seconds, the hero is held
                 // still on the wall.
-                if (timeAnim < anim.AnimTimeLength("JumpSlide") - 0.1f && timeAnim > 0){
+                if (timeAnim < anim.AnimTimeLength(CharacterAnimation.jumpSlide) - 0.1f && timeAnim > 0){
 					movement.Stop();
 					movement.MoveWithSpeed(0, 0);
 				} 
@@ -59,7 +59,7 @@ namespace SYTENEX.Combat
 					if (timeAnim > 0)
 					{
 						this.movement.LockGravity = false;
-						anim.PlayAnimation("SlideWall");
+						anim.PlayAnimation(StateMachine.slideWall);
 						movement.EnableSlideFx(true);
 					}
                     SlideBySpeed(dt);
@@ -71,7 +71,7 @@ namespace SYTENEX.Combat
         {
             // startVerticle is never assigned, so every slide starts at speed 0.
             verticleSpeed = startVerticle;
-            anim.PlayAnimation("JumpSlide");
+            anim.PlayAnimation(CharacterAnimation.jumpSlide);
             movement.MoveWithSpeed(0, 0);
         }
 
@@ -94,8 +94,8 @@ namespace SYTENEX.Combat
             // they cannot turn the hero back toward it.
             movement.SetDirection(-movement.Direction, false);
             movement.JumpWall();
-            anim.PlayAnimation("Jump");
-            stateMachine.ChangeState("Jump");
+            anim.PlayAnimation(StateMachine.jump);
+            stateMachine.ChangeState(StateMachine.jump);
         }
 
         public override void OnInputAttack()

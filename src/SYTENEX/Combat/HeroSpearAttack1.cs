@@ -97,7 +97,7 @@ namespace SYTENEX.Combat
                     movement.SetDirection(1, true);
                 }
 
-                stateMachine.ChangeState("Attack2");
+                stateMachine.ChangeState(CharacterAnimation.attack2);
             }
         }
 
@@ -120,18 +120,18 @@ namespace SYTENEX.Combat
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash);
                 
                 // In the air the hero falls through AirAttackFall rather than JumpFall.
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
             }
             else
             {
                 anim.PlayAnimationHash(CharacterAnimation.idleHash);
-                stateMachine.ChangeState("Idle");
+                stateMachine.ChangeState(StateMachine.idle);
             }
         }
         
         public override void OnTriggerSkill(ISkill skill)
         {
-            if (string.Equals(skill.Name(), "Attack1"))
+            if (string.Equals(skill.Name(), CharacterAnimation.attack1))
             {
                 isKeepAttack = true;
             }

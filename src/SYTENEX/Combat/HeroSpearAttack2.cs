@@ -99,7 +99,7 @@ namespace SYTENEX.Combat{
                 
                 // Direction is settled before the change, so the next step lunges the way the
                 // player is pressing.
-                stateMachine.ChangeState("Attack3");
+                stateMachine.ChangeState(CharacterAnimation.attack3);
                 return;
             }
         }
@@ -118,17 +118,17 @@ namespace SYTENEX.Combat{
             // just been unlocked.
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
                 return;
             }
             
             anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)
         {
-            if(string.Equals(skill.Name(),"Attack1")){
+            if(string.Equals(skill.Name(),CharacterAnimation.attack1)){
                 // A trigger from "Attack1" counts as a buffered attack, so the combo carries on
                 // without a new press.
                 isKeepAttack = true;

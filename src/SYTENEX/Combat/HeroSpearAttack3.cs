@@ -90,7 +90,7 @@ namespace SYTENEX.Combat{
                 
                 // Facing is fixed before changing, so the next hit lunges toward the held
                 // direction.
-                stateMachine.ChangeState("Attack4");
+                stateMachine.ChangeState(CharacterAnimation.attack4);
                 return;
             }
         }
@@ -107,12 +107,12 @@ namespace SYTENEX.Combat{
             // While airborne the hero goes to the fall state, not to idle.
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
                 return;
             }
             
             anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)

@@ -98,7 +98,7 @@ namespace SYTENEX.Combat{
                 }
 
                 // Facing is settled first, so the next hit lunges toward the held direction.
-                stateMachine.ChangeState("Attack2");
+                stateMachine.ChangeState(CharacterAnimation.attack2);
                 return;
             }
         }
@@ -114,17 +114,17 @@ namespace SYTENEX.Combat{
                 }
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
                 return;
             }
             
             anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)
         {
-            if(string.Equals(skill.Name(),"Attack1")){
+            if(string.Equals(skill.Name(),CharacterAnimation.attack1)){
                 isKeepAttack = true;
             }
         }

@@ -89,7 +89,7 @@ namespace SYTENEX.Combat{
 
                 // The facing change above comes first, so Attack3 lunges toward the held
                 // direction.
-                stateMachine.ChangeState("Attack3");
+                stateMachine.ChangeState(CharacterAnimation.attack3);
                 return;
             }
         }
@@ -106,17 +106,17 @@ namespace SYTENEX.Combat{
             // An airborne hero goes to the fall state after the gravity lock is released.
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
                 return;
             }
             
             anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)
         {
-            if(string.Equals(skill.Name(),"Attack1")){
+            if(string.Equals(skill.Name(),CharacterAnimation.attack1)){
                 // A trigger from "Attack1" counts as buffered input.
                 isKeepAttack = true;
             }

@@ -88,7 +88,7 @@ namespace SYTENEX.Combat{
                 }
 
                 // The facing is settled before handing over, so Attack4 lunges correctly.
-                stateMachine.ChangeState("Attack4");
+                stateMachine.ChangeState(CharacterAnimation.attack4);
                 return;
             }
         }
@@ -105,12 +105,12 @@ namespace SYTENEX.Combat{
             // An airborne finish leads into the fall state instead of idle.
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);
-                stateMachine.ChangeState("AirAttackFall");
+                stateMachine.ChangeState(StateMachine.airAttackFall);
                 return;
             }
             
             anim.PlayAnimationHash(CharacterAnimation.idleHash, false);
-            stateMachine.ChangeState("Idle");
+            stateMachine.ChangeState(StateMachine.idle);
         }
 
         public override void OnTriggerSkill(ISkill skill)

@@ -132,12 +132,12 @@ namespace SYTENEX.Combat
             if (movement.IsInTheAir)
             {
                 this.anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false, 1f);
-                this.stateMachine.ChangeState("AirAttackFall");
+                this.stateMachine.ChangeState(StateMachine.airAttackFall);
             }
             else
             {
                 this.anim.PlayAnimationHash(CharacterAnimation.idleHash, false, 1f);
-                this.stateMachine.ChangeState("Idle");
+                this.stateMachine.ChangeState(StateMachine.idle);
             }
         }
 

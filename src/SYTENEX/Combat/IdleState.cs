@@ -56,7 +56,7 @@ namespace SYTENEX.Combat
         {
             // Plays the "Hit" clip without switching to the BeHit state, so idle stays current
             // while the hit animation runs.
-            anim.PlayAnimation("Hit", false); 
+            anim.PlayAnimation(CharacterAnimation.hit, false); 
         }
 
         public virtual void OnVictory(int direction)

@@ -28,41 +28,41 @@ namespace SYTENEX.Combat
         public virtual void UpdateState(float dt) 
         {
             // Leaves 0.1 s before the clip's end so Idle starts before the last frame is held.
-            if (anim.AnimTime("Relax") > anim.AnimTimeLength("Relax") - 0.1f)
+            if (anim.AnimTime(StateMachine.relax) > anim.AnimTimeLength(StateMachine.relax) - 0.1f)
             {
                 // The state is changed before Idle is played, so Idle's EnterState runs first and
                 // this call can override whatever it played.
-                stateMachine.ChangeState("Idle");
-                anim.PlayAnimation("Idle", false, 1);
+                stateMachine.ChangeState(StateMachine.idle);
+                anim.PlayAnimation(StateMachine.idle, false, 1);
                 return;
             }
         }
 
         public virtual void EnterState() 
         {
-            anim.PlayAnimation("Relax", false, 1);
+            anim.PlayAnimation(StateMachine.relax, false, 1);
         }
 
         public virtual void ExitState() { }
 
         public virtual void OnInputMoveLeft()
         {
-            anim.PlayAnimation("Move", false, 1);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move, false, 1);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(Direction.LEFT, true);
         }
 
         public virtual void OnInputMoveRight()
         {
-            anim.PlayAnimation("Move", false, 1);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move, false, 1);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(Direction.RIGHT, true);
         }
 
         public virtual void OnInputJump()
         {
-            anim.PlayAnimation("Jump", false, 1);
-            stateMachine.ChangeState("Jump");
+            anim.PlayAnimation(StateMachine.jump, false, 1);
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 
@@ -74,7 +74,7 @@ namespace SYTENEX.Combat
 
         public string Name()
         {
-            return "Relax";
+            return StateMachine.relax;
         }
 
         public virtual void OnInputDash() { }
@@ -85,7 +85,7 @@ namespace SYTENEX.Combat
 
         public virtual void OnHit(int priority)
         {
-            anim.PlayAnimation("Hit", false, 1);
+            anim.PlayAnimation(CharacterAnimation.hit, false, 1);
         }
         public virtual void OnInputTool() { }
 

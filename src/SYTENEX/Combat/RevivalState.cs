@@ -31,26 +31,26 @@ namespace SYTENEX.Combat
         {
             // Uses >= with 0.1 s of slack so the handover fires even if the clip's time stops just
             // short of its length.
-            if (anim.AnimTime("Revival") >= anim.AnimTimeLength("Revival") - 0.1f)
+            if (anim.AnimTime(StateMachine.revival) >= anim.AnimTimeLength(StateMachine.revival) - 0.1f)
             {
                 // Right is checked before left here, while EnterState checks left first; with both
                 // held, the two paths pick opposite directions.
                 if (inputManager.IsInputRight)
                 {
-                    anim.PlayAnimation("Move", false, 1);
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move, false, 1);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(Direction.RIGHT, true);
                 }
                 else if (inputManager.IsInputLeft)
                 {
-                    anim.PlayAnimation("Move", false, 1);
-                    stateMachine.ChangeState("Move");
+                    anim.PlayAnimation(StateMachine.move, false, 1);
+                    stateMachine.ChangeState(StateMachine.move);
                     movement.SetDirection(Direction.LEFT, true);
                 }
                 else
                 {
-                    stateMachine.ChangeState("Idle");
-                    anim.PlayAnimation("Idle", false, 1);
+                    stateMachine.ChangeState(StateMachine.idle);
+                    anim.PlayAnimation(StateMachine.idle, false, 1);
                 }
                 return;
             }
@@ -69,7 +69,7 @@ namespace SYTENEX.Combat
             }
             else
             {
-                anim.PlayAnimation("Revival", false, 1);
+                anim.PlayAnimation(StateMachine.revival, false, 1);
             }
         }
 
@@ -77,22 +77,22 @@ namespace SYTENEX.Combat
 
         public virtual void OnInputMoveLeft()
         {
-            anim.PlayAnimation("Move", false, 1);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move, false, 1);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(Direction.LEFT, true);
         }
 
         public virtual void OnInputMoveRight()
         {
-            anim.PlayAnimation("Move", false, 1);
-            stateMachine.ChangeState("Move");
+            anim.PlayAnimation(StateMachine.move, false, 1);
+            stateMachine.ChangeState(StateMachine.move);
             movement.SetDirection(Direction.RIGHT, true);
         }
 
         public virtual void OnInputJump()
         {
-            anim.PlayAnimation("Jump", false, 1);
-            stateMachine.ChangeState("Jump");
+            anim.PlayAnimation(StateMachine.jump, false, 1);
+            stateMachine.ChangeState(StateMachine.jump);
             movement.Jump();
         }
 
@@ -106,7 +106,7 @@ namespace SYTENEX.Combat
 
         public string Name()
         {
-            return "Revival";
+            return StateMachine.revival;
         }
 
         public virtual void OnTriggerSkill(ISkill skill)
@@ -117,7 +117,7 @@ namespace SYTENEX.Combat
 
         public virtual void OnHit(int priority)
         {
-            anim.PlayAnimation("Hit", false, 1);
+            anim.PlayAnimation(CharacterAnimation.hit, false, 1);
         }
 
         /// <summary>

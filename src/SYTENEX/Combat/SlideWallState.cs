@@ -22,7 +22,7 @@ namespace SYTENEX.Combat
 
         public virtual string Name()
         {
-            return "SlideWall";
+            return StateMachine.slideWall;
         }
 
         public virtual void OnTriggerSkill(ISkill skill) { }

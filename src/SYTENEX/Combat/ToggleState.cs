@@ -30,12 +30,12 @@ namespace SYTENEX.Combat
         {
             // The clip loops, and no update logic leaves the state, so something outside it must
             // change the state.
-            anim.PlayAnimation("Toggle", true, 1);
+            anim.PlayAnimation(StateMachine.toggle, true, 1);
         }
 
         public virtual void ExitState() { }
 
-        public virtual string Name() { return "Toggle"; }
+        public virtual string Name() { return StateMachine.toggle; }
 
         public virtual void UpdateState(float dt)
         {
@@ -68,7 +68,7 @@ namespace SYTENEX.Combat
         public virtual void OnInputTool() { }
         public virtual void OnHit(int priority)
         {
-            anim.PlayAnimation("Hit", false, 1);
+            anim.PlayAnimation(CharacterAnimation.hit, false, 1);
         }
 
         public virtual void OnInputDash() { }

@@ -41,7 +41,7 @@ namespace SYTENEX.Combat
                     isActiveAction = true;
                     movement.SetDirection(Direction.RIGHT, true);
                     movement.MoveForward();
-                    anim.PlayAnimation("Move", false, 1);
+                    anim.PlayAnimation(StateMachine.move, false, 1);
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace SYTENEX.Combat
 
         public string Name()
         {
-            return "Victory";
+            return StateMachine.victory;
         }
 
         public void OnInputAttack() { }

@@ -33,7 +33,7 @@ namespace SYTENEX.Combat
 
         public virtual string Name()
         {
-            return "WallJumpFall";
+            return StateMachine.wallJumpFall;
         }
 
         public virtual void UpdateState(float dt)

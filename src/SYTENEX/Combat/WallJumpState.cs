@@ -22,7 +22,7 @@ namespace SYTENEX.Combat
 
         public virtual string Name()
         {
-            return "WallJump";
+            return StateMachine.wallJump;
         }
 
         public virtual void OnInputDash() { }
