@@ -50,11 +50,11 @@ namespace SYTENEX.Combat
         {
             // 1 and -1 move the character; any other value switches to victory and plays its clip
             // after the switch.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

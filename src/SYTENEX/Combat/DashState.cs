@@ -55,11 +55,11 @@ namespace SYTENEX.Combat
         {
             // 1 and -1 steer the character; any other value finishes the dash before stopping
             // input motion and then movement.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

@@ -97,11 +97,11 @@ namespace SYTENEX.Combat
         {
             // 1 or -1 carries the character on in that direction; any other value stops input
             // motion first and then movement.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

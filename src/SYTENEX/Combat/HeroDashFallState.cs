@@ -28,13 +28,13 @@ namespace SYTENEX.Combat
                     {
                         anim.PlayAnimation(StateMachine.move);
                         stateMachine.ChangeState(StateMachine.move);
-                        movement.SetDirection(1);
+                        movement.SetDirection(Direction.RIGHT);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimation(StateMachine.move);
                         stateMachine.ChangeState(StateMachine.move);
-                        movement.SetDirection(-1);
+                        movement.SetDirection(Direction.LEFT);
                     }
                     else
                     {
@@ -49,13 +49,13 @@ namespace SYTENEX.Combat
                     {
                         anim.PlayAnimation(StateMachine.move);
                         stateMachine.ChangeState(StateMachine.move);
-                        movement.SetDirection(1);
+                        movement.SetDirection(Direction.RIGHT);
                     }
                     else if (inputManager.IsInputLeft)
                     {
                         anim.PlayAnimation(StateMachine.move);
                         stateMachine.ChangeState(StateMachine.move);
-                        movement.SetDirection(-1);
+                        movement.SetDirection(Direction.LEFT);
                     }
                     else
                     {
@@ -86,12 +86,12 @@ namespace SYTENEX.Combat
 
         public override void OnInputMoveLeft()
         {
-            movement.SetDirection(-1, true);
+            movement.SetDirection(Direction.LEFT, true);
         }
 
         public override void OnInputMoveRight()
         {
-            movement.SetDirection(1, true);
+            movement.SetDirection(Direction.RIGHT, true);
         }
 
         public override void OnInputJump()

@@ -83,11 +83,11 @@ namespace SYTENEX.Combat
             anim.PlayAnimation(StateMachine.doubleJumpFall);
             if (inputManager.IsInputLeft)
             {
-                movement.SetDirection(-1, true);
+                movement.SetDirection(Direction.LEFT, true);
             }
             else if (inputManager.IsInputRight)
             {
-                movement.SetDirection(1, true);
+                movement.SetDirection(Direction.RIGHT, true);
             }
             else //keep the last direction
             {

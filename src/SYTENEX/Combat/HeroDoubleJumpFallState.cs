@@ -22,13 +22,13 @@ namespace SYTENEX.Combat
 					{
 						anim.PlayAnimation(StateMachine.move);
 						stateMachine.ChangeState(StateMachine.move);
-						movement.SetDirection(1);
+						movement.SetDirection(Direction.RIGHT);
 					}
 					else if (inputManager.IsInputLeft)
 					{
 						anim.PlayAnimation(StateMachine.move);
 						stateMachine.ChangeState(StateMachine.move);
-						movement.SetDirection(-1);
+						movement.SetDirection(Direction.LEFT);
 					}
 					else
 					{
@@ -43,13 +43,13 @@ namespace SYTENEX.Combat
 					{
 						anim.PlayAnimation(StateMachine.move);
 						stateMachine.ChangeState(StateMachine.move);
-						movement.SetDirection(1);
+						movement.SetDirection(Direction.RIGHT);
 					}
 					else if (inputManager.IsInputLeft)
 					{
 						anim.PlayAnimation(StateMachine.move);
 						stateMachine.ChangeState(StateMachine.move);
-						movement.SetDirection(-1);
+						movement.SetDirection(Direction.LEFT);
 					}
 					else
 					{
@@ -72,12 +72,12 @@ namespace SYTENEX.Combat
 
         public override void OnInputMoveLeft()
         {
-            movement.SetDirection(-1, true);
+            movement.SetDirection(Direction.LEFT, true);
         }
 
         public override void OnInputMoveRight()
         {
-            movement.SetDirection(1, true);
+            movement.SetDirection(Direction.RIGHT, true);
         }
 
         public override void OnInputJump()

@@ -67,14 +67,14 @@ namespace SYTENEX.Combat
         {
             anim.PlayAnimation(StateMachine.move);
             stateMachine.ChangeState(StateMachine.move);
-            movement.SetDirection(-1, true);
+            movement.SetDirection(Direction.LEFT, true);
         }
 
         public override void OnInputMoveRight()
         {
             anim.PlayAnimation(StateMachine.move);
             stateMachine.ChangeState(StateMachine.move);
-            movement.SetDirection(1, true);
+            movement.SetDirection(Direction.RIGHT, true);
         }
 
         public override void OnInputJump()

@@ -101,11 +101,11 @@ namespace SYTENEX.Combat
             {
                 if (inputManager.IsInputLeft)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
                 else if (inputManager.IsInputRight)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
 
                 anim.PlayAnimationHash(CharacterAnimation.fallIdleHash);
@@ -113,7 +113,7 @@ namespace SYTENEX.Combat
             }
             else if (inputManager.IsInputLeft)
             {
-                movement.SetDirection(-1, true);
+                movement.SetDirection(Direction.LEFT, true);
                 // Keeps an already playing move animation from restarting.
                 if (anim.PlayingHashAnim != CharacterAnimation.moveHash)
                 {
@@ -124,7 +124,7 @@ namespace SYTENEX.Combat
             }
             else if (inputManager.IsInputRight)
             {
-                movement.SetDirection(1, true);
+                movement.SetDirection(Direction.RIGHT, true);
                 if (anim.PlayingHashAnim != CharacterAnimation.moveHash)
                 {
                     anim.PlayAnimationHash(CharacterAnimation.moveHash);

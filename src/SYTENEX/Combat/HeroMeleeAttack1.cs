@@ -65,13 +65,13 @@ namespace SYTENEX.Combat
             {
                 // The hero turns only when the input opposes the current facing, before the next
                 // hit starts.
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 stateMachine.ChangeState(CharacterAnimation.attack2);
             }
@@ -85,13 +85,13 @@ namespace SYTENEX.Combat
         {
             if (isKeepAttack)
             {
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 stateMachine.ChangeState(CharacterAnimation.attack2);
             }

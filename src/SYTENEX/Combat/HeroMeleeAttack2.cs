@@ -61,13 +61,13 @@ namespace SYTENEX.Combat
             {
                 // The hero turns toward a held direction that opposes the facing before the next
                 // hit.
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 stateMachine.ChangeState(CharacterAnimation.attack3);
             }
@@ -80,13 +80,13 @@ namespace SYTENEX.Combat
         {
             if (isKeepAttack)
             {
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 stateMachine.ChangeState(CharacterAnimation.attack3);
             }

@@ -60,13 +60,13 @@ namespace SYTENEX.Combat
             if (isKeepAttack)
             {
                 // The hero turns toward an opposing held direction before the next hit.
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 stateMachine.ChangeState(CharacterAnimation.attack4);
             }
@@ -79,13 +79,13 @@ namespace SYTENEX.Combat
         {
             if (isKeepAttack)
             {
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
                 
                 stateMachine.ChangeState(CharacterAnimation.attack4);

@@ -26,12 +26,12 @@ namespace SYTENEX.Combat
 
         public override void OnInputMoveLeft()
         {
-            movement.SetDirection(-1, true);
+            movement.SetDirection(Direction.LEFT, true);
         }
 
         public override void OnInputMoveRight()
         {
-            movement.SetDirection(1, true);
+            movement.SetDirection(Direction.RIGHT, true);
         }
 
         public override void OnInputJump()

@@ -20,13 +20,13 @@ namespace SYTENEX.Combat
                 {
                     anim.PlayAnimation(StateMachine.move);
                     stateMachine.ChangeState(StateMachine.move);
-                    movement.MoveDirection(-1);
+                    movement.MoveDirection(Direction.LEFT);
                 }
                 else if (inputManager.IsInputRight)
                 {
                     anim.PlayAnimation(StateMachine.move);
                     stateMachine.ChangeState(StateMachine.move);
-                    movement.MoveDirection(1);
+                    movement.MoveDirection(Direction.RIGHT);
                 }
                 else
                 {

@@ -88,13 +88,13 @@ namespace SYTENEX.Combat
         {
             if (isKeepAttack)
             {
-                if (inputManager.IsInputLeft && movement.Direction == 1)
+                if (inputManager.IsInputLeft && movement.Direction == Direction.RIGHT)
                 {
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
-                else if (inputManager.IsInputRight && movement.Direction == -1)
+                else if (inputManager.IsInputRight && movement.Direction == Direction.LEFT)
                 {
-                    movement.SetDirection(1, true);
+                    movement.SetDirection(Direction.RIGHT, true);
                 }
 
                 stateMachine.ChangeState(CharacterAnimation.attack2);
@@ -108,11 +108,11 @@ namespace SYTENEX.Combat
 
             if (inputManager.IsInputLeft)
             {
-                movement.SetDirection(-1, true);
+                movement.SetDirection(Direction.LEFT, true);
             }
             else if (inputManager.IsInputRight)
             {
-                movement.SetDirection(1, true);
+                movement.SetDirection(Direction.RIGHT, true);
             }
 
             if (movement.IsInTheAir)
@@ -148,7 +148,7 @@ namespace SYTENEX.Combat
 
             Vector3 fxSpearPos = movement.IsInTheAir ? airFxSpearPos : groundFxSpearPos;
             // z moves the effect in front of or behind the hero depending on facing.
-            fxSpearPos.z = movement.Direction == 1 ? -0.3f : 0.3f;
+            fxSpearPos.z = movement.Direction == Direction.RIGHT ? -0.3f : 0.3f;
             fxSpear1.transform.localPosition = fxSpearPos;
         }
 

@@ -90,11 +90,11 @@ namespace SYTENEX.Combat{
             // OnAnimationEnd.
             if(isKeepAttack){
                 //check for change direction while attack.
-                if(inputManager.IsInputLeft && movement.Direction == 1){
-                    movement.SetDirection(-1);
+                if(inputManager.IsInputLeft && movement.Direction == Direction.RIGHT){
+                    movement.SetDirection(Direction.LEFT);
                 }else 
-                if(inputManager.IsInputRight && movement.Direction == -1){
-                    movement.SetDirection(1);
+                if(inputManager.IsInputRight && movement.Direction == Direction.LEFT){
+                    movement.SetDirection(Direction.RIGHT);
                 }
                 
                 // Direction is settled before the change, so the next step lunges the way the
@@ -109,10 +109,10 @@ namespace SYTENEX.Combat{
             movement.LockGravity = false;
             // Only held input turns the hero here; with no input the facing is kept.
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             // An aerial swing hands over to the fall state instead of idle, because gravity has
             // just been unlocked.

@@ -81,11 +81,11 @@ namespace SYTENEX.Combat{
             // Only buffered input leads on; otherwise the state waits for the animation to end.
             if(isKeepAttack){
                 //check for change direction while attack.
-                if(inputManager.IsInputLeft && movement.Direction == 1){
-                    movement.SetDirection(-1);
+                if(inputManager.IsInputLeft && movement.Direction == Direction.RIGHT){
+                    movement.SetDirection(Direction.LEFT);
                 }else 
-                if(inputManager.IsInputRight && movement.Direction == -1){
-                    movement.SetDirection(1);
+                if(inputManager.IsInputRight && movement.Direction == Direction.LEFT){
+                    movement.SetDirection(Direction.RIGHT);
                 }
                 
                 // Facing is fixed before changing, so the next hit lunges toward the held
@@ -99,10 +99,10 @@ namespace SYTENEX.Combat{
         {
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             // While airborne the hero goes to the fall state, not to idle.
             if(movement.IsInTheAir){

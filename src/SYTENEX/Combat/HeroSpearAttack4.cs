@@ -85,10 +85,10 @@ namespace SYTENEX.Combat{
             // Releases the gravity lock set on entry before the air check below.
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             // Goes to the fall state when airborne, so landing is handled there.
             if(movement.IsInTheAir){

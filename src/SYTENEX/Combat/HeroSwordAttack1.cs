@@ -90,11 +90,11 @@ namespace SYTENEX.Combat{
         private void CheckForBlendCombo(){
             if(isKeepAttack){
                 //check for change direction while attack.
-                if(inputManager.IsInputLeft && movement.Direction == 1){
-                    movement.SetDirection(-1);
+                if(inputManager.IsInputLeft && movement.Direction == Direction.RIGHT){
+                    movement.SetDirection(Direction.LEFT);
                 }else 
-                if(inputManager.IsInputRight && movement.Direction == -1){
-                    movement.SetDirection(1);
+                if(inputManager.IsInputRight && movement.Direction == Direction.LEFT){
+                    movement.SetDirection(Direction.RIGHT);
                 }
 
                 // Facing is settled first, so the next hit lunges toward the held direction.
@@ -107,10 +107,10 @@ namespace SYTENEX.Combat{
         {
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             if(movement.IsInTheAir){
                 anim.PlayAnimationHash(CharacterAnimation.doubleJumpFallHash, false);

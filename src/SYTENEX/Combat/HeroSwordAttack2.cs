@@ -80,11 +80,11 @@ namespace SYTENEX.Combat{
             // Without buffered input the state runs to OnAnimationEnd.
             if(isKeepAttack){
                 //check for change direction while attack.
-                if(inputManager.IsInputLeft && movement.Direction == 1){
-                    movement.SetDirection(-1);
+                if(inputManager.IsInputLeft && movement.Direction == Direction.RIGHT){
+                    movement.SetDirection(Direction.LEFT);
                 }else 
-                if(inputManager.IsInputRight && movement.Direction == -1){
-                    movement.SetDirection(1);
+                if(inputManager.IsInputRight && movement.Direction == Direction.LEFT){
+                    movement.SetDirection(Direction.RIGHT);
                 }
 
                 // The facing change above comes first, so Attack3 lunges toward the held
@@ -98,10 +98,10 @@ namespace SYTENEX.Combat{
         {
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                movement.SetDirection(-1);
+                movement.SetDirection(Direction.LEFT);
             }else 
             if(inputManager.IsInputRight){
-                movement.SetDirection(1);
+                movement.SetDirection(Direction.RIGHT);
                     }
             // An airborne hero goes to the fall state after the gravity lock is released.
             if(movement.IsInTheAir){

@@ -80,11 +80,11 @@ namespace SYTENEX.Combat{
             // The combo advances only if attack input was buffered.
             if(isKeepAttack){
                 //check for change direction while attack.
-                if(inputManager.IsInputLeft && movement.Direction == 1){
-                    movement.SetDirection(-1);
+                if(inputManager.IsInputLeft && movement.Direction == Direction.RIGHT){
+                    movement.SetDirection(Direction.LEFT);
                 }else 
-                if(inputManager.IsInputRight && movement.Direction == -1){
-                    movement.SetDirection(1);
+                if(inputManager.IsInputRight && movement.Direction == Direction.LEFT){
+                    movement.SetDirection(Direction.RIGHT);
                 }
 
                 // The facing is settled before handing over, so Attack4 lunges correctly.
@@ -97,10 +97,10 @@ namespace SYTENEX.Combat{
         {
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             // An airborne finish leads into the fall state instead of idle.
             if(movement.IsInTheAir){

@@ -71,10 +71,10 @@ namespace SYTENEX.Combat{
             // active.
             movement.LockGravity = false;
             if(inputManager.IsInputLeft){
-                    movement.SetDirection(-1);
+                    movement.SetDirection(Direction.LEFT);
                 }else 
                 if(inputManager.IsInputRight){
-                    movement.SetDirection(1);
+                    movement.SetDirection(Direction.RIGHT);
                 }
             // Goes to the fall state when still airborne.
             if(movement.IsInTheAir){

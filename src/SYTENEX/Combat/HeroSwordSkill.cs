@@ -122,11 +122,11 @@ namespace SYTENEX.Combat
             movement.LockGravity = false;
             if (inputManager.IsInputLeft)
             {
-                movement.SetDirection(-1, true);
+                movement.SetDirection(Direction.LEFT, true);
             }
             else if (inputManager.IsInputRight)
             {
-                movement.SetDirection(1, true);
+                movement.SetDirection(Direction.RIGHT, true);
             }
 
             if (movement.IsInTheAir)

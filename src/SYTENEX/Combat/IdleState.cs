@@ -63,11 +63,11 @@ namespace SYTENEX.Combat
         {
             // Direction 1 or -1 walks the character off in that direction; any other value,
             // including 0, celebrates in place.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

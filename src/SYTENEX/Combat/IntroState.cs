@@ -40,13 +40,13 @@ namespace SYTENEX.Combat
                     // facing is known.
                     anim.PlayAnimation(StateMachine.move, false);
                     stateMachine.ChangeState(StateMachine.move);
-                    movement.SetDirection(1, true);                   
+                    movement.SetDirection(Direction.RIGHT, true);                   
                 }
                 else if (inputManager.IsInputLeft)
                 {
                     anim.PlayAnimation(StateMachine.move, false);
                     stateMachine.ChangeState(StateMachine.move);
-                    movement.SetDirection(-1, true);
+                    movement.SetDirection(Direction.LEFT, true);
                 }
                 else
                 {

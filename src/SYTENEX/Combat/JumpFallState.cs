@@ -97,11 +97,11 @@ namespace SYTENEX.Combat
         {
             // 1 means move right, -1 means move left; any other value stops input motion and then
             // the body.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

@@ -53,11 +53,11 @@ namespace SYTENEX.Combat
         {
             // 1 or -1 keeps moving the character; any other value stops input motion and then the
             // body.
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }

@@ -76,11 +76,11 @@ namespace SYTENEX.Combat
         /// </summary>
         public virtual void OnVictory(int direction)
         {
-            if (direction == 1)
+            if (direction == Direction.RIGHT)
             {
                 OnInputMoveRight();
             }
-            else if (direction == -1)
+            else if (direction == Direction.LEFT)
             {
                 OnInputMoveLeft();
             }
