@@ -41,7 +41,7 @@ namespace SYTENEX.Gameplay
 
         protected void InitLazer()
         {
-            lazerLine.sortingLayerName = "Effect";
+            lazerLine.sortingLayerName = GameLayer.EFFECT;
             lazerLine.sortingOrder = 0;
             // Instance material, so scrolling its texture does not touch other lasers.
             lazerMat = lazerLine.materials[0];

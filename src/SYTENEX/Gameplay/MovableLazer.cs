@@ -35,7 +35,7 @@ namespace SYTENEX.Gameplay
 
         protected void InitLazer()
         {
-            lazerLine.sortingLayerName = "Effect";
+            lazerLine.sortingLayerName = GameLayer.EFFECT;
             lazerLine.sortingOrder = 0;
             // Unparented so the end points do not move with the laser.
             dest1.SetParent(null);

@@ -12,7 +12,7 @@ namespace SYTENEX.Common.Utilities
         [SerializeField] public SkinnedMeshRenderer skinnedMeshRenderer;
         private void Awake()
         {
-            skinnedMeshRenderer.sortingLayerName = "Gameplay";
+            skinnedMeshRenderer.sortingLayerName = GameLayer.GAMEPLAY;
             skinnedMeshRenderer.sortingOrder = 3;
         }
 

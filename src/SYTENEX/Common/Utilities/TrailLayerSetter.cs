@@ -10,7 +10,7 @@ namespace SYTENEX.Common.Utilities
         void Awake()
         {
             // Set in code so the trail draws on the Gameplay layer at order 10.
-            trail.sortingLayerName = "Gameplay";
+            trail.sortingLayerName = GameLayer.GAMEPLAY;
             trail.sortingOrder = 10;
         }
     }

@@ -23,7 +23,7 @@ namespace SYTENEX.Gameplay.Loot
                 {
                         var textMeshRenderer = textMesh.GetComponent<MeshRenderer>();
                         // Sorting on the UI layer keeps the text drawn above gameplay sprites.
-                        textMeshRenderer.sortingLayerName = "UI";
+                        textMeshRenderer.sortingLayerName = GameLayer.UI;
                 }
 
                 public void ShowTextLoot(Vector3 position, int value)
