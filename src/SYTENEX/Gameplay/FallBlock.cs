@@ -67,7 +67,7 @@ namespace SYTENEX.Gameplay
             
             rigid2D.isKinematic = false;
             // The block hides 5 s after dropping, about 5.3 s after the touch.
-            Invoke("DisableObject",5f);
+            Invoke(GameStatic.disableObject,5f);
         }
 
         void DisableObject()

@@ -234,7 +234,7 @@ namespace SYTENEX.Gameplay
 		/// </summary>
 		private void OnGameOverHandler(bool isPlayerSuccess, int direction)
 		{
-			LogAnalyticGameResult(GameplayManager.GameMode, isPlayerSuccess ? "win" : "lose");
+			LogAnalyticGameResult(GameplayManager.GameMode, isPlayerSuccess ? GameAnalytics.win : GameAnalytics.lose);
 			
 			StartCoroutine(DoShowGameOverView(isPlayerSuccess));
 
@@ -281,9 +281,9 @@ namespace SYTENEX.Gameplay
 			switch (response)
 			{
 				case RevivalResponse.Video:
-					if(AdsManager.IsVideoRewardAvailable("video_reward"))
+					if(AdsManager.IsVideoRewardAvailable(AdsManager.VIDEO_REWARD_ADS))
                     {
-						AdsManager.ShowVideoRewardedAds("video_reward",() => 
+						AdsManager.ShowVideoRewardedAds(AdsManager.VIDEO_REWARD_ADS,() => 
 						{
 							OnRevivalSuccess();
 							gameManager.Model.VideoRevivelUsed++;
@@ -719,7 +719,7 @@ namespace SYTENEX.Gameplay
 			else if (gameMode == GameMode.Tower)
 			{
 				// Tower logs only failures. Wins are not reported here.
-				if (result == "lose")
+				if (result == GameAnalytics.lose)
 				{
 					GameAnalytics.LogTowerFail(ScriptableObjectData.GameplayConfig.TowerLevel);
 				}

@@ -36,8 +36,8 @@ namespace SYTENEX.Gameplay
             if (timeLife > 0)
             {
                 // Drops a pending timer from an earlier launch so it cannot cut this flight short.
-                CancelInvoke("DisableObject");
-                Invoke("DisableObject", timeLife);
+                CancelInvoke(GameStatic.disableObject);
+                Invoke(GameStatic.disableObject, timeLife);
             }
         }
 
