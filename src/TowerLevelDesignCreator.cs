@@ -166,7 +166,7 @@ public class TowerLevelDesignCreator : ScriptableObject
         }
 
         SetUpEnemyTierRateBaseOnTowerLevel(level);
-        return SelectEnemyIdBaseOnRate();
+        return SelectEnemyTierBaseOnRate();
     }
 
 
@@ -220,7 +220,7 @@ public class TowerLevelDesignCreator : ScriptableObject
         return Random.Range(3.5f, 5.5f);
     }
 
-    static int SelectEnemyIdBaseOnRate()
+    static int SelectEnemyTierBaseOnRate()
     {
         float rate = Random.Range(0f, 100f);
         // The rates are read as cumulative bands out of 100. With 70/20/10, a roll up to 70 gives

@@ -93,16 +93,16 @@ namespace SYTENEX.Gameplay
             leftWallVisual.transform.localPosition = Vector3.left * areaSize / 2;
             leftWallVisual.gameObject.SetActive(true);
             // After the one-shot intro ends, the looping idle takes over on the same track.
-            TrackEntry entry = leftWallVisual.AnimationState.SetAnimation(0, "InTro", false);
-            entry.Complete += (trackEntry =>
+            TrackEntry leftEntry = leftWallVisual.AnimationState.SetAnimation(0, "InTro", false);
+            leftEntry.Complete += (trackEntry =>
             {
                 leftWallVisual.AnimationState.SetAnimation(0, "Idle", true);
             });
 
             rightWallVisual.transform.localPosition = Vector3.right * areaSize / 2;
             rightWallVisual.gameObject.SetActive(true);
-            TrackEntry entry1 = rightWallVisual.AnimationState.SetAnimation(0, "InTro", false);
-            entry1.Complete += (trackEntry =>
+            TrackEntry rightEntry = rightWallVisual.AnimationState.SetAnimation(0, "InTro", false);
+            rightEntry.Complete += (trackEntry =>
             {
                 rightWallVisual.AnimationState.SetAnimation(0, "Idle", true);
             });
@@ -251,14 +251,14 @@ namespace SYTENEX.Gameplay
             
             onAmbushCleard.Invoke();
             
-            TrackEntry entry = leftWallVisual.AnimationState.SetAnimation(0, "Close", false);
-            entry.Complete += (trackEntry =>
+            TrackEntry leftEntry = leftWallVisual.AnimationState.SetAnimation(0, "Close", false);
+            leftEntry.Complete += (trackEntry =>
             {
                 leftWallVisual.gameObject.SetActive(false);
             });
             
-            TrackEntry entry1 = rightWallVisual.AnimationState.SetAnimation(0, "Close", false);
-            entry1.Complete += (trackEntry =>
+            TrackEntry rightEntry = rightWallVisual.AnimationState.SetAnimation(0, "Close", false);
+            rightEntry.Complete += (trackEntry =>
             {
                 rightWallVisual.gameObject.SetActive(false);
             });

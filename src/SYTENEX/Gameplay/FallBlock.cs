@@ -8,7 +8,7 @@ namespace SYTENEX.Gameplay
         Rigidbody2D rigid2D;
         private Vector3 originPos;
         bool isFalling;
-        string starFalling = "StartFalling";
+        string startFalling = "StartFalling";
 
 
         void Start()
@@ -59,7 +59,7 @@ namespace SYTENEX.Gameplay
                 return;
 
             isFalling = true;
-            Invoke(starFalling,0.3f);
+            Invoke(startFalling,0.3f);
         }
 
         void StartFalling()

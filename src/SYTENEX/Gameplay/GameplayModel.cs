@@ -399,7 +399,7 @@ namespace SYTENEX.Gameplay
 		/// </summary>
 		public int SummaryMissionResult()
 		{
-			int num = 0;
+			int metTargetCount = 0;
 			foreach (MissionTarget missionTarget in missionTargets)
 			{
 				switch (missionTarget.Type)
@@ -407,25 +407,25 @@ namespace SYTENEX.Gameplay
 				case TargetType.None:
 					break;
 				case TargetType.Time:
-					num += ((timePassInsec <= targetTimeInSec) ? 1 : 0);
+					metTargetCount += ((timePassInsec <= targetTimeInSec) ? 1 : 0);
 					break;
 				case TargetType.Kills:
-					num += ((kills >= targetKills) ? 1 : 0);
+					metTargetCount += ((kills >= targetKills) ? 1 : 0);
 					break;
 				case TargetType.Soul:
-					num += ((collectedSoul >= targetSoul) ? 1 : 0);
+					metTargetCount += ((collectedSoul >= targetSoul) ? 1 : 0);
 					break;
 				case TargetType.Token:
-					num += ((collectedToken >= targetToken) ? 1 : 0);
+					metTargetCount += ((collectedToken >= targetToken) ? 1 : 0);
 					break;
 				case TargetType.LifeUsed:
-					num += ((lifeUsed <= targetLifeUse) ? 1 : 0);
+					metTargetCount += ((lifeUsed <= targetLifeUse) ? 1 : 0);
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
 				}
 			}
-			return num;
+			return metTargetCount;
 		}
 
         #endregion

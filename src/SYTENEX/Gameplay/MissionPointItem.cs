@@ -65,8 +65,8 @@ namespace SYTENEX.Gameplay {
 
                 private bool IsInImpactRange () {
                         // Z is ignored, so the range is a distance in the 2D plane.
-                        var itemPosition = new Vector3(targetComponent.CenterPosition.x - transform.position.x, targetComponent.CenterPosition.y - transform.position.y, 0);
-                        return itemPosition.magnitude < rangeToImpact;
+                        var offsetToTarget = new Vector3(targetComponent.CenterPosition.x - transform.position.x, targetComponent.CenterPosition.y - transform.position.y, 0);
+                        return offsetToTarget.magnitude < rangeToImpact;
                 }
                 
                 /// <summary>

@@ -44,13 +44,13 @@ namespace SYTENEX.Gameplay.Loot
         /// </summary>
         public LootItemData GetLootItemData()
         {
-            float random = Random.Range(0, 100.0f);
-            float compareNumber = 0;
+            float roll = Random.Range(0, 100.0f);
+            float cumulativeRate = 0;
 
             for (int i = 0; i < this.lootItems.Count; i++)
             {
-                compareNumber += this.lootItems[i].DropRate;
-                if (random <= compareNumber)
+                cumulativeRate += this.lootItems[i].DropRate;
+                if (roll <= cumulativeRate)
                 {
                     return this.lootItems[i];
                 }
