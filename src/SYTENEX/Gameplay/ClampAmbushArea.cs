@@ -234,7 +234,7 @@ namespace SYTENEX.Gameplay
             }
             else
             {
-                item.transform.position = item.transform.position = position;
+                item.transform.position = position;
                 item.SetActive(true);
             }
 

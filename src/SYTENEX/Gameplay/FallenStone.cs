@@ -26,9 +26,9 @@ namespace SYTENEX.Gameplay
 		/// </summary>
 		public void FallFromPosition(Vector3 position)
 		{
-			base.transform.position = position;
+			transform.position = position;
 			rigid2D.velocity = Vector2.zero;
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 		}
 
 		/// <summary>
@@ -50,11 +50,11 @@ namespace SYTENEX.Gameplay
 		{
 			// The stone is deactivated first, but its position stays valid and is still used to
 			// place the break effect.
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			ProCamera2DShake.Instance.Shake(shakeOnBroke.Duration, shakeOnBroke.Strength, shakeOnBroke.Vibrato, shakeOnBroke.Randomness, shakeOnBroke.InitialAngle, shakeOnBroke.Rotation, shakeOnBroke.Smoothness, shakeOnBroke.IgnoreTimeScale);
 			SoundManager.Instance.PlayOneShot(brokeAudio);
 			GameObject pooledObject = ObjectPooler.Instance.GetPooledObject(fxBroke);
-			pooledObject.transform.position = base.transform.position;
+			pooledObject.transform.position = transform.position;
 			pooledObject.SetActive(true);
 		}
 	}

@@ -14,10 +14,10 @@ namespace SYTENEX.Gameplay
 		/// </summary>
 		public void Init(Transform target)
 		{
-			trans = base.transform;
+			trans = transform;
 			trans.SetParent(null);
 			this.target = target;
-			base.enabled = true;
+			enabled = true;
 		}
 
 		private void Update()

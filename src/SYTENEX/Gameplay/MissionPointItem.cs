@@ -38,7 +38,7 @@ namespace SYTENEX.Gameplay {
                         // this item.
                         var impactable = DefinedImpactableObject.GetImpactableObject(col);
                         if (impactable != null) {
-                                (targetComponent) = impactable.Components;
+                                targetComponent = impactable.Components;
                                 if (targetComponent != null) {
                                         if (IsInImpactRange()) {
                                                 OnImpact(targetComponent.CenterPosition);
