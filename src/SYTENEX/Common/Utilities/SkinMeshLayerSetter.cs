@@ -16,7 +16,6 @@ namespace SYTENEX.Common.Utilities
             skinnedMeshRenderer.sortingOrder = 3;
         }
 
-        private static DG.Tweening.Core.DOGetter<float> adp;
         private void OnEnable()
         {
             var materials = skinnedMeshRenderer.materials;

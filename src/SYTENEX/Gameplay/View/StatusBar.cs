@@ -19,7 +19,6 @@ namespace SYTENEX.Gameplay.View
         private float existTime = 5;
         private CharacterComponenManager target;
         public System.Action onRelease = () => { };
-        private static System.Action acr;
 
         public virtual void GetTargetCharacter(CharacterComponenManager target)
         {
