@@ -18,22 +18,22 @@ public class EnemyCollection
     {
         enemies = Resources.LoadAll<CharacterStatConfig>("ScriptableObject/CharacterStatConfig");
 
-        foreach (CharacterStatConfig ch in enemies)
+        foreach (CharacterStatConfig enemy in enemies)
         {
-            if(!enemyTierDict.ContainsKey(ch.Tier))
+            if(!enemyTierDict.ContainsKey(enemy.Tier))
             {
                 List<CharacterStatConfig> list = new List<CharacterStatConfig>();
-                enemyTierDict.Add(ch.Tier, list);
+                enemyTierDict.Add(enemy.Tier, list);
             }
 
-            List<CharacterStatConfig> enemyList = enemyTierDict[ch.Tier];
-            enemyList.Add(ch);
-            enemyTierDict[ch.Tier] = enemyList;
+            List<CharacterStatConfig> enemyList = enemyTierDict[enemy.Tier];
+            enemyList.Add(enemy);
+            enemyTierDict[enemy.Tier] = enemyList;
 
-            if(ch.IsFlyOne)
+            if(enemy.IsFlyOne)
             {
                 // Two flying configs with the same id throw here.
-                flyEnemyDict.Add(ch.Id, ch);
+                flyEnemyDict.Add(enemy.Id, enemy);
             }
         }
     }

@@ -224,16 +224,16 @@ namespace SYTENEX.Data
             return dataObject;
         }
 
-        public static void SaveData(DataObject obj, string fileName)
+        public static void SaveData(DataObject dataObject, string fileName)
         {
             string filePath = Path.Combine(Application.persistentDataPath, fileName);
-            if (obj != null)
+            if (dataObject != null)
             {
                 BinaryFormatter bf = new BinaryFormatter();
 
                 using (FileStream file = File.Open(filePath, File.Exists(filePath) ? FileMode.Open : FileMode.Create))
                 {
-                    bf.Serialize(file, obj);
+                    bf.Serialize(file, dataObject);
                 }
             }
         }

@@ -92,19 +92,19 @@ namespace SYTENEX.Data
         /// Amounts never go below zero. Holding 3 and taking 5 removes the entry, and a later read
         /// gives 0. Taking from an id that is missing changes nothing.
         /// </summary>
-        void ModifyAssetType (int assetId, int val)
+        void ModifyAssetType (int assetId, int changeValue)
         {
             if (playerAssetTypeResource.ContainsKey(assetId)) {
-                var value = playerAssetTypeResource[assetId];
-                var resultValue = value + val;
+                var currentValue = playerAssetTypeResource[assetId];
+                var resultValue = currentValue + changeValue;
 
                 if (resultValue <= 0) {
                     playerAssetTypeResource.Remove(assetId);
                 } else {
                     playerAssetTypeResource[assetId] = resultValue;
                 }
-            } else if (val > 0) {
-                playerAssetTypeResource.Add(assetId, val);
+            } else if (changeValue > 0) {
+                playerAssetTypeResource.Add(assetId, changeValue);
             }
         }
 
@@ -112,19 +112,19 @@ namespace SYTENEX.Data
         /// Same clamping as assets: results at or below zero drop the entry, and a non-positive
         /// change to a missing id is ignored.
         /// </summary>
-        void ModifyItemType (int assetId, int val)
+        void ModifyItemType (int assetId, int changeValue)
         {
             if (playerItemTypeResource.ContainsKey(assetId)) {
-                var value = playerItemTypeResource[assetId];
-                var resultValue = value + val;
+                var currentValue = playerItemTypeResource[assetId];
+                var resultValue = currentValue + changeValue;
 
                 if (resultValue <= 0) {
                     playerItemTypeResource.Remove(assetId);
                 } else {
                     playerItemTypeResource[assetId] = resultValue;
                 }
-            } else if (val > 0) {
-                playerItemTypeResource.Add(assetId, val);
+            } else if (changeValue > 0) {
+                playerItemTypeResource.Add(assetId, changeValue);
             }
         }
 

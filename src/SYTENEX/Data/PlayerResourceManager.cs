@@ -56,24 +56,24 @@ namespace SYTENEX.Data
         /// </summary>
         public bool IsAssetAvailable(AssetType type, int assetId, int compare, bool isFireWarning = true)
         {
-            var isRet = playerResource.GetAsset(type, assetId) >= compare;
+            var isAvailable = playerResource.GetAsset(type, assetId) >= compare;
 
-            if (!isRet && isFireWarning)
+            if (!isAvailable && isFireWarning)
                 EventDispatcher.Instance.Dispatch(
                     new AssetInvaidWarning(type, assetId));
 
-            return isRet;
+            return isAvailable;
         }
 
         public bool IsAssetAvailable(AssetStruct assetStruct, bool isFireWarning = true)
         {
-            var isRet = playerResource.GetAsset(assetStruct.AssetType, assetStruct.AssetId) >= assetStruct.Value;
+            var isAvailable = playerResource.GetAsset(assetStruct.AssetType, assetStruct.AssetId) >= assetStruct.Value;
 
-            if (!isRet && isFireWarning)
+            if (!isAvailable && isFireWarning)
                 EventDispatcher.Instance.Dispatch(
                     new AssetInvaidWarning(assetStruct.AssetType, assetStruct.AssetId));
 
-            return isRet;
+            return isAvailable;
         }
 
         /// <summary>

@@ -218,16 +218,16 @@ namespace SYTENEX.Data.Character
 		/// </summary>
 		private int GetRequireAssetValue(int startValue, int raiseCount, int raiseValue, float raiseMul)
 		{
-			int val = startValue;
+			int requireValue = startValue;
 
 			for (int i = 0; i < raiseCount; i++)
 			{
-				val += raiseValue;
-				val = (int) (val * raiseMul);
+				requireValue += raiseValue;
+				requireValue = (int) (requireValue * raiseMul);
 			}
 			
 			
-			return val;
+			return requireValue;
 		}
 
 		/// <summary>
