@@ -47,7 +47,6 @@ public class HeroConfig : ScriptableObject
     
     public Weapon CreateDefaultWeapon()
     {
-        Weapon weapon = new Weapon();
-        return weapon;
+        return new Weapon();
     }
 }

@@ -160,8 +160,7 @@ namespace SYTENEX.Data {
                 {
                         // The indexer throws KeyNotFoundException for an unknown type.
                         var weapon = weaponDict[weaponType];
-                        var value = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetPropertyStatByLevel(prop, weapon.Level, weapon.Star);
-                        return value;
+                        return ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetPropertyStatByLevel(prop, weapon.Level, weapon.Star);
                 }
                 
                 /// <summary>
@@ -170,8 +169,7 @@ namespace SYTENEX.Data {
                 /// </summary>
                 public float GetPropStatByLevel(BaseStatProperty prop, WeaponType weaponType, int level, int star)
                 {
-                        var value = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, WeaponCollection.DEFAULT_WEAPON_ID).GetPropertyStatByLevel(prop, level, star);
-                        return value;
+                        return ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, WeaponCollection.DEFAULT_WEAPON_ID).GetPropertyStatByLevel(prop, level, star);
                 }
 
                 public Sprite GetAvatarWeaponByStar(WeaponType weaponType, int star)
@@ -179,8 +177,7 @@ namespace SYTENEX.Data {
                         // Looking up the weapon throws for an unowned type even though its value
                         // is not used.
                         var weapon = weaponDict[weaponType];
-                        var avatar = ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetAvatarByStar(star);
-                        return avatar;
+                        return ScriptableObjectData.WeaponCollection.GetWeaponConfig(weaponType, weapon.WeaponId).GetAvatarByStar(star);
                 }
                 #endregion
         }

@@ -97,9 +97,7 @@ namespace SYTENEX.Data.Character
 
         public Stats GetHeroStats(int heroId)
         {
-            Stats stats = new Stats();
-            stats = GetHeroStatsByProperties(heroId);
-            return stats;
+            return GetHeroStatsByProperties(heroId);
         }
 
         public List<BonusStatByRatio> GetBonusStatByRatios(int heroId)

@@ -208,7 +208,7 @@ namespace SYTENEX.Data.Character
 		/// </summary>
 		private int GetRaiseCount(int maxPropLevel)
 		{
-			return (int) (maxPropLevel / 5) - 1;
+			return maxPropLevel / 5 - 1;
 		}
 
 		/// <summary>
@@ -238,7 +238,7 @@ namespace SYTENEX.Data.Character
 		{
 			// With maxPropLevel 5 this runs one block with lvl 5, and each of the five j passes
 			// adds the same base cost.
-			int maxLevelCount = (int) (maxPropLevel / 5);
+			int maxLevelCount = maxPropLevel / 5;
 			chaosMatAtMaxLevel = 0;
 			attackMatAtMaxLevel = 0;
 			defenseMatAtMaxLevel = 0;
