@@ -34,11 +34,11 @@ namespace SYTENEX.Data
 		{
 			// Floors reuse ten entries in a cycle: floor 1 and floor 11 both use entry 0, and
 			// floor 10 uses entry 9. Requires towerLevel of at least 1.
-			if (towerLevel > 0 && (towerLevel - 1) % 10 < towerLootData.Count)
+			if (towerLevel > 0 && (towerLevel - 1) % TowerConfig.FLOOR_PER_STAGE < towerLootData.Count)
 			{
 				// The tier passed on is towerLevel / 10 + 1, so floors 1-9 give 1 and floor 10
 				// already gives 2, even though it still uses entry 9 of the first cycle.
-				return towerLootData[(towerLevel - 1) % 10].GetLootDataConfig((towerLevel / 10) + 1, towerLevel);
+				return towerLootData[(towerLevel - 1) % TowerConfig.FLOOR_PER_STAGE].GetLootDataConfig((towerLevel / TowerConfig.FLOOR_PER_STAGE) + 1, towerLevel);
 			}
 
 			return defaultLootData;
@@ -55,8 +55,8 @@ namespace SYTENEX.Data
 			AssetStruct assetStruct = null; ;
 			// modLevel 0 (floors 10, 20, ...) and 5 share the richer table. Negative floors give a
 			// negative remainder, match no case, and return an empty LootData.
-			int modLevel = towerLevel % 10;
-			int towerStage = towerLevel / 10;
+			int modLevel = towerLevel % TowerConfig.FLOOR_PER_STAGE;
+			int towerStage = towerLevel / TowerConfig.FLOOR_PER_STAGE;
 
 			switch (modLevel)
 			{
@@ -65,12 +65,12 @@ namespace SYTENEX.Data
 				case 6:
 				case 8:
 
-					assetStruct = new AssetStruct(AssetType.Asset, 2);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 2f, towerStage + 1, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
 
-					assetStruct = new AssetStruct(AssetType.Asset, 1);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID);
 					lootItemData = new LootItemData();
 					// Scales in hundreds per stage: floor 13 gives stage 1, so 200.
 					lootItemData.Init(assetStruct, 50f, (towerStage + 1) * 100, 0);
@@ -101,12 +101,12 @@ namespace SYTENEX.Data
 				case 7:
 				case 9:
 
-					assetStruct = new AssetStruct(AssetType.Asset, 2);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 2f, towerStage + 1, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
 
-					assetStruct = new AssetStruct(AssetType.Asset, 1);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 50f, (towerStage + 1) * 100, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
@@ -133,14 +133,14 @@ namespace SYTENEX.Data
 					break;
 				case 5:
 
-					assetStruct = new AssetStruct(AssetType.Asset, 2);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID);
 					lootItemData = new LootItemData();
 					// Floors ending in 5 or 0 raise the first chance from 2 to 10 and use only
 					// items 7 and 9, each at 25.
 					lootItemData.Init(assetStruct, 10f, towerStage + 1, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
 
-					assetStruct = new AssetStruct(AssetType.Asset, 1);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 40f, (towerStage + 1) * 100, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
@@ -157,12 +157,12 @@ namespace SYTENEX.Data
 					break;
 				case 0:
 
-					assetStruct = new AssetStruct(AssetType.Asset, 2);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GEM_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 10f, towerStage + 1, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
 
-					assetStruct = new AssetStruct(AssetType.Asset, 1);
+					assetStruct = new AssetStruct(AssetType.Asset, ResourceConfig.GOLD_ID);
 					lootItemData = new LootItemData();
 					lootItemData.Init(assetStruct, 40f, (towerStage + 1) * 100, 0);
 					lootData.AddLootItemDataConfig(lootItemData);
