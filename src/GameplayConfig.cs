@@ -122,7 +122,7 @@ public class GameplayConfig : ScriptableObject
 	/// </summary>
 	public bool NextLevelInChapter()
 	{
-		if (missionId < 12)
+		if (missionId < GameConfig.MAX_STAGE_PER_CHAPTER)
 		{
 			missionId++;
 			return DataManager.Instance.StoryDataManager.IsStageAvailable(chapterId, missionId);

@@ -65,10 +65,10 @@ public class WeaponCollection : ScriptableObject
     {
         Weapon weapon = new Weapon();
 
-        WeaponConfig weaponConfig = GetWeaponConfig(weaponType, 0);
+        WeaponConfig weaponConfig = GetWeaponConfig(weaponType, DEFAULT_WEAPON_ID);
         weapon.IsAvailable = true;
-        weapon.Level = 0;
-        weapon.Star = 0;
+        weapon.Level = WeaponConfig.START_LEVEL;
+        weapon.Star = WeaponConfig.START_STAR;
         weapon.SkillLevel = new Dictionary<int, int>();
         // Starts the skill map with key 0 at level 0.
         weapon.SkillLevel.Add(0, 0);
@@ -83,8 +83,8 @@ public class WeaponCollection : ScriptableObject
     {
         Weapon weapon = new Weapon();
         weapon.IsAvailable = false;
-        weapon.Level = 0;
-        weapon.Star = 0;
+        weapon.Level = WeaponConfig.START_LEVEL;
+        weapon.Star = WeaponConfig.START_STAR;
         weapon.SkillLevel = new Dictionary<int, int>();
         weapon.SkillLevel.Add(0, 0);
         weapon.WeaponId = weaponConfig.WeaponId;

@@ -109,7 +109,7 @@ namespace SYTENEX.Data {
                         }
                         var weapon = weaponDict[weaponType];
                         // Level stops at 20; further upgrades are silently ignored.
-                        if (weapon.Level < 20)
+                        if (weapon.Level < WeaponConfig.MAX_LEVEL_CAP)
                         {
                                 weapon.Level ++;
                                 weaponDict[weaponType] = weapon;
@@ -126,7 +126,7 @@ namespace SYTENEX.Data {
                         
                         // Star stops at 4, and each star upgrade sets Level back to 1; for
                         // example, level 20 at star 2 becomes level 1 at star 3.
-                        if (weapon.Star < 4)
+                        if (weapon.Star < WeaponConfig.MAX_STAR_CAP)
                         {
                                 weapon.Level = 1;
                                 weapon.Star++;
