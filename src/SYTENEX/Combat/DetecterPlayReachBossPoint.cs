@@ -13,7 +13,7 @@ namespace SYTENEX.Combat
 		private void OnTriggerEnter2D(Collider2D collision)
 		{
 			EventDispatcher.Instance.Dispatch(new PlayerReachBossPointEvent());
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			Debug.Log("Player Reach Boss");
 		}
 	}
