@@ -42,7 +42,7 @@ namespace SYTENEX.Entry.Character
 			{
 				// Reports the sibling index, not a stored id; reordering children changes which
 				// weapon is selected.
-				this.onSelectWeaponIndex(base.transform.GetSiblingIndex());
+				this.onSelectWeaponIndex(transform.GetSiblingIndex());
 			}
 		}
 
